@@ -1,0 +1,94 @@
+using UnityEngine.UI;
+
+namespace UnityEngine.UI
+{
+	[AddComponentMenu("UI/Loop Horizontal Scroll Rect", 50)]
+	[DisallowMultipleComponent]
+	public class LoopHorizontalScrollRect : LoopScrollRect
+	{
+		/// <summary>
+		/// Item extent along the scroll axis: the grid cell width or the preferred width, plus
+		/// spacing.
+		/// </summary>
+		protected override float GetSize(RectTransform item)
+		{
+			float num = contentSpacing;
+			if (m_GridLayout != null)
+			{
+				num += m_GridLayout.cellSize.x;
+			}
+			else
+			{
+				num += LayoutUtility.GetPreferredWidth(item);
+			}
+			return num;
+		}
+
+		protected override float GetDimension(Vector2 vector)
+		{
+			return vector.x;
+		}
+
+		protected override Vector2 GetVector(float value)
+		{
+			// Negated so that a positive value moves content left.
+			return new Vector2(0f - value, 0f);
+		}
+
+		protected override void Awake()
+		{
+			base.Awake();
+			directionSign = 1;
+		}
+
+		protected override bool UpdateItems(Bounds viewBounds, Bounds contentBounds)
+		{
+			bool result = false;
+			// When the view passes the content's end, an item is added. The threshold grows to
+			// 1.1× the largest added size (200 → 220), so the new item isn't trimmed again at
+			// once. Items are deleted only when content overhangs the view by more than the
+			// threshold.
+			if (viewBounds.max.x > contentBounds.max.x)
+			{
+				float num = NewItemAtEnd();
+				if (num > 0f)
+				{
+					if (threshold < num)
+					{
+						threshold = num * 1.1f;
+					}
+					result = true;
+				}
+			}
+			else if (viewBounds.max.x < contentBounds.max.x - threshold)
+			{
+				float num2 = DeleteItemAtEnd();
+				if (num2 > 0f)
+				{
+					result = true;
+				}
+			}
+			if (viewBounds.min.x < contentBounds.min.x)
+			{
+				float num3 = NewItemAtStart();
+				if (num3 > 0f)
+				{
+					if (threshold < num3)
+					{
+						threshold = num3 * 1.1f;
+					}
+					result = true;
+				}
+			}
+			else if (viewBounds.min.x > contentBounds.min.x + threshold)
+			{
+				float num4 = DeleteItemAtStart();
+				if (num4 > 0f)
+				{
+					result = true;
+				}
+			}
+			return result;
+		}
+	}
+}

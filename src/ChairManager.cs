@@ -683,7 +683,7 @@ public class ChairManager : ChairManagerBase
     /// it seats the player and rotates the ring toward them. Chair numbers outside 1..maximumChair
     /// are ignored.
     /// </summary>
-    public void SitChair(PlayerData playerData, bool fadeMode)
+    public void SitChair(PlayerData playerData, bool fadeMode = true)
     {
         if (AmSitting)
         {
@@ -961,7 +961,7 @@ public class ChairManager : ChairManagerBase
         }
     }
 
-    public void ShowResult(ScoreCard scoreCard, float delay)
+    public void ShowResult(ScoreCard scoreCard, float delay = 0f)
     {
         if (scoreCard == null)
         {
@@ -979,7 +979,7 @@ public class ChairManager : ChairManagerBase
         }
     }
 
-    public void ShowResult(List<ScoreCard> scoreCardList, float delay)
+    public void ShowResult(List<ScoreCard> scoreCardList, float delay = 0f)
     {
         foreach (ScoreCard scoreCard in scoreCardList)
         {

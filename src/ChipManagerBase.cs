@@ -248,7 +248,7 @@ public class ChipManagerBase : FENRARIXBase {
     /// Example with total 15000, in tier 1 (values 10 to 1000): one pass takes 1000 fifteen times,
     /// leaving 0. That is at least 10 chips with a remainder under 50, so it stops.
     /// </summary>
-    public void CreateChipCenter(int total, bool haveFadeIn) {
+    public void CreateChipCenter(int total, bool haveFadeIn = false) {
         if (total <= 0) {
             return;
         }
@@ -496,15 +496,15 @@ public class ChipManagerBase : FENRARIXBase {
         }
     }
 
-    protected IEnumerator PlaySoundMoveGroupSmall(float delay) {
+    protected IEnumerator PlaySoundMoveGroupSmall(float delay = 0f) {
         yield return new WaitForSeconds(delay);
         FENRARIXSoundManager.Instance.PlaySFX("SFX_chip bet small", false);
     }
-    protected IEnumerator PlaySoundMoveGroupMedium(float delay) {
+    protected IEnumerator PlaySoundMoveGroupMedium(float delay = 0f) {
         yield return new WaitForSeconds(delay);
         FENRARIXSoundManager.Instance.PlaySFX("SFX_chip bet medium", false);
     }
-    protected IEnumerator PlaySoundMoveGroupLarge(float delay) {
+    protected IEnumerator PlaySoundMoveGroupLarge(float delay = 0f) {
         yield return new WaitForSeconds(delay);
         FENRARIXSoundManager.Instance.PlaySFX("SFX_chip bet large", false);
     }

@@ -205,7 +205,7 @@ public class ChipUnit : MonoBehaviour
     /// <summary>
     /// A null itemBO falls back to the "chip_0" resource; chipRate is passed to both lookups.
     /// </summary>
-    public void SetChip(int chairNumber, int gamebleOrder, int takeOrder, Vector3 target, ItemBO itemBO, int chipRate, float delay, MoveMode moveMode, bool isShow = true)
+    public void SetChip(int chairNumber, int gamebleOrder, int takeOrder, Vector3 target, ItemBO itemBO, int chipRate, float delay, MoveMode moveMode = MoveMode.NORMAL, bool isShow = true)
     {
         targetPosition = target;
 

@@ -79,8 +79,8 @@ public class FENRARIXGameLobbyState : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike Disconnect() and OnFailed(), this path notifies the core manager, so a server-side
-    /// drop reaches the game logic.
+    /// Unlike Disconnect() and OnFailed(), this path notifies the core manager. The packet layer
+    /// calls it for a server-side drop and after a local Disconnect().
     /// </summary>
     public void OnDisconnected()
     {

@@ -12,6 +12,12 @@ public class FENRARIXGameRoomState : MonoBehaviour
     /// </summary>
     private enum State { DISCONNECTED, DISCONNECTING, CONNECTED, CONNECTING }
     private State _State;
+
+    /// <summary>
+    /// Server table state codes, as StateGame.GetTableType reads them (9 END, 10 WAIT_VJ_SUMMARY,
+    /// 11 SHOW_VJ_SUMMARY_TOTAL).
+    /// </summary>
+    public enum States { GAME_END_STATE = 9, WAIT_VJ_SUMMARY_TOTAL = 10, GAME_SHOW_SUMMARY_TOTAL = 11 }
     private FENRARIXRoomPacket _Packet;
     private FENRARIXCoreManager _CoreManager;
 
@@ -76,8 +82,8 @@ public class FENRARIXGameRoomState : MonoBehaviour
     }
 
     /// <summary>
-    /// Only a drop reported by the packet layer notifies the core manager. A local Disconnect()
-    /// does not raise OnRoomDisconnected through this path.
+    /// Reported by the packet layer both for a drop and after a local Disconnect(), and passed on
+    /// to the core manager.
     /// </summary>
     public void OnDisconnected()
     {

@@ -285,7 +285,7 @@ public static class FENRARIXHelper
     	return percent;
     }
 
-    public static string ConvertShortCurrency(int money, bool needDecimalRemain)
+    public static string ConvertShortCurrency(this int money, bool needDecimalRemain)
     {
         int result = money;
         float withdraw = 0.0f;
@@ -350,7 +350,7 @@ public static class FENRARIXHelper
         return convert_text;
     }
 
-    public static string ConvertShortCurrency(int money, int limit_legnth, bool needDecimalRemain)
+    public static string ConvertShortCurrency(int money, int digit = 4, bool toUpper = true)
     {
         bool negative = false;
         bool shorten = false;
@@ -363,9 +363,9 @@ public static class FENRARIXHelper
             result = Math.Abs(money);
         }
 
-        if (result.ToString().Length > limit_legnth)
+        if (result.ToString().Length > digit)
         {
-            return ConvertShortCurrency(money, needDecimalRemain);
+            return ConvertShortCurrency(money, toUpper);
         }
 
         if (negative)

@@ -365,13 +365,13 @@ public class FENRARIXSoundManager : MonoBehaviour
         }
     }
 
-    public void PlaySFX(string SoundName, bool loop = false)
+    public void PlaySFX(string SoundName, bool isLoop = false)
     {
         for (int i = 0; i < soundClips.Count; ++i)
         {
             if (soundClips[i].name == SoundName)
             {
-                PlaySFX(i, loop);
+                PlaySFX(i, isLoop);
                 return;
             }
         }

@@ -38,7 +38,10 @@ public class GameManager : MonoBehaviour {
     {
         TEST,
         COMMANDLINE,
-        NORMAL
+        NORMAL,
+        TESTING,
+        LOCAL,
+        TEST_CHARM
     };
 
     public RunModeType runMode = GameManager.RunModeType.NORMAL;

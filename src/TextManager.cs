@@ -137,7 +137,7 @@ public static class TextManager
 		}
 	}
 
-	public static void LoadAllText(Text[] _texts, TMP_Text[] _tmps)
+	public static void LoadAllText(Text[] _texts, TMP_Text[] _tmps = null)
 	{
 		if (_texts != null)
 		{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FENRARIXHelper = FENRARIX.Utility;
 using UnityEngine.UI;
 
 public class UI_PlayerLobby : UI_Page<UI_PlayerLobby>

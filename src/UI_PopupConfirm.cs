@@ -1,6 +1,5 @@
 using UnityEngine;
-using DGTutility = FENRARIX.Utility;
-using TextManager = FENRARIX.TextManager.FENRARIXTextManager;
+using DGTutility = FENRARIXHelper;
 using UnityEngine.UI;
 
 public class UI_PopupConfirm : UI_Page_BasicAnimation<UI_PopupConfirm>

@@ -409,7 +409,7 @@ public class VJChairManager : ChairManagerBase
         }
     }
 
-    public void ShowResult(ScoreCard scoreCard, float delay)
+    public void ShowResult(ScoreCard scoreCard, float delay = 0f)
     {
         if (scoreCard == null)
         {
@@ -433,7 +433,7 @@ public class VJChairManager : ChairManagerBase
         }
     }
 
-    public void ShowResult(List<ScoreCard> scoreCardList, float delay)
+    public void ShowResult(List<ScoreCard> scoreCardList, float delay = 0f)
     {
         foreach (ScoreCard scoreCard in scoreCardList)
         {

@@ -194,7 +194,7 @@ public class VJRoomCardUnit : MonoBehaviour
     /// <param name="card">reference data of Card script</param>
     /// <param name="frontCardSprite">reference FrontCard from SpriteContainer</param>
     /// <param name="openCard">Is opening card</param>
-    public void SetCard(Card card, Sprite frontCardSprite, bool openCard, bool onPlaySound = true)
+    public void SetCard(Card card, Sprite frontCardSprite, bool openCard = false, bool onPlaySound = true)
     {
         this.onPlaySound = onPlaySound;
         this.card = card;

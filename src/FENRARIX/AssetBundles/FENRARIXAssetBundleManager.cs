@@ -30,7 +30,7 @@ namespace FENRARIX.AssetBundles {
         public string assetName;
         public Action <AssetBundle, byte[]> callback;
 
-        public RequestLoadAssetBundle(string assetName, Action<AssetBundle, byte[]> callback) {
+        public RequestLoadAssetBundle(string assetName, Action<AssetBundle, byte[]> callback = null) {
             this.assetName = assetName;
             this.callback = callback;
         }

@@ -191,7 +191,7 @@ namespace FENRARIX.UI.ItemListPopup_Internal
             {
                 itemAmount.enabled = false;
             }
-            itemAmount.text = FENRARIX.Utility.ConvertCurrency(_itemAmount);
+            itemAmount.text = FENRARIXHelper.ConvertCurrency(_itemAmount);
         }
     }
 }

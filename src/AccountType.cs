@@ -1,0 +1,6 @@
+// How the player signed in; the name goes to analytics.
+public enum AccountType {
+	NOTHING,
+	GUEST,
+	FACEBOOK
+}

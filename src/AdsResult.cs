@@ -1,0 +1,7 @@
+// How a shown ad ended.
+public enum AdsResult {
+	Unknown,
+	Success,
+	Skip,
+	Fail
+}

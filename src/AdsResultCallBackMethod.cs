@@ -1,0 +1,2 @@
+// Told how a shown ad ended.
+public delegate void AdsResultCallBackMethod(AdsResult _result);

@@ -1,0 +1,2 @@
+// A callback told whether something succeeded.
+public delegate void BoolCallbackMethod(bool _result);

@@ -1,0 +1,2 @@
+// A callback with no result.
+public delegate void CallBackMethod();

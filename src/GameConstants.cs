@@ -1,0 +1,7 @@
+// Codes shared with the servers.
+public static class GameConstants {
+	// Alert ids of the server's alert packets.
+	public enum ALERT_TYPE {
+		MEMBER_NOT_PLAYING_OTHER_ROOM = 3
+	}
+}

@@ -1,0 +1,5 @@
+// The kind of an inbox letter.
+public enum InboxType {
+	Message,
+	Gift
+}

@@ -1,0 +1,6 @@
+// How an in-app purchase ended.
+public enum PurchaseResult {
+	Complete,
+	Fail,
+	NotFound
+}

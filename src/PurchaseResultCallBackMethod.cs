@@ -1,0 +1,2 @@
+// Told how an in-app purchase ended.
+public delegate void PurchaseResultCallBackMethod(PurchaseResult _result);

@@ -1,0 +1,6 @@
+// The kind of a reward.
+public enum RewardType {
+	CHIP,
+	GOLD,
+	ITEM
+}

@@ -1,0 +1,12 @@
+// Stands in for the engine: UnityEngine.JsonUtility, handed on to System.Text.Json with fields included.
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
+
+        public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }
+    }
+}

@@ -114,13 +114,13 @@ public static class GameConsole
         return null;
     }
 
-    // Hidden under a switched-off canvas: a page turns its canvas off instead of its GameObject,
-    // and the scene would hold the page's content under that canvas.
+    // Hidden under a switched-off page: a page (UI_Page) turns its `canvas` off instead of its
+    // GameObject, and the scene would hold the page's content under that canvas.
     static bool Shown(GameObject go)
     {
         for (Transform t = go.transform; t != null; t = t.parent)
             foreach (MonoBehaviour behaviour in t.GetComponents<MonoBehaviour>())
-                foreach (FieldInfo field in behaviour.GetType().GetFields(Members).Where(f => f.FieldType == typeof(Canvas)))
+                foreach (FieldInfo field in behaviour.GetType().GetFields(Members).Where(f => f.FieldType == typeof(Canvas) && f.Name == "canvas"))
                 {
                     Canvas canvas = field.GetValue(behaviour) as Canvas;
                     if (canvas != null && !canvas.enabled)

@@ -1,12 +1,14 @@
 // Stands in for the Unity player's scene files: for each scene name, the root components it holds
 // (SceneManager builds a scene from this table; nothing else of a scene is written).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.SceneManagement;
 
 public static class SceneTable
 {
     // Pages that every scene shows over its own screens.
-    static readonly Type[] popups = { typeof(UI_LoadingPage), typeof(UI_PopupConfirm), typeof(UI_PopupResultPage) };
+    static readonly Type[] popups = { typeof(UI_ClickBlocker), typeof(UI_LoadingPage), typeof(UI_PopupConfirm), typeof(UI_PopupResultPage) };
 
     public static SceneRoot[] Roots(string scene)
     {
@@ -14,7 +16,10 @@ public static class SceneTable
         {
             case "LoginScene":
                 return Make(popups, typeof(LoginManager), typeof(Version), typeof(UI_Login_PopupMenu), typeof(UI_CreateCharacter),
-                    typeof(AssetBundleLoader), typeof(DebugController));
+                    typeof(AssetBundleLoader), typeof(DebugController),
+                    // The managers kept across scenes by DontDestroyOnLoad start in the first scene.
+                    typeof(GameManager), typeof(FENRARIXSoundManager), typeof(AdsManager), typeof(AlertManager), typeof(AssetGameManager),
+                    typeof(FirebaseManager), typeof(IAPManager), typeof(GameAnalyticSlackBot), typeof(FENRARIX.AssetBundles.FENRARIXAssetBundleManager));
             case "LobbyScene":
                 return Make(popups, typeof(LobbyManager), typeof(UI_Lobby), typeof(UI_PlayerLobby), typeof(UI_VJLobby), typeof(UILobbyChannel),
                     typeof(UI_LobbyBackground), typeof(UI_RoomSearch), typeof(UI_CreateRoom), typeof(UI_BotttomMenu), typeof(UI_TopRightMenu),
@@ -40,6 +45,17 @@ public static class SceneTable
                 return Make(popups, typeof(TutorialInLobby), typeof(TutorialController), typeof(UI_TopRight_Tutorial_Lobby));
         }
         return new SceneRoot[0];
+    }
+
+    public static readonly string[] Names = { "LoginScene", "LobbyScene", "GamePlayScene", "VJGameplayScene", "ViewerVJScene", "TutorialLobbyScene" };
+    static HashSet<Type> roots;
+
+    // Whether the type is a root component of some scene.
+    public static bool IsRoot(Type type)
+    {
+        if (roots == null)
+            roots = new HashSet<Type>(Names.SelectMany(Roots).Select(r => r.type));
+        return roots.Contains(type);
     }
 
     static SceneRoot[] Make(Type[] shared, params Type[] own)

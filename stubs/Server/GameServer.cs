@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -154,8 +155,9 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Answers GET /bundles/PLATFORM/NAME: the manifest (NAME = PLATFORM) lists every bundle as a line
-    /// "bundle NAME HASH"; a bundle file is its own such line. GET /news/NAME gives a placeholder news image.
+    /// Answers GET /bundles/PLATFORM/NAME in the text format of the engine stand-in's AssetBundle: the manifest
+    /// (NAME = PLATFORM) lists every bundle as a line "bundle NAME HASH"; a bundle file is its own such line.
+    /// GET /news/NAME gives a placeholder news image.
     /// </summary>
     void ServeBundle(TcpClient client)
     {
@@ -173,11 +175,11 @@ public partial class GameServer
                 {
                     body = "";
                     foreach (string name in data.bundles)
-                        body += "bundle " + name + " " + data.bundleVersion + "\n";
+                        body += BundleLine(name);
                 }
                 else if (path.Length == 3 && path[0] == "bundles" && data.bundles.Contains(path[2]))
                 {
-                    body = "bundle " + path[2] + " " + data.bundleVersion + "\n";
+                    body = BundleLine(path[2]);
                 }
                 else if (path.Length == 2 && path[0] == "news")
                 {
@@ -191,6 +193,14 @@ public partial class GameServer
             }
             catch (IOException) { }
         }
+    }
+
+    /// <summary>
+    /// The line naming a bundle in the engine stand-in's bundle format; the hash follows the bundle version.
+    /// </summary>
+    string BundleLine(string name)
+    {
+        return "bundle " + name + " " + Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(name + " " + data.bundleVersion))) + "\n";
     }
 
     // ---- shared by the lobby and the rooms ----

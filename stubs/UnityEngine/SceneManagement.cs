@@ -75,7 +75,9 @@ namespace UnityEngine.SceneManagement
             var made = new List<Component>();
             foreach (SceneRoot e in SceneTable.Roots(name))
             {
-                made.Add(new GameObject(e.type.Name).AddRaw(e.type));
+                var g = new GameObject(e.type.Name);
+                g.placeholder = true;
+                made.Add(g.AddRaw(e.type));
                 foreach (var c in e.counts) s_Counts[c.Key] = c.Value;
             }
             s_Roots.AddRange(made);
@@ -99,12 +101,12 @@ namespace UnityEngine.SceneManagement
             return c;
         }
 
-        // The fields a scene file sets: public or [SerializeField], not [NonSerialized] or [HideInInspector].
+        // The fields a scene file sets: public or [SerializeField], not [NonSerialized].
         static IEnumerable<FieldInfo> Fields(Type t)
         {
             for (; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(HideInInspector), true))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                         yield return f;
         }
 
@@ -140,6 +142,9 @@ namespace UnityEngine.SceneManagement
             {
                 Component root = s_Roots.FirstOrDefault(r => !r.destroyed && t.IsInstanceOfType(r));
                 if (root != null) return root;
+                // Another scene's root (a manager, a page) is no part of this scene: the field
+                // holds it only where it lives on from an earlier scene.
+                if (SceneTable.IsRoot(t)) return Object.FindObjectOfType(t);
                 if (depth > MaxDepth || t.IsAbstract) return null;
                 if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t))
                 {

@@ -19,9 +19,9 @@ public static class SceneTable
                     typeof(AssetBundleLoader), typeof(DebugController),
                     // The managers kept across scenes by DontDestroyOnLoad start in the first scene.
                     typeof(GameManager), typeof(FENRARIXSoundManager), typeof(AdsManager), typeof(AlertManager), typeof(AssetGameManager),
-                    typeof(FirebaseManager), typeof(IAPManager), typeof(GameAnalyticSlackBot), typeof(FENRARIX.AssetBundles.FENRARIXAssetBundleManager));
+                    typeof(FirebaseManager), typeof(GameAnalyticSlackBot), typeof(FENRARIX.AssetBundles.FENRARIXAssetBundleManager));
             case "LobbyScene":
-                return Make(popups, typeof(LobbyManager), typeof(UI_Lobby), typeof(UI_PlayerLobby), typeof(UI_VJLobby), typeof(UILobbyChannel),
+                return Make(popups, typeof(IAPManager), typeof(LobbyManager), typeof(UI_Lobby), typeof(UI_PlayerLobby), typeof(UI_VJLobby), typeof(UILobbyChannel),
                     typeof(UI_LobbyBackground), typeof(UI_RoomSearch), typeof(UI_CreateRoom), typeof(UI_BotttomMenu), typeof(UI_TopRightMenu),
                     typeof(UIShop), typeof(UI_ItemPack), typeof(UIInventory), typeof(UI_OpenBoxAnimation), typeof(UIInbox), typeof(UIAchievement),
                     typeof(UI_DailyReward), typeof(UIAds), typeof(UI_PopupMoneyNotEnough), typeof(UILobbyPlayerProfile), typeof(UI_Option),
@@ -58,13 +58,9 @@ public static class SceneTable
         return roots.Contains(type);
     }
 
-    static SceneRoot[] Make(Type[] shared, params Type[] own)
+    // Each entry is a component type, or a SceneRoot where some of its lists are given a count.
+    static SceneRoot[] Make(Type[] shared, params object[] own)
     {
-        SceneRoot[] roots = new SceneRoot[own.Length + shared.Length];
-        for (int i = 0; i < own.Length; i++)
-            roots[i] = new SceneRoot(own[i]);
-        for (int i = 0; i < shared.Length; i++)
-            roots[own.Length + i] = new SceneRoot(shared[i]);
-        return roots;
+        return own.Select(o => o as SceneRoot ?? new SceneRoot((Type)o)).Concat(shared.Select(t => new SceneRoot(t))).ToArray();
     }
 }

@@ -74,7 +74,8 @@ public class AdsManager : MonoBehaviour
     }
 
     #region At Value Declaration
-    private const string setting_priorityFilePath = "https://config.example/PokdengLive/test/AdsPriority_Test";
+    // The ad networks' order is a config file; a setting moves it (the server stand-in serves one).
+    public static string setting_priorityFilePath = System.Environment.GetEnvironmentVariable("GAME_ADS_CONFIG_URL") ?? "http://127.0.0.1:7003/config/AdsPriority";
 
     [Header("Unity Ads")]
     [SerializeField] private string unityAds_androidGameId = "YOUR_UNITY_ADS_ANDROID_GAME_ID";

@@ -124,7 +124,8 @@ public class FENRARIXConnectionManager : MonoBehaviour
     {
         if (!FacebookSignIn.LogIn())
         {
-            onFacebookLoginFail?.Invoke(false);
+            // The sign-in fails only when no user signs in: the player cancelled it.
+            onFacebookLoginFail?.Invoke(true);
             return;
         }
         PlayerPrefs.SetInt(GameManager.KEYACCOUNTTYPEID, (int)AccountType.FACEBOOK);

@@ -186,6 +186,8 @@ public class LobbyManager : FENRARIXBase
             yield return null;
         }
 
+        // The room groups' config (create-room bets, each group's chip limit) ships with the game.
+        AssetGameManager.Instance.LoadRoomGroupConfig();
         UI_Page<UI_CreateRoom>.instance.Init(GM.roomGroupConfigList);
         UI_Page<UI_VJLobby>.instance.SetData(GM.vjRoomDataList);
 

@@ -9,7 +9,7 @@ public static class FacebookSignIn
 
     public static bool IsLoggedIn { get; private set; }
 
-    // Signs the test user in; fails when no user id is set.
+    // Signs the test user in; fails (as a cancelled sign-in) when no user id is set.
     public static bool LogIn()
     {
         IsLoggedIn = !string.IsNullOrEmpty(UserId);

@@ -105,10 +105,11 @@ public static class GameConsole
 
     static string TextOf(GameObject go)
     {
-        UnityEngine.UI.Text text = go.GetComponent<UnityEngine.UI.Text>();
+        // Only what the object holds: GetComponent on a blank placeholder would add a blank one.
+        UnityEngine.UI.Text text = go.GetComponents<UnityEngine.UI.Text>().FirstOrDefault();
         if (text != null && text.enabled)
             return text.text;
-        TMPro.TMP_Text tmp = go.GetComponent<TMPro.TMP_Text>();
+        TMPro.TMP_Text tmp = go.GetComponents<TMPro.TMP_Text>().FirstOrDefault();
         if (tmp != null && tmp.enabled)
             return tmp.text;
         return null;
@@ -120,9 +121,9 @@ public static class GameConsole
     {
         for (Transform t = go.transform; t != null; t = t.parent)
             foreach (MonoBehaviour behaviour in t.GetComponents<MonoBehaviour>())
-                foreach (FieldInfo field in behaviour.GetType().GetFields(Members).Where(f => f.FieldType == typeof(Canvas) && f.Name == "canvas"))
+                for (System.Type type = behaviour.GetType(); type != null; type = type.BaseType)
                 {
-                    Canvas canvas = field.GetValue(behaviour) as Canvas;
+                    Canvas canvas = type.GetField("canvas", Members | BindingFlags.DeclaredOnly)?.GetValue(behaviour) as Canvas;
                     if (canvas != null && !canvas.enabled)
                         return false;
                 }

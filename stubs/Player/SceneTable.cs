@@ -1,6 +1,7 @@
 // Stands in for the Unity player's scene files: for each scene name, the root components it holds
 // (SceneManager builds a scene from this table; nothing else of a scene is written).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
@@ -9,40 +10,65 @@ public static class SceneTable
 {
     // Pages that every scene shows over its own screens.
     static readonly Type[] popups = { typeof(UI_ClickBlocker), typeof(UI_LoadingPage), typeof(UI_PopupConfirm), typeof(UI_PopupResultPage) };
+    // The shop's four top and four right tabs.
+    static readonly (string, int)[] shopTabs = { ("UIShop.topMenu_Parent", 4), ("UIShop.topMenu_Buttons", 4), ("UIShop.topMenu_Buttons_Text", 4), ("UIShop.topMenu_Arrow", 4),
+        ("UIShop.rightMenu_Parent", 4), ("UIShop.rightMenu_Buttons", 4), ("UIShop.rightMenu_Buttons_Text", 4), ("UIShop.rightMenu_Buttons_Animator", 4) };
 
     public static SceneRoot[] Roots(string scene)
     {
         switch (scene)
         {
             case "LoginScene":
-                return Make(popups, typeof(LoginManager), typeof(Version), typeof(UI_Login_PopupMenu), typeof(UI_CreateCharacter),
+                return Make(popups, typeof(LoginManager), typeof(Version),
+                    // The login menu sits in the login button canvas that LoginManager hides, and shows again after a failure.
+                    new SceneRoot(typeof(UI_Login_PopupMenu)) { setup = c => c.transform.SetParent(((UnityEngine.GameObject)typeof(LoginManager).GetField("ui_LoginButtonCanvasGameObject",
+                        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<LoginManager>())).transform) },
+                    typeof(UI_CreateCharacter),
                     typeof(AssetBundleLoader), typeof(DebugController),
                     // The managers kept across scenes by DontDestroyOnLoad start in the first scene.
-                    typeof(GameManager), typeof(FENRARIXSoundManager), typeof(AdsManager), typeof(AlertManager), typeof(AssetGameManager),
+                    typeof(GameManager), typeof(FENRARIXSoundManager), typeof(AdsManager), new SceneRoot(typeof(AlertManager)) { setup = c => ((AlertManager)c).topNotic_txt.transform.SetParent(((AlertManager)c).topNotification) }, typeof(AssetGameManager),
                     typeof(FirebaseManager), typeof(GameAnalyticSlackBot), typeof(FENRARIX.AssetBundles.FENRARIXAssetBundleManager));
             case "LobbyScene":
-                return Make(popups, typeof(IAPManager), typeof(LobbyManager), typeof(UI_Lobby), typeof(UI_PlayerLobby), typeof(UI_VJLobby), typeof(UILobbyChannel),
-                    typeof(UI_LobbyBackground), typeof(UI_RoomSearch), typeof(UI_CreateRoom), typeof(UI_BotttomMenu), typeof(UI_TopRightMenu),
-                    typeof(UIShop), typeof(UI_ItemPack), typeof(UIInventory), typeof(UI_OpenBoxAnimation), typeof(UIInbox), typeof(UIAchievement),
-                    typeof(UI_DailyReward), typeof(UIAds), typeof(UI_PopupMoneyNotEnough), typeof(UILobbyPlayerProfile), typeof(UI_Option),
+                return Make(popups, typeof(IAPManager), typeof(LobbyManager), typeof(UI_Lobby),
+                    new SceneRoot(typeof(UI_PlayerLobby), ("UI_PlayerLobby.ui_GroupButton_Parents", 4), ("UI_PlayerLobby.ui_GroupButton0_Images", 1), ("UI_PlayerLobby.ui_GroupButton1_Images", 1),
+                        ("UI_PlayerLobby.ui_GroupButton2_Images", 1), ("UI_PlayerLobby.ui_GroupButton3_Images", 1), ("UI_PlayerLobby.rightMenu_Buttons_Animator", 4), ("UI_PlayerLobby.rightMenu_Buttons", 4)),
+                    new SceneRoot(typeof(UI_VJLobby), ("UI_VJLobby.ui_SortButtonParent", 3), ("UI_VJLobby.ui_SortButton", 3), ("UI_VJLobby.ui_SortButton_Image", 3),
+                        ("UI_VJLobby.rightMenu_Buttons_Animator", 3), ("UI_VJLobby.rightMenu_Buttons", 3)), typeof(UILobbyChannel),
+                    typeof(UI_LobbyBackground), typeof(UI_RoomSearch), typeof(UI_CreateRoom),
+                    new SceneRoot(typeof(UI_BotttomMenu)) { values = { { "bottomMenuList", new[] { "ui_achievement", "ui_shop", "quick_play", "ui_inbox", "ui_inventory" } } } }, typeof(UI_TopRightMenu),
+                    new SceneRoot(typeof(UIShop), ("UIShop.topMenu_Parent", 4), ("UIShop.topMenu_Buttons", 4), ("UIShop.topMenu_Buttons_Text", 4), ("UIShop.topMenu_Arrow", 4),
+                        ("UIShop.rightMenu_Parent", 4), ("UIShop.rightMenu_Buttons", 4), ("UIShop.rightMenu_Buttons_Text", 4), ("UIShop.rightMenu_Buttons_Animator", 4)),
+                    new SceneRoot(typeof(UI_ItemPack), ("UI_ItemPack.ui_ItemList_ItemScript", 6)),
+                    new SceneRoot(typeof(UIInventory), ("UIInventory.topMenu_Buttons", 3), ("UIInventory.topMenu_Buttons_Text", 3), ("UIInventory.rightMenu_Buttons_Animator", 4),
+                        ("UIInventory.rightMenu_Buttons_Parent", 4), ("UIInventory.rightMenu_Buttons", 4), ("UIInventory.rightMenu_Buttons_Text", 4)), typeof(UI_OpenBoxAnimation), typeof(UIInbox), typeof(UIAchievement),
+                    new SceneRoot(typeof(UI_DailyReward), ("UI_DailyReward.ui_RewardItems", 8)), new SceneRoot(typeof(UIAds), ("UIAds.uiAdsItems", 3)), typeof(UI_PopupMoneyNotEnough), typeof(UILobbyPlayerProfile), typeof(UI_Option),
                     typeof(UI_Tutorial), typeof(UIDailyMission), typeof(UI_Description), typeof(UI_PopupItemList), typeof(UICreateVJRoom));
             case "GamePlayScene":
-                return Make(popups, typeof(GamePlayManager), typeof(ChairManager), typeof(CardManager), typeof(ChipManager), typeof(CharmManager),
-                    typeof(WheelFortuneManager), typeof(Version), typeof(ThrowActionManager), typeof(UIWheelofFortunePopup), typeof(UIBuyin),
+                return Make(popups, typeof(GamePlayManager), new SceneRoot(typeof(ChairManager), ("ChairManager.chairsMember", 9), ("ChairManager.normalNodePosition", 9)),
+                    new SceneRoot(typeof(CardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
+                    new SceneRoot(typeof(ChipManager), ("ChipManager.chipSlideObjs", 31), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9)), typeof(CharmManager),
+                    typeof(WheelFortuneManager), typeof(Version), typeof(ThrowActionManager), new SceneRoot(typeof(UIWheelofFortunePopup)) { name = "WheelofFortuneRewardPopup" }, typeof(UIBuyin),
                     typeof(UIResultPanel), typeof(UIPlayerProfile), typeof(UIMenuOption), typeof(UIMenuAction), typeof(UIMenuCharm), typeof(UIChat),
-                    typeof(UIShopAutoBuy), typeof(UIShop), typeof(UI_PopupMoneyNotEnough), typeof(UI_Tutorial));
+                    typeof(UIShopAutoBuy), new SceneRoot(typeof(UIShop), shopTabs), typeof(UI_PopupMoneyNotEnough), typeof(UI_Tutorial));
             case "VJGameplayScene":
-                return Make(popups, typeof(VJGameplayManager), typeof(VJChairManager), typeof(VJChipManager), typeof(VJCardManager),
-                    typeof(VJGiftManager), typeof(VJGiftPopup), typeof(UICreateVJRoom), typeof(UMenuVJHistoryPanel), typeof(UIMenuVJTopdonatePlayerRank),
+                return Make(popups, typeof(VJGameplayManager), new SceneRoot(typeof(VJChairManager), ("VJChairManager.chairUnits", 8),
+                        ("ResultPopupUnit.lifes_sprite", 3), ("ResultPopupUnit.doubles_small_sp", 3), ("ResultPopupUnit.doubles_big_sp", 3)),
+                    new SceneRoot(typeof(VJChipManager), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9), ("ChipManagerBase.chipsSprite", 8)),
+                    new SceneRoot(typeof(VJCardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
+                    new SceneRoot(typeof(VJGiftManager), ("VJGiftManager.targetsPos", 4)), typeof(VJGiftPopup), typeof(UICreateVJRoom), typeof(UMenuVJHistoryPanel), typeof(UIMenuVJTopdonatePlayerRank),
                     typeof(UIResultPanel), typeof(UIVJResultCloseRoom), typeof(UIVJOption));
             case "ViewerVJScene":
-                return Make(popups, typeof(ViewerManager), typeof(PlayerChallengeVJManager), typeof(VJChairManager), typeof(VJChipManager),
-                    typeof(VJCardManager), typeof(VJMyCardManager), typeof(VJMyChairManager), typeof(VJMyChipManager), typeof(StreamingManager),
-                    typeof(TopDonateManager), typeof(TutorialController), typeof(UIViewerGameResultPopup), typeof(UIViewVJProfile), typeof(UIMenuGift),
-                    typeof(VJGiftManager), typeof(VJGiftPopup), typeof(UIResultCloseRoom), typeof(UIMenuOption), typeof(UIShopAutoBuy), typeof(UIShop),
+                return Make(popups, typeof(ViewerManager), typeof(PlayerChallengeVJManager), new SceneRoot(typeof(VJChairManager), ("VJChairManager.chairUnits", 8),
+                        ("ResultPopupUnit.lifes_sprite", 3), ("ResultPopupUnit.doubles_small_sp", 3), ("ResultPopupUnit.doubles_big_sp", 3)),
+                    new SceneRoot(typeof(VJChipManager), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9)),
+                    new SceneRoot(typeof(VJCardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
+                    new SceneRoot(typeof(VJMyCardManager), ("VJMyCardManager.cards", 3)), new SceneRoot(typeof(VJMyChairManager), ("VJMyChairManager.doubles_big_sp", 3)), typeof(VJMyChipManager), typeof(StreamingManager),
+                    typeof(TopDonateManager), Tutorial("inVJGameplay", 20, () => UnityEngine.Object.FindObjectOfType<PlayerChallengeVJManager>().OnFinishedPopupTutorial(), null), typeof(UIViewerGameResultPopup), typeof(UIViewVJProfile), typeof(UIMenuGift),
+                    new SceneRoot(typeof(VJGiftManager), ("VJGiftManager.targetsPos", 4)), typeof(VJGiftPopup), typeof(UIResultCloseRoom), typeof(UIMenuOption), typeof(UIShopAutoBuy), new SceneRoot(typeof(UIShop), shopTabs),
                     typeof(UI_Tutorial));
             case "TutorialLobbyScene":
-                return Make(popups, typeof(TutorialInLobby), typeof(TutorialController), typeof(UI_TopRight_Tutorial_Lobby));
+                return Make(popups, typeof(TutorialInLobby), Tutorial("inLobby", 5, null, () => UnityEngine.Object.FindObjectOfType<TutorialInLobby>().EndTutorial()),
+                    typeof(UI_TopRight_Tutorial_Lobby));
         }
         return new SceneRoot[0];
     }
@@ -56,6 +82,34 @@ public static class SceneTable
         if (roots == null)
             roots = new HashSet<Type>(Names.SelectMany(Roots).Select(r => r.type));
         return roots.Contains(type);
+    }
+
+    // A tutorial's guided pages: page i holds text i, a page shown lets the next tap through, and skip runs the
+    // scene's handler.
+    static SceneRoot Tutorial(string mode, int pages, UnityEngine.Events.UnityAction shown, UnityEngine.Events.UnityAction skip)
+    {
+        return new SceneRoot(typeof(TutorialController), ("TutorialController.texts", 5), ("TutorialController.tutorialPages", pages), ("TutorialPage.showObjects", 1))
+        {
+            values = { { mode, true } },
+            setup = c =>
+            {
+                TutorialController t = (TutorialController)c;
+                for (int i = 0; i < pages; i++)
+                {
+                    if (i < t.texts.Length) t.texts[i].transform.SetParent(t.tutorialPages[i].showObjects[0].tutorialObject.transform);
+                    t.tutorialPages[i].onShow.AddListener(() => t.StartCoroutine(Shown(t, shown)));
+                }
+                if (skip != null) t.onSkipEvent.AddListener(skip);
+            }
+        };
+    }
+
+    // A page's show animation, whose end reports the page shown.
+    static IEnumerator Shown(TutorialController t, UnityEngine.Events.UnityAction shown)
+    {
+        yield return new UnityEngine.WaitForSeconds(0.5f);
+        t.OnShowed();
+        if (shown != null) shown();
     }
 
     // Each entry is a component type, or a SceneRoot where some of its lists are given a count.

@@ -157,7 +157,7 @@ public partial class GameServer
     /// <summary>
     /// Answers GET /bundles/PLATFORM/NAME in the text format of the engine stand-in's AssetBundle: the manifest
     /// (NAME = PLATFORM) lists every bundle as a line "bundle NAME HASH"; a bundle file is its own such line.
-    /// GET /news/NAME gives a placeholder news image.
+    /// GET /news/NAME gives a placeholder news image; GET /config/AdsPriority the ad networks' order (adsConfig).
     /// </summary>
     void ServeBundle(TcpClient client)
     {
@@ -184,6 +184,10 @@ public partial class GameServer
                 else if (path.Length == 2 && path[0] == "news")
                 {
                     body = "placeholder image " + path[1];
+                }
+                else if (path.Length == 2 && path[0] == "config" && path[1] == "AdsPriority")
+                {
+                    body = data.adsConfig.GetRawText();
                 }
                 byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
                 string head = (body == null ? "HTTP/1.1 404 Not Found" : "HTTP/1.1 200 OK") + "\r\nContent-Type: application/octet-stream\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n";
@@ -456,6 +460,7 @@ public partial class GameServer
         public List<News> news;
         public List<Reward> ads;
         public List<int> wheel;
+        public System.Text.Json.JsonElement adsConfig;
     }
 
     class Timers

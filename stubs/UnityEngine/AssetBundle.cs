@@ -2,7 +2,8 @@
 // is a blank placeholder of the type asked for, named as asked. A bundle file here is plain UTF-8 text, one
 // entry a line (other lines are ignored):
 //   bundle NAME HASH   - a bundle and its 32-digit hex hash, listed by the manifest that this file holds
-//                        (LoadAsset<AssetBundleManifest>(anyName) gives it)
+//                        (LoadAsset<AssetBundleManifest>(anyName) gives it); a file of one such line is that
+//                        bundle, whose name is NAME
 //   asset NAME         - an asset the bundle holds; LoadAllAssets(type) gives one blank asset of that type for each
 using System;
 using System.Collections.Generic;
@@ -27,13 +28,15 @@ namespace UnityEngine
                 if (p.Length >= 3 && p[0] == "bundle") b.m_Bundles.Add(new[] { p[1], p[2] });
                 else if (p.Length >= 2 && p[0] == "asset") b.m_Assets.Add(p[1]);
             }
+            // A file of one bundle is that bundle and bears its name; a manifest's is given by its file.
+            if (b.m_Bundles.Count == 1) b.name = b.m_Bundles[0][0];
             return b;
         }
         public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             AssetBundle b = LoadFromMemory(File.ReadAllBytes(path));
-            b.name = Path.GetFileName(path);
+            if (string.IsNullOrEmpty(b.name)) b.name = Path.GetFileName(path);
             return b;
         }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)

@@ -63,7 +63,9 @@ namespace UnityEngine
         // Destroys every object, DontDestroyOnLoad ones too, and sets the clock back (for tests).
         public static void Reset()
         {
-            foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
+            // Objects that OnDestroy messages make on the way (lazy managers) go too, or they would live on unseen.
+            for (int pass = 0; pass < 10 && objects.Count > 0; pass++)
+                foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear(); delayedDestroy.Clear();
             Time.frames = 0;
             inFrame = false;

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -16,7 +17,9 @@ namespace UnityEngine
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
                 return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-            if (systemTypeInstance == typeof(Object) || systemTypeInstance.IsAbstract) return null;
+            // An untyped load (src's GetPrefab) is of a prefab.
+            if (systemTypeInstance == typeof(Object)) systemTypeInstance = typeof(GameObject);
+            if (systemTypeInstance.IsAbstract) return null;
             return Blank(systemTypeInstance, Path.GetFileName(path));
         }
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
@@ -34,6 +37,11 @@ namespace UnityEngine
             }
             Object o = (Object)EngineLoop.Blank(type);
             o.name = name;
+            // An empty asset, as the engine loads one: its serialized arrays and lists are empty, not null.
+            for (Type t = type; t != typeof(Object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.GetValue(o) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))))
+                        f.SetValue(o, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             return o;
         }
     }

@@ -13,6 +13,12 @@ public class SceneRoot
 {
     public Type type;
     public Dictionary<string, int> counts = new Dictionary<string, int>();
+    // Values the scene file gives the root's own fields (field name -> value), e.g. a list of menu keys.
+    public Dictionary<string, object> values = new Dictionary<string, object>();
+    // The root GameObject's name where the scene's differs from the type's (code finds it by name).
+    public string name;
+    // What else the scene file wires, run on the filled root before Awake (its events' listeners, where a child sits).
+    public Action<Component> setup;
 
     public SceneRoot(Type type, params (string field, int count)[] counts)
     {
@@ -73,15 +79,18 @@ namespace UnityEngine.SceneManagement
             }
             s_Active = name;
             var made = new List<Component>();
-            foreach (SceneRoot e in SceneTable.Roots(name))
+            SceneRoot[] table = SceneTable.Roots(name);
+            foreach (SceneRoot e in table)
             {
-                var g = new GameObject(e.type.Name);
+                var g = new GameObject(e.name ?? e.type.Name);
                 g.placeholder = true;
                 made.Add(g.AddRaw(e.type));
+                foreach (var v in e.values) e.type.GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(made[made.Count - 1], v.Value);
                 foreach (var c in e.counts) s_Counts[c.Key] = c.Value;
             }
             s_Roots.AddRange(made);
             foreach (Component c in made) Fill(c, c.gameObject, 0);
+            for (int i = 0; i < made.Count; i++) if (table[i].setup != null) table[i].setup(made[i]);
             foreach (Component c in made) GameObject.Activate(c.gameObject);
             foreach (AsyncOperation op in s_PendingOps) op.Done();
             s_PendingOps.Clear();
@@ -97,7 +106,8 @@ namespace UnityEngine.SceneManagement
         {
             Component c = g.AddRaw(type);
             Fill(c, g, depth);
-            if (c is MonoBehaviour && g.activeInHierarchy) EngineLoop.Wake((MonoBehaviour)c);
+            // The blank children that Fill made wake with it, as a prefab's do.
+            if (g.activeInHierarchy) GameObject.Activate(g);
             return c;
         }
 
@@ -116,9 +126,10 @@ namespace UnityEngine.SceneManagement
             foreach (FieldInfo f in Fields(target.GetType()))
             {
                 object v = f.GetValue(target);
-                if (v is Object ? (Object)v != null : v != null) continue;
                 int count;
                 if (!s_Counts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out count)) s_Counts.TryGetValue(target.GetType().Name + "." + f.Name, out count);
+                // A list that the scene gives a count replaces the field's own empty one, as the scene file's data would.
+                if ((v is Object ? (Object)v != null : v != null) && !(count > 0 && v is IList && ((IList)v).Count == 0)) continue;
                 v = Make(f.FieldType, f.Name, owner, depth + 1, count);
                 if (v != null) f.SetValue(target, v);
             }
@@ -148,9 +159,8 @@ namespace UnityEngine.SceneManagement
                 if (depth > MaxDepth || t.IsAbstract) return null;
                 if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t))
                 {
-                    Object asset = (Object)EngineLoop.Blank(t);
-                    asset.name = name;
-                    return asset;
+                    // A data asset the scene holds ships as a file under Resources named after the field.
+                    return Resources.Load(name, t) ?? Resources.Blank(t, name);
                 }
                 var g = new GameObject(name);
                 g.placeholder = true;
@@ -161,7 +171,8 @@ namespace UnityEngine.SceneManagement
                 Fill(c, g, depth);
                 return c;
             }
-            if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System") && depth <= MaxDepth)
+            if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System")
+                && (depth <= MaxDepth || typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(t))) // a serialized event is never null
             {
                 object o = EngineLoop.Blank(t);
                 Fill(o, owner, depth);

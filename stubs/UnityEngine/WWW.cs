@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_Bundle == null && isDone && m_Error == null) { m_Bundle = AssetBundle.LoadFromMemory(m_Bytes); m_Bundle.name = url; }
+                if (m_Bundle == null && isDone && m_Error == null) { m_Bundle = AssetBundle.LoadFromMemory(m_Bytes); if (string.IsNullOrEmpty(m_Bundle.name)) m_Bundle.name = url.Substring(url.LastIndexOf('/') + 1); }
                 return m_Bundle;
             }
         }

@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    // Not abstract here, so that a scene's TMP_Text field gets a text as the scene's TextMeshProUGUI would.
+    public class TMP_Text : MaskableGraphic
     {
         string m_Text = "";
         TMP_FontAsset m_Font;

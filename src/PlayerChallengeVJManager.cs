@@ -2070,6 +2070,8 @@ public class PlayerChallengeVJManager : GameplayManagerBase
     private void OnGameResult(GameRoomDataBO gameRoomDataBO)
     {
         PhaseResult(gameRoomDataBO);
+        // The tutorial has no server to send the summary that follows the result.
+        if (GM.inTutorial) OnShowSummaryTotal(gameRoomDataBO);
     }
 
     private void OnShowSummaryTotal(GameRoomDataBO gameRoomDataBO)

@@ -164,6 +164,9 @@ public class VJGameplayManager : GameplayManagerBase {
         LobbyManager.DestroyLobby();
         UI_LoadingPage.ClosePage();
         FENRARIXSoundManager.Instance.StopMusic();
+        // The host comes here without passing the lobby, which loads the room groups' config
+        // (the create form's bets and the table theme) for everyone else.
+        AssetGameManager.Instance.LoadRoomGroupConfig();
 
         // When creating a room, the creation form opens. When re-entering a room, the cached
         // status is applied, data is requested, and the cached room snapshot is replayed through
@@ -1536,9 +1539,10 @@ public class VJGameplayManager : GameplayManagerBase {
     }
 
     private void OnResultVJCloseRoom(VJRoomBO vjRoomBO) {
-        // The host's uid is written into the received object before it is passed to the close-room
-        // panel.
+        // The host's uid and room id (the totals carry neither) are written into the received
+        // object before it is passed to the close-room panel.
         vjRoomBO.vj_uid = GM.Me.uid;
+        vjRoomBO.room_id = GM.gameplayRoomBO.room_id;
         uiResultCloseRoom.SetData(vjRoomBO);
         uiResultCloseRoom.Open();
     }

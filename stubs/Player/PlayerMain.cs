@@ -39,6 +39,8 @@ public static class PlayerMain
                 break;
             long start = Environment.TickCount64;
             EngineLoop.Step();
+            if (Application.quitRequested)
+                break;
             int rest = (int)(EngineLoop.FixedStep * 1000f) - (int)(Environment.TickCount64 - start);
             if (rest > 0)
                 Thread.Sleep(rest);

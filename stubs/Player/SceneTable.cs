@@ -14,6 +14,11 @@ public static class SceneTable
     static readonly (string, int)[] shopTabs = { ("UIShop.topMenu_Parent", 4), ("UIShop.topMenu_Buttons", 4), ("UIShop.topMenu_Buttons_Text", 4), ("UIShop.topMenu_Arrow", 4),
         ("UIShop.rightMenu_Parent", 4), ("UIShop.rightMenu_Buttons", 4), ("UIShop.rightMenu_Buttons_Text", 4), ("UIShop.rightMenu_Buttons_Animator", 4) };
 
+    // The lobby's clips that end with a call (state -> method): a letter's gift mark, an achievement's reward pop and
+    // icon refresh, the daily wheel's opening (its button shows), result and closing.
+    static readonly (string, string)[] lobbyClipEnds = { ("Click", "FinishAnimation"), ("Pop", "OnClickAnimationFinish"), ("Refresh", "ReloadData"),
+        ("popup", "EditorAPI_ShowButton"), ("result", "EditorAPI_OnRewardAnimationFinish"), ("close", "EditorAPI_OnCloseAnimationFinish") };
+
     public static SceneRoot[] Roots(string scene)
     {
         switch (scene)
@@ -29,6 +34,7 @@ public static class SceneTable
                     typeof(GameManager), typeof(FENRARIXSoundManager), typeof(AdsManager), new SceneRoot(typeof(AlertManager)) { setup = c => ((AlertManager)c).topNotic_txt.transform.SetParent(((AlertManager)c).topNotification) }, typeof(AssetGameManager),
                     typeof(FirebaseManager), typeof(GameAnalyticSlackBot), typeof(FENRARIX.AssetBundles.FENRARIXAssetBundleManager));
             case "LobbyScene":
+                foreach (var clip in lobbyClipEnds) UnityEngine.Animator.ClipEnds[clip.Item1] = clip.Item2;
                 return Make(popups, typeof(IAPManager), typeof(LobbyManager), typeof(UI_Lobby),
                     new SceneRoot(typeof(UI_PlayerLobby), ("UI_PlayerLobby.ui_GroupButton_Parents", 4), ("UI_PlayerLobby.ui_GroupButton0_Images", 1), ("UI_PlayerLobby.ui_GroupButton1_Images", 1),
                         ("UI_PlayerLobby.ui_GroupButton2_Images", 1), ("UI_PlayerLobby.ui_GroupButton3_Images", 1), ("UI_PlayerLobby.rightMenu_Buttons_Animator", 4), ("UI_PlayerLobby.rightMenu_Buttons", 4)),
@@ -36,13 +42,14 @@ public static class SceneTable
                         ("UI_VJLobby.rightMenu_Buttons_Animator", 3), ("UI_VJLobby.rightMenu_Buttons", 3)), typeof(UILobbyChannel),
                     typeof(UI_LobbyBackground), typeof(UI_RoomSearch), typeof(UI_CreateRoom),
                     new SceneRoot(typeof(UI_BotttomMenu)) { values = { { "bottomMenuList", new[] { "ui_achievement", "ui_shop", "quick_play", "ui_inbox", "ui_inventory" } } } }, typeof(UI_TopRightMenu),
-                    new SceneRoot(typeof(UIShop), ("UIShop.topMenu_Parent", 4), ("UIShop.topMenu_Buttons", 4), ("UIShop.topMenu_Buttons_Text", 4), ("UIShop.topMenu_Arrow", 4),
-                        ("UIShop.rightMenu_Parent", 4), ("UIShop.rightMenu_Buttons", 4), ("UIShop.rightMenu_Buttons_Text", 4), ("UIShop.rightMenu_Buttons_Animator", 4)),
+                    new SceneRoot(typeof(UIShop), shopTabs),
                     new SceneRoot(typeof(UI_ItemPack), ("UI_ItemPack.ui_ItemList_ItemScript", 6)),
                     new SceneRoot(typeof(UIInventory), ("UIInventory.topMenu_Buttons", 3), ("UIInventory.topMenu_Buttons_Text", 3), ("UIInventory.rightMenu_Buttons_Animator", 4),
-                        ("UIInventory.rightMenu_Buttons_Parent", 4), ("UIInventory.rightMenu_Buttons", 4), ("UIInventory.rightMenu_Buttons_Text", 4)), typeof(UI_OpenBoxAnimation), typeof(UIInbox), typeof(UIAchievement),
+                        ("UIInventory.rightMenu_Buttons_Parent", 4), ("UIInventory.rightMenu_Buttons", 4), ("UIInventory.rightMenu_Buttons_Text", 4)), typeof(UI_OpenBoxAnimation),
+                    new SceneRoot(typeof(UIInbox)) { setup = c => SnapPages(((UIInbox)c).scrollRectSnap, ((UIInbox)c).NewsScrollRect_OnValueChange) }, typeof(UIAchievement),
                     new SceneRoot(typeof(UI_DailyReward), ("UI_DailyReward.ui_RewardItems", 8)), new SceneRoot(typeof(UIAds), ("UIAds.uiAdsItems", 3)), typeof(UI_PopupMoneyNotEnough), typeof(UILobbyPlayerProfile), typeof(UI_Option),
-                    typeof(UI_Tutorial), typeof(UIDailyMission), typeof(UI_Description), typeof(UI_PopupItemList), typeof(UICreateVJRoom));
+                    new SceneRoot(typeof(UI_Tutorial)) { setup = c => SnapPages((ScrollRectSnap)typeof(UI_Tutorial).GetField("ui_ScrollRectSnap",
+                        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c), ((UI_Tutorial)c).TutorialScroller_OnValueChange) }, typeof(UIDailyMission), typeof(UI_Description), typeof(UI_PopupItemList), typeof(UICreateVJRoom));
             case "GamePlayScene":
                 return Make(popups, typeof(GamePlayManager), new SceneRoot(typeof(ChairManager), ("ChairManager.chairsMember", 9), ("ChairManager.normalNodePosition", 9)),
                     new SceneRoot(typeof(CardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
@@ -58,16 +65,24 @@ public static class SceneTable
                     new SceneRoot(typeof(VJGiftManager), ("VJGiftManager.targetsPos", 4)), typeof(VJGiftPopup), typeof(UICreateVJRoom), typeof(UMenuVJHistoryPanel), typeof(UIMenuVJTopdonatePlayerRank),
                     typeof(UIResultPanel), typeof(UIVJResultCloseRoom), typeof(UIVJOption));
             case "ViewerVJScene":
-                return Make(popups, typeof(ViewerManager), typeof(PlayerChallengeVJManager), new SceneRoot(typeof(VJChairManager), ("VJChairManager.chairUnits", 8),
+                return Make(popups, typeof(ViewerManager),
+                    // The "your turn" popup's clip ends with its Finished event.
+                    new SceneRoot(typeof(PlayerChallengeVJManager)) { setup = c => { AnimatorEvent a = ((PlayerChallengeVJManager)c).yourQueue_animevnt; a.onShowEvent.AddListener(() => a.Invoke("Finished", 1f)); } },
+                    new SceneRoot(typeof(VJChairManager), ("VJChairManager.chairUnits", 8),
                         ("ResultPopupUnit.lifes_sprite", 3), ("ResultPopupUnit.doubles_small_sp", 3), ("ResultPopupUnit.doubles_big_sp", 3)),
-                    new SceneRoot(typeof(VJChipManager), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9)),
+                    new SceneRoot(typeof(VJChipManager), ("VJChipManager.chipSlideObjs", 31), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9)),
                     new SceneRoot(typeof(VJCardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
                     new SceneRoot(typeof(VJMyCardManager), ("VJMyCardManager.cards", 3)), new SceneRoot(typeof(VJMyChairManager), ("VJMyChairManager.doubles_big_sp", 3)), typeof(VJMyChipManager), typeof(StreamingManager),
-                    typeof(TopDonateManager), Tutorial("inVJGameplay", 20, () => UnityEngine.Object.FindObjectOfType<PlayerChallengeVJManager>().OnFinishedPopupTutorial(), null), typeof(UIViewerGameResultPopup), typeof(UIViewVJProfile), typeof(UIMenuGift),
+                    typeof(TopDonateManager), Tutorial("inVJGameplay", 13, () => UnityEngine.Object.FindObjectOfType<PlayerChallengeVJManager>().OnFinishedPopupTutorial(), null, 2, 4, 11, 7, 13),
+                    // The result popup holds its texts, and a win it has shown calls the tutorial on.
+                    new SceneRoot(typeof(UIViewerGameResultPopup)) { setup = c => { UIViewerGameResultPopup p = (UIViewerGameResultPopup)c;
+                        foreach (UnityEngine.Component t in new UnityEngine.Component[] { p.head_result_txt, p.resultTotal_txt, p.tax_txt }) t.transform.SetParent(p.mainContent.transform);
+                        p._onShow.AddListener(() => UnityEngine.Object.FindObjectOfType<PlayerChallengeVJManager>().CallbackFormTutorialResultPanel()); } },
+                    typeof(UIViewVJProfile), typeof(UIMenuGift),
                     new SceneRoot(typeof(VJGiftManager), ("VJGiftManager.targetsPos", 4)), typeof(VJGiftPopup), typeof(UIResultCloseRoom), typeof(UIMenuOption), typeof(UIShopAutoBuy), new SceneRoot(typeof(UIShop), shopTabs),
                     typeof(UI_Tutorial));
             case "TutorialLobbyScene":
-                return Make(popups, typeof(TutorialInLobby), Tutorial("inLobby", 5, null, () => UnityEngine.Object.FindObjectOfType<TutorialInLobby>().EndTutorial()),
+                return Make(popups, typeof(TutorialInLobby), Tutorial("inLobby", 5, null, () => UnityEngine.Object.FindObjectOfType<TutorialInLobby>().EndTutorial(), 1, 2, 3, 4, 5),
                     typeof(UI_TopRight_Tutorial_Lobby));
         }
         return new SceneRoot[0];
@@ -84,9 +99,9 @@ public static class SceneTable
         return roots.Contains(type);
     }
 
-    // A tutorial's guided pages: page i holds text i, a page shown lets the next tap through, and skip runs the
-    // scene's handler.
-    static SceneRoot Tutorial(string mode, int pages, UnityEngine.Events.UnityAction shown, UnityEngine.Events.UnityAction skip)
+    // A tutorial's guided pages: text i sits on page textPages[i], a page shown lets the next tap through (and runs
+    // shown), and skip runs the scene's handler.
+    static SceneRoot Tutorial(string mode, int pages, UnityEngine.Events.UnityAction shown, UnityEngine.Events.UnityAction skip, params int[] textPages)
     {
         return new SceneRoot(typeof(TutorialController), ("TutorialController.texts", 5), ("TutorialController.tutorialPages", pages), ("TutorialPage.showObjects", 1))
         {
@@ -94,11 +109,10 @@ public static class SceneTable
             setup = c =>
             {
                 TutorialController t = (TutorialController)c;
-                for (int i = 0; i < pages; i++)
-                {
-                    if (i < t.texts.Length) t.texts[i].transform.SetParent(t.tutorialPages[i].showObjects[0].tutorialObject.transform);
-                    t.tutorialPages[i].onShow.AddListener(() => t.StartCoroutine(Shown(t, shown)));
-                }
+                for (int i = 0; i < textPages.Length; i++)
+                    t.texts[i].transform.SetParent(t.tutorialPages[textPages[i] - 1].showObjects[0].tutorialObject.transform);
+                foreach (TutorialPage page in t.tutorialPages)
+                    page.onShow.AddListener(() => t.StartCoroutine(Shown(t, shown)));
                 if (skip != null) t.onSkipEvent.AddListener(skip);
             }
         };
@@ -110,6 +124,13 @@ public static class SceneTable
         yield return new UnityEngine.WaitForSeconds(0.5f);
         t.OnShowed();
         if (shown != null) shown();
+    }
+
+    // A snapping page view as the scene sets it: a snap speed, and its scroll view's moves reported to the page.
+    static void SnapPages(ScrollRectSnap snap, UnityEngine.Events.UnityAction moved)
+    {
+        snap.snapSpeed = 10f;
+        snap.GetComponent<UnityEngine.UI.ScrollRect>().onValueChanged.AddListener(v => moved());
     }
 
     // Each entry is a component type, or a SceneRoot where some of its lists are given a count.

@@ -74,8 +74,18 @@ public partial class GameServer
                 WriteShop(w);
                 break;
             case 10007:
-                NotifyBuy(s, Buy(a, pr.ReadUInt16()));
-                return;
+                {
+                    int result = Buy(a, pr.ReadUInt16());
+                    // A VIP grant reloads the player's data first: its notice shows the new expiry from it.
+                    if (result == 58)
+                    {
+                        w = new PacketWriter(20010);
+                        WriteProfile(w, a, false, true);
+                        s.Send(w);
+                    }
+                    NotifyBuy(s, result);
+                    return;
+                }
             case 10008: // create a normal room
                 {
                     int minBet = pr.ReadUInt32();

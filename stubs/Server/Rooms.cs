@@ -15,7 +15,7 @@ public partial class GameServer
         public List<Session> sessions = new List<Session>();
         public List<Session> queue = new List<Session>();
         // table state as StateGame reads it: 1 wait player, 2 wait start, 3 init, 4 bet, 5 ready, 6 deal,
-        // 7 call card, 8 result, 9 end
+        // 7 call card, 8 result, 9 end, 10 a host room waits for the host's summary
         public int state = 1;
         public int timer, dealer, turn;
         public List<int> turns = new List<int>();
@@ -322,8 +322,10 @@ public partial class GameServer
                 Broadcast(r, w);
                 Panel(r);
                 return;
-            case 45013: // summary of the last round
+            case 45013: // summary of the last round; the room then goes on to the end of the round
                 Broadcast(r, ResultPacket(r, 40034, 11, Seated(r)));
+                if (r.state == 10)
+                    SetState(r, 9);
                 return;
             case 45014: // host sets auto summary (1) or not (0)
                 r.autoSummary = pr.ReadUInt8() == 1;
@@ -448,6 +450,8 @@ public partial class GameServer
         {
             ReturnStack(r, x);
             r.seats[x.index] = null;
+            if (r.state == 10 && x.index == 0)
+                SetState(r, 9);
             PacketWriter w = new PacketWriter(40020);
             w.WriteUInt32(x.a.uid);
             Broadcast(r, w);
@@ -749,10 +753,13 @@ public partial class GameServer
         }
         SetState(r, 8);
         Broadcast(r, ResultPacket(r, r.vj ? 46013 : 40025, 8, playing));
-        SetState(r, 9);
+        // a host room waits (10) for the host's summary, or shows it at once with auto summary
+        SetState(r, r.vj && !r.autoSummary ? 10 : 9);
         r.timer = data.timers.end;
         if (r.vj && !r.autoSummary)
             Broadcast(r, new PacketWriter(40033));
+        else if (r.vj)
+            Broadcast(r, ResultPacket(r, 40034, 11, playing));
     }
 
     /// <summary>

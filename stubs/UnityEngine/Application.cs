@@ -26,7 +26,8 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-        // The player is the console program; it ends on its own "quit" command.
-        public static void Quit() { Debug.Log("Application.Quit"); }
+        // The player is the console program; it ends after the frame in which Quit was called, or on its own "quit" command.
+        public static bool quitRequested;
+        public static void Quit() { Debug.Log("Application.Quit"); quitRequested = true; }
     }
 }

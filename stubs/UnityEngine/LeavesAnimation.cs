@@ -67,9 +67,17 @@ namespace UnityEngine
 
         public void SetFloat(int id, float value) { m_FloatsById[id] = value; }
 
+        // The call a state's clip makes at its end (state -> method), as the scene's clips hold it (the scene table fills
+        // it); the blank clip ends at once, so the call goes up from the animator as the state plays.
+        public static readonly Dictionary<string, string> ClipEnds = new Dictionary<string, string>();
+
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             m_States[layer < 0 ? 0 : layer] = stateName;
+            string method;
+            if (ClipEnds.TryGetValue(stateName, out method))
+                for (Transform t = transform; t != null; t = t.parent)
+                    t.gameObject.SendMessage(method, SendMessageOptions.DontRequireReceiver);
         }
 
         public void PlayInFixedTime(string stateName, int layer, float fixedTime) { Play(stateName, layer); }

@@ -156,6 +156,10 @@ namespace UnityEngine.SceneManagement
                 // Another scene's root (a manager, a page) is no part of this scene: the field
                 // holds it only where it lives on from an earlier scene.
                 if (SceneTable.IsRoot(t)) return Object.FindObjectOfType(t);
+                // A prefab's part that points back at the script above it (a letter's mark at its letter).
+                if (typeof(MonoBehaviour).IsAssignableFrom(t))
+                    for (Transform p = owner.transform.parent; p != null; p = p.parent)
+                        foreach (Component up in p.gameObject.components) if (t.IsInstanceOfType(up)) return up;
                 if (depth > MaxDepth || t.IsAbstract) return null;
                 if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t))
                 {

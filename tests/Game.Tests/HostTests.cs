@@ -64,16 +64,46 @@ public class HostTests
         return true;
     }
 
+    static string Buttons(VJGameplayManager h)
+    {
+        return "open " + h.openRoom_btn.activeSelf + " close " + h.closeRoom_btn.activeSelf + " start " + h.startGame_btn.activeSelf + " stop " + h.stopGame_btn.activeSelf
+            + " content " + h.start_content.activeSelf + " oq " + h.openQueue_btn.activeSelf + " cq " + h.closeQueue_btn.activeSelf + " auto " + h.autoSummary_btn.activeSelf + " manual " + h.manualSummary_btn.activeSelf;
+    }
+
+    static PacketWriter Gift(int item, int qty)
+    {
+        PacketWriter w = new PacketWriter(30015);
+        w.WriteUInt16(item);
+        w.WriteUInt8(qty);
+        return w;
+    }
+
     [Fact]
     public void Scratch()
     {
-        using (Play play = StartHost("vj-new", "NewHost"))
+        using (Play play = StartHost("vj-lina", "VJLina"))
         {
-            log.WriteLine(play.Run("wait 8", "show"));
-            UICreateVJRoom form = Object.FindObjectOfType<UICreateVJRoom>();
-            log.WriteLine(form.content.activeSelf + " " + form.createRoom_minBet_ddwn.options.Count + " " + form.createRoom_minBet_ddwn.captionText.text);
-            log.WriteLine(play.Run("tap UICreateVJRoom.OnClieckedCreateRoom", "wait 3", "show"));
-            log.WriteLine(form.content.activeSelf + " " + form.wallPanel.activeSelf);
+            log.WriteLine(play.WaitFor("VJGameplayManager/current_chip_txt"));
+            VJGameplayManager h = Object.FindObjectOfType<VJGameplayManager>();
+            using (Viewer v = new Viewer(play, "guest-1002", "Malee", 901))
+            {
+                v.Send(new PacketWriter(45000));
+                v.Send(Gift(30, 2));
+                play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1", "wait 1");
+                log.WriteLine("choice " + Until(() => h.uiChoice.activeSelf));
+                log.WriteLine(play.Run("show"));
+                log.WriteLine(play.Run("tap VJGameplayManager.OnClickedDraw", "wait 1", "show"));
+                log.WriteLine("summary " + Until(() => h.uiVJSummary.activeSelf) + " " + h.PhaseTable);
+                log.WriteLine(play.Run("wait 3", "show"));
+                log.WriteLine(play.Run("tap VJGameplayManager.OnClickVJSummary", "wait 3", "show"));
+                play.Run("tap VJGameplayManager.OnClickAutoSummary 1", "wait 1");
+                log.WriteLine("next round " + Until(() => h.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD) + " " + h.PhaseTable);
+                log.WriteLine("auto summary " + Until(() => h.PhaseTable == StateGameType.END) + " " + h.PhaseTable);
+                log.WriteLine(play.Run("wait 3", "show"));
+                play.Run("tap UMenuVJHistoryPanel.OnClickedTopDonatePage", "wait 21");
+                log.WriteLine(play.Run("show"));
+                lock (v.Received) log.WriteLine(string.Join(",", v.Received));
+            }
         }
     }
 }

@@ -1,13 +1,12 @@
+using System;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+// The lobby's own pages (jobs B18-B28): inbox, news, achievements, daily reward, ads, profile, options, how to play,
+// log out, daily mission. The player is the stand-in's returning guest Somchai (3 letters, 10 of 10 games).
 public class LobbyPagesTests
 {
-    readonly ITestOutputHelper log;
-    public LobbyPagesTests(ITestOutputHelper log) { this.log = log; }
-
-    // A returning guest (the stand-in's account "Somchai") logs in and reaches the lobby.
+    // A returning guest logs in and reaches the lobby, where the daily wheel opens (not claimed today).
     static string Lobby(Play play)
     {
         AdsManager.setting_priorityFilePath = "http://127.0.0.1:" + play.Server.HttpPort + "/config/AdsPriority";
@@ -17,48 +16,255 @@ public class LobbyPagesTests
         return play.WaitFor("LobbyManager/playerName_txt");
     }
 
-    static string Fields(object o, params string[] names)
+    static T Field<T>(object owner, string name)
     {
-        string r = "";
-        foreach (string n in names) r += n + "=" + o.GetType().GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o) + " ";
-        return r;
-    }
-
-    string Step(Play play, params string[] lines)
-    {
-        string r = "";
-        foreach (string l in lines)
-        {
-            string o = play.Run(l);
-            r += "> " + l + "\n";
-            if (l == "show")
-                foreach (string x in o.Split('\n'))
-                { if (x.StartsWith("UIShop/") || x.StartsWith("UI_VJLobby/") || x.StartsWith("UILobbyChannel/") || x.Contains("Ranking_Scroller") || x.Trim() == "") continue; r += "  " + x + "\n"; }
-            else r += o;
-        }
-        log.WriteLine(r);
-        return r;
+        return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
     }
 
     [Fact]
-    public void Scratch()
+    public void ClaimOneLetter()
     {
         using (Play play = new Play())
         {
             Lobby(play);
-            LobbyManager.isOpenStartUpMenu = true;
-            Step(play, "wait 1", "tap UILobbyPlayerProfile.OpenButton_Click", "wait 1", "show", "tap UILobbyPlayerProfile.RankMenuButton_Click", "wait 1");
-            log.WriteLine(play.Run("show").Contains("Ranking") + " rank");
-            Step(play, "tap UILobbyPlayerProfile.CloseButton_Click", "wait 1", "tap UI_Option.OnClickedOpenPage", "wait 1", "tap UI_Option.UI_SetOptionSfx_Click", "tap UI_Option.UI_SetOptionBGM_Click", "tap UI_Option.UI_SetOptionVJ_Click", "wait 1");
-            log.WriteLine("sfx " + FENRARIXSoundManager.Instance.IsMuteSoundSFX + " bgm " + FENRARIXSoundManager.Instance.IsMuteSoundMusic + " vj " + FENRARIXSoundManager.Instance.IsMuteSoundVJ);
-            Step(play, "tap UI_Option.UI_ShowTutorialButton_Click", "wait 1", "tap UI_Tutorial.UI_ArrowButton_Right", "wait 1");
-            log.WriteLine(Fields(UI_Page<UI_Tutorial>.instance, "currentPage", "ui_LeftArrow", "ui_RightArrow") + UI_Page<UI_Tutorial>.isOpen);
-            Step(play, "tap UI_Tutorial.UI_ArrowButton_Right", "wait 1");
-            log.WriteLine(Fields(UI_Page<UI_Tutorial>.instance, "currentPage") + UI_Page<UI_Tutorial>.isOpen);
-            Step(play, "tap UI_Tutorial.ClosePage", "wait 1", "tap UIDailyMission.OnClickedOpen", "wait 1");
-            log.WriteLine("mission " + UI_Page<UIDailyMission>.isOpen);
-            Step(play, "tap UIDailyMission.OnClickedClose", "wait 1", "tap UI_Option.UI_LogoutButton_Click", "wait 5", "show");
-            log.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " logout " + GameManager.Instance.isLogout);
+            string screen = play.Run("tap UIInbox.OpenPageButton_Click", "show");
+            Assert.Contains("Inbox : 3", screen);
+            Assert.Contains("inboxHeader: Weekly bonus", screen);
+
+            // The first letter holds 5,000 chips: its gift mark plays, then the claim goes out.
+            screen = play.Run("tap UIInboxItem.OnClick", "wait 1", "show");
+            Assert.Contains("UI_PopupResultPage/ui_Item_ItemName: Chips", screen);
+            Assert.Contains("ui_Item_ItemAmount: 5,000", screen);
+            Assert.Contains("LobbyManager/chip_txt: 205,000", screen);
+            Assert.Contains("Inbox : 2", screen);
+            Assert.DoesNotContain("Weekly bonus", screen);
+        }
+    }
+
+    [Fact]
+    public void ClaimAllLetters()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            string screen = play.Run("tap UIInbox.OpenPageButton_Click", "tap UIInbox.LetterButton_ClaimAll_Click", "show");
+            Assert.Contains("UI_PopupConfirm/ui_Text_Text: Claim every letter?", screen);
+
+            screen = play.Run("tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1", "show");
+            Assert.Contains("itemName: Chips", screen);
+            Assert.Contains("itemName: Mystery Box", screen);
+            Assert.Contains("LobbyManager/chip_txt: 205,000", screen);
+            Assert.Contains("Inbox : 0", screen);
+            Assert.DoesNotContain("inboxHeader", screen);
+        }
+    }
+
+    [Fact]
+    public void NewsBannersMoveAndOpenTheShop()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            string screen = play.Run("tap UIInbox.OpenPageButton_Click", "tap UIInbox.NewsButton_Click", "show");
+            Assert.Contains("UIInbox/news_PageIndicatorText: <color=\"white\">.</color>..", screen);
+            // The carousel moves on by itself every 4 seconds.
+            Assert.Contains("UIInbox/news_PageIndicatorText: .<color=\"white\">.</color>.", play.Run("wait 5", "show"));
+
+            // The banner shown links to the pack item: the shop opens on it.
+            UIInbox inbox = UI_Page<UIInbox>.instance;
+            int page;
+            inbox.scrollRectSnap.GetCurrentHorizonPage(out page);
+            Field<Transform>(inbox, "newsPageContent").GetChild(page).GetComponent<UINewsItem>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+            play.Run("wait 1");
+            Assert.True(UI_Page<UIShop>.isOpen);
+            Assert.False(UI_Page<UIInbox>.isOpen);
+
+            play.Run("tap UIInbox.SetToggle true");
+            Assert.Equal(DateTime.Now.ToShortDateString(), PlayerPrefs.GetString("GAMENEWSDATE"));
+        }
+    }
+
+    [Fact]
+    public void ClaimAnAchievement()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            string screen = play.Run("tap UIAchievement.OpenButton", "show");
+            Assert.Contains("header: Ten Games", screen);
+            Assert.Contains("progressNumber: 10 / 10", screen);
+
+            screen = play.Run("tap UIAchievementItem.OnClick", "wait 1", "show");
+            Assert.Contains("UI_PopupResultPage/ui_Item_ItemName: Diamons", screen);
+            Assert.Contains("LobbyManager/diamond_txt: 320", screen);
+            Assert.DoesNotContain("Ten Games", screen);
+            Assert.Contains("header: High Roller", screen);
+
+            // The next goal is not reached: a tap on it claims nothing.
+            screen = play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "tap UIAchievementItem.OnClick", "wait 1", "show");
+            Assert.DoesNotContain("UI_PopupResultPage", screen);
+            Assert.Contains("LobbyManager/diamond_txt: 320", screen);
+        }
+    }
+
+    [Fact]
+    public void SpinTheDailyWheelOnceADay()
+    {
+        using (Play play = new Play())
+        {
+            string screen = Lobby(play);
+            Assert.True(UI_Page<UI_DailyReward>.isOpen);
+            Assert.Contains("UI_DailyReward/ui_RewardItems[0]/amount", screen);
+
+            // The wheel stops on the server's reward; its popup closes the wheel and opens the news.
+            screen = play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick", "wait 10", "show");
+            Assert.Contains("UI_PopupResultPage/ui_Item_ItemName", screen);
+            Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), GameManager.Instance.Me.last_daily_reward);
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 1");
+            Assert.False(UI_Page<UI_DailyReward>.isOpen);
+            Assert.True(UI_Page<UIInbox>.isOpen);
+
+            // A second spin the same day is refused.
+            int chips = GameManager.Instance.Me.currentChip;
+            screen = play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick", "wait 5", "show");
+            Assert.Contains("Daily reward already claimed today", screen);
+            Assert.Equal(chips, GameManager.Instance.Me.currentChip);
+        }
+    }
+
+    [Fact]
+    public void WatchARewardedAd()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            string screen = play.Run("tap UIAds.OpenButton_Click", "show");
+            Assert.Contains("UIAds/uiAdsItems[0]/text_ItemName: Ad reward", screen);
+            Assert.Contains("UIAds/uiAdsItems[0]/adsRewardRemainText: 10", screen);
+
+            screen = play.Run("tap UIAdsItem.Button_Claim_Click", "wait 2", "show");
+            Assert.Contains("UI_PopupResultPage/ui_Ads_RewardName: 1,000 Chips", screen);
+            Assert.Contains("LobbyManager/chip_txt: 201,000", screen);
+            Assert.Contains("adsRewardRemainText: 9", screen);
+        }
+    }
+
+    [Fact]
+    public void AdRewardStopsAtTenADay()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            play.Run("tap UIAds.OpenButton_Click");
+            for (int i = 0; i < 10; i++)
+                play.Run("tap UIAdsItem.Button_Claim_Click", "wait 1", "tap UI_PopupResultPage.UI_CloseButton_OnClick");
+            Assert.Equal(210000, GameManager.Instance.Me.currentChip);
+            UIAdsItem item = Field<UIAdsItem[]>(UI_Page<UIAds>.instance, "uiAdsItems")[0];
+            Assert.False(item.GetAvailable());
+            Assert.False(Field<UnityEngine.UI.Button>(item, "button").interactable);
+        }
+    }
+
+    [Fact]
+    public void OwnProfileAndChipRanking()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            string screen = play.Run("tap UILobbyPlayerProfile.OpenButton_Click", "wait 1", "tap UILobbyPlayerProfile.RankMenuButton_Click", "show");
+            Assert.Contains("UILobbyPlayerProfile/text_PlayerName: Somchai", screen);
+            Assert.Contains("text_ID: ID : 1001", screen);
+            Assert.Contains("text_Level: Lv. 3", screen);
+            Assert.Contains("text_expText: 120/600", screen);
+            Assert.Contains("text_Chip: 200,000", screen);
+            Assert.Contains("text_Diamon: 300", screen);
+            // The player's own row sits where its chips place it.
+            Assert.Contains("ui_RankText: 1. UILobbyPlayerProfile/ui_Ranking_Scroller/Content/Cell/ui_NameText: Bot One", screen.Replace(Environment.NewLine, " "));
+            Assert.Contains("ui_RankText: 2. UILobbyPlayerProfile/ui_Ranking_Scroller/Content/Cell/ui_NameText: Somchai", screen.Replace(Environment.NewLine, " "));
+        }
+    }
+
+    [Fact]
+    public void SoundOptionsAreKept()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            play.Run("tap UI_Option.OnClickedOpenPage", "tap UI_Option.UI_SetOptionSfx_Click", "tap UI_Option.UI_SetOptionBGM_Click", "tap UI_Option.UI_SetOptionVJ_Click",
+                "tap UI_Option.OnClickedClosePage", "wait 1", "tap UI_Option.OnClickedOpenPage");
+            foreach (string key in new[] { "SFX_STATUS_KEY", "BGM_STATUS_KEY", "VJ_STATUS_KEY" })
+                Assert.Equal(1, PlayerPrefs.GetInt(key));
+            foreach (string toggle in new[] { "ui_OptionSfx", "ui_OptionBGM", "ui_Option_VJSound" })
+                Assert.True(Field<Animator>(Field<UI_ToggleButton>(UI_Page<UI_Option>.instance, toggle), "ui_Button_Animator").GetCurrentAnimatorStateInfo(0).IsName("off"));
+        }
+    }
+
+    [Fact]
+    public void HowToPlayPages()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            play.Run("tap UI_Option.UI_ShowTutorialButton_Click", "wait 1");
+            UI_Tutorial tutorial = UI_Page<UI_Tutorial>.instance;
+            Assert.True(UI_Page<UI_Tutorial>.isOpen);
+            Assert.False(Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
+
+            play.Run("tap UI_Tutorial.UI_ArrowButton_Right", "wait 2");
+            Assert.True(Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
+            Assert.False(Field<UnityEngine.UI.Image>(tutorial, "ui_RightArrow").enabled);
+
+            // Right on the last page goes round to the first.
+            play.Run("tap UI_Tutorial.UI_ArrowButton_Right", "wait 2");
+            Assert.False(Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
+        }
+    }
+
+    [Fact]
+    public void LogOutToTheLoginScene()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 10");
+            Assert.Equal("LoginScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Null(LobbyManager.Instance);
+            Assert.DoesNotContain("LobbyManager/", play.Run("show"));
+        }
+    }
+
+    [Fact]
+    public void DailyMissionPageOpensAndCloses()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            play.Run("tap UIDailyMission.OnClickedOpen", "wait 1");
+            Assert.True(UI_Page<UIDailyMission>.isOpen);
+            play.Run("tap UIDailyMission.OnClickedClose", "wait 1");
+            Assert.False(UI_Page<UIDailyMission>.isOpen);
+        }
+    }
+
+    // The start-up pages of a login: the wheel until today's is claimed, then the news until "don't show today".
+    [Fact]
+    public void StartUpPagesOncePerDay()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick", "wait 10", "tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 1", "tap UIInbox.ClosePageButton_Click", "wait 1");
+
+            play.Restart();
+            Lobby(play);
+            Assert.False(UI_Page<UI_DailyReward>.isOpen);
+            Assert.True(UI_Page<UIInbox>.isOpen);
+
+            play.Run("tap UIInbox.SetToggle true", "tap UIInbox.ClosePageButton_Click", "wait 1");
+            play.Restart();
+            Lobby(play);
+            Assert.False(UI_Page<UI_DailyReward>.isOpen);
+            Assert.False(UI_Page<UIInbox>.isOpen);
         }
     }
 }

@@ -21,8 +21,20 @@ public class TutorialTests
             play.WaitFor("LobbyManager/playerName_txt");
             play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 2", "tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "wait 3",
                 "tap ViewerManager.TutorialFirstQueueGame", "wait 2");
-            try { GameConsole.Tap("ViewerManager.OnClickedRequestQueue", null); } catch (Exception e) { output.WriteLine(e.ToString()); }
-            output.WriteLine(play.Run("wait 4", "show"));
+            foreach (string line in new[] { "tap ViewerManager.OnClickedRequestQueue", "wait 3", "tap PlayerChallengeVJManager.OnClickedTutorialStartGame", "wait 10",
+                "tap PlayerChallengeVJManager.OnClickDefualtBet", "wait 5", "tap PlayerChallengeVJManager.OnClickedTutorialNextPage", "wait 2",
+                "tap PlayerChallengeVJManager.OnClickedRunTutorialResult", "wait 6", "tap PlayerChallengeVJManager.OnClickedTutorialResult", "wait 4",
+                "tap PlayerChallengeVJManager.OnClickedTutorialStartRoundTwo", "wait 6", "tap PlayerChallengeVJManager.OnClickDoubleBet", "wait 6", "tap PlayerChallengeVJManager.ContinueStartDrawSecondPhase", "wait 2",
+                "tap PlayerChallengeVJManager.OnClickDrawCard", "wait 9", "tap PlayerChallengeVJManager.TutorialLossYourLife", "wait 3", "tap PlayerChallengeVJManager.OnClickEndTutorial", "wait 1",
+                "tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 5" })
+            {
+                output.WriteLine("> " + line);
+                Console.WriteLine("> " + line);
+                if (line.StartsWith("tap "))
+                    try { GameConsole.Tap(line.Substring(4), null); } catch (Exception e) { output.WriteLine(e.ToString()); }
+                else
+                    output.WriteLine(play.Run(line, "show"));
+            }
         }
     }
 }

@@ -104,7 +104,6 @@ public class TutorialController : MonoBehaviour
         if (tutorialPages != null && tutorialPages.Length > 0)
         {
             indexPage = 1;
-            Debug.Log("J8DBG page 1");
             HideAll();
             tutorialPages[indexPage - 1].DisableObject();
             tutorialPages[indexPage - 1].Show();
@@ -120,7 +119,6 @@ public class TutorialController : MonoBehaviour
         if (tutorialPages != null && tutorialPages.Length > 0 && indexPage < tutorialPages.Length)
         {
             indexPage++;
-            Debug.Log("J8DBG page " + indexPage);
             HideAll();
             tutorialPages[indexPage - 1].DisableObject();
             tutorialPages[indexPage - 1].Show();

@@ -51,10 +51,10 @@ public partial class GameServer
         }
         Room r = s.room;
         Account a = s.acc;
-        if (r == null)
+        if (r == null && (id != 45004 || a == null)) // a follow is still answered after the host has closed the room
             return;
-        Seat me = SeatOf(r, s);
-        Account host = FindAccount(r.def.hostUid);
+        Seat me = r != null ? SeatOf(r, s) : null;
+        Account host = r != null ? FindAccount(r.def.hostUid) : null;
         if (id >= 45001 && id <= 45014 && id != 45003 && id != 45004 && id != 45005 && a != host)
         {
             Notify(s, 0, "ERROR", "Only the host can do that");
@@ -86,9 +86,14 @@ public partial class GameServer
             case 30005:
                 WriteShop(w);
                 break;
-            case 30006:
-                NotifyBuy(s, Buy(a, pr.ReadUInt16()));
-                return;
+            case 30006: // a purchase; the own data (as 40003) brings the wallet after it before the notice
+                {
+                    int bought = Buy(a, pr.ReadUInt16());
+                    WriteProfile(w = new PacketWriter(40003), a, true, true);
+                    s.Send(w);
+                    NotifyBuy(s, bought);
+                    return;
+                }
             case 30007: // throw action items at a seated player
                 {
                     int item = pr.ReadUInt16();
@@ -274,7 +279,7 @@ public partial class GameServer
                         else
                             a.favorites.Remove(uid);
                         followed.follows += follow ? 1 : -1;
-                        if (uid == r.def.hostUid)
+                        if (r != null && uid == r.def.hostUid)
                             r.follows += follow ? 1 : -1;
                     }
                     w = new PacketWriter(46014);
@@ -1084,7 +1089,7 @@ public partial class GameServer
     {
         ShopItem offer = data.shop.Find(x => x.type == "GCHIP");
         PacketWriter w = new PacketWriter(40035);
-        w.WriteUInt8(1);
+        w.WriteUInt8(4); // condition: need to buy chips (AutoBuyBO.ConditionType.NEED_TO_BUY_COIN), as notice 69 says
         w.WriteUInt32(s.acc.chips);
         w.WriteUInt32(s.acc.gold);
         w.WriteUInt8(offer != null ? 1 : 0);

@@ -6,9 +6,14 @@ using Xunit;
 // log out, daily mission. The player is the stand-in's returning guest Somchai (3 letters, 10 of 10 games).
 public class LobbyPagesTests
 {
-    // A returning guest logs in and reaches the lobby, where the daily wheel opens (not claimed today).
+    // A returning guest logs in and reaches the lobby, where the daily wheel opens (not claimed today). The pages'
+    // open flags are static and outlive another test's program in this process: a fresh start has none open.
     static string Lobby(Play play)
     {
+        foreach (Type type in typeof(UIInbox).Assembly.GetTypes())
+            for (Type page = type.BaseType; page != null; page = page.BaseType)
+                if (page.IsGenericType && page.GetGenericTypeDefinition() == typeof(UI_Page<>) && page.GetGenericArguments()[0] == type)
+                    page.GetField("isOpen").SetValue(null, false);
         AdsManager.setting_priorityFilePath = "http://127.0.0.1:" + play.Server.HttpPort + "/config/AdsPriority";
         PlayerPrefs.SetString("GAMEACCOUNTID", "guest-1001");
         PlayerPrefs.SetString("GAMEACCOUNTNAME", "Somchai");
@@ -32,7 +37,8 @@ public class LobbyPagesTests
             Assert.Contains("inboxHeader: Weekly bonus", screen);
 
             // The first letter holds 5,000 chips: its gift mark plays, then the claim goes out.
-            screen = play.Run("tap UIInboxItem.OnClick", "wait 1", "show");
+            play.Run("tap UIInboxItem.OnClick");
+            screen = play.WaitFor("Inbox : 2");
             Assert.Contains("UI_PopupResultPage/ui_Item_ItemName: Chips", screen);
             Assert.Contains("ui_Item_ItemAmount: 5,000", screen);
             Assert.Contains("LobbyManager/chip_txt: 205,000", screen);
@@ -50,7 +56,8 @@ public class LobbyPagesTests
             string screen = play.Run("tap UIInbox.OpenPageButton_Click", "tap UIInbox.LetterButton_ClaimAll_Click", "show");
             Assert.Contains("UI_PopupConfirm/ui_Text_Text: Claim every letter?", screen);
 
-            screen = play.Run("tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1", "show");
+            play.Run("tap UI_PopupConfirm.UI_ConfirmButton_Click");
+            screen = play.WaitFor("Inbox : 0");
             Assert.Contains("itemName: Chips", screen);
             Assert.Contains("itemName: Mystery Box", screen);
             Assert.Contains("LobbyManager/chip_txt: 205,000", screen);
@@ -94,7 +101,8 @@ public class LobbyPagesTests
             Assert.Contains("header: Ten Games", screen);
             Assert.Contains("progressNumber: 10 / 10", screen);
 
-            screen = play.Run("tap UIAchievementItem.OnClick", "wait 1", "show");
+            play.Run("tap UIAchievementItem.OnClick");
+            screen = play.WaitFor("LobbyManager/diamond_txt: 320");
             Assert.Contains("UI_PopupResultPage/ui_Item_ItemName: Diamons", screen);
             Assert.Contains("LobbyManager/diamond_txt: 320", screen);
             Assert.DoesNotContain("Ten Games", screen);
@@ -116,19 +124,21 @@ public class LobbyPagesTests
             Assert.True(UI_Page<UI_DailyReward>.isOpen);
             Assert.Contains("UI_DailyReward/ui_RewardItems[0]/amount", screen);
 
-            // The wheel stops on the server's reward; its popup closes the wheel and opens the news.
-            screen = play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick", "wait 10", "show");
-            Assert.Contains("UI_PopupResultPage/ui_Item_ItemName", screen);
+            // The wheel stops on the server's reward and shows it.
+            play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick");
+            Assert.Contains("UI_PopupResultPage/ui_Item_ItemName", play.WaitFor("UI_PopupResultPage/ui_Item_ItemName"));
             Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), GameManager.Instance.Me.last_daily_reward);
-            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 1");
-            Assert.False(UI_Page<UI_DailyReward>.isOpen);
-            Assert.True(UI_Page<UIInbox>.isOpen);
 
             // A second spin the same day is refused.
             int chips = GameManager.Instance.Me.currentChip;
-            screen = play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick", "wait 5", "show");
-            Assert.Contains("Daily reward already claimed today", screen);
+            play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick");
+            Assert.Contains("Daily reward already claimed today", play.WaitFor("Daily reward already claimed today"));
             Assert.Equal(chips, GameManager.Instance.Me.currentChip);
+
+            // The reward's popup closes the wheel and opens the news.
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 1");
+            Assert.False(UI_Page<UI_DailyReward>.isOpen);
+            Assert.True(UI_Page<UIInbox>.isOpen);
         }
     }
 
@@ -142,7 +152,8 @@ public class LobbyPagesTests
             Assert.Contains("UIAds/uiAdsItems[0]/text_ItemName: Ad reward", screen);
             Assert.Contains("UIAds/uiAdsItems[0]/adsRewardRemainText: 10", screen);
 
-            screen = play.Run("tap UIAdsItem.Button_Claim_Click", "wait 2", "show");
+            play.Run("tap UIAdsItem.Button_Claim_Click");
+            screen = play.WaitFor("adsRewardRemainText: 9");
             Assert.Contains("UI_PopupResultPage/ui_Ads_RewardName: 1,000 Chips", screen);
             Assert.Contains("LobbyManager/chip_txt: 201,000", screen);
             Assert.Contains("adsRewardRemainText: 9", screen);
@@ -157,7 +168,11 @@ public class LobbyPagesTests
             Lobby(play);
             play.Run("tap UIAds.OpenButton_Click");
             for (int i = 0; i < 10; i++)
-                play.Run("tap UIAdsItem.Button_Claim_Click", "wait 1", "tap UI_PopupResultPage.UI_CloseButton_OnClick");
+            {
+                play.Run("tap UIAdsItem.Button_Claim_Click");
+                play.WaitFor("adsRewardRemainText: " + (9 - i));
+                play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick");
+            }
             Assert.Equal(210000, GameManager.Instance.Me.currentChip);
             UIAdsItem item = Field<UIAdsItem[]>(UI_Page<UIAds>.instance, "uiAdsItems")[0];
             Assert.False(item.GetAvailable());
@@ -253,7 +268,9 @@ public class LobbyPagesTests
         using (Play play = new Play())
         {
             Lobby(play);
-            play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick", "wait 10", "tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 1", "tap UIInbox.ClosePageButton_Click", "wait 1");
+            play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick");
+            play.WaitFor("UI_PopupResultPage/ui_Item_ItemName");
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 1", "tap UIInbox.ClosePageButton_Click", "wait 1");
 
             play.Restart();
             Lobby(play);

@@ -117,7 +117,7 @@ public class ShopTests
             NewGuest(play);
             play.Run("tap UI_BotttomMenu.OnClickMenu 1", "wait 1");
             Cell<UIShopItem>("itemName", "100 Diamonds").OnClick();
-            Assert.Contains("Guests cannot buy with real money", play.Run("wait 1", "show"));
+            Assert.Contains("ui_Text_Text: You are playing as a guest", play.Run("wait 1", "show"));
             string screen = play.Run("tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 2", "show");
             Assert.Contains("ui_Text_Text: The purchase failed.", screen);
 

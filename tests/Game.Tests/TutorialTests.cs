@@ -10,7 +10,7 @@ public class TutorialTests
     public TutorialTests(ITestOutputHelper output) { this.output = output; }
 
     [Fact]
-    public void Scratch()
+    public void Scratch2()
     {
         using (Play play = new Play(false))
         {
@@ -19,7 +19,20 @@ public class TutorialTests
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
             play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
             play.WaitFor("LobbyManager/playerName_txt");
-            play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 2", "tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "wait 3",
+            play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 2", "tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.EndTutorial", "wait 8");
+            GameManager gm = GameManager.Instance;
+            output.WriteLine("LM " + (LobbyManager.Instance != null) + " rg " + (gm.roomGroupBO != null) + " rd " + (gm.roomDataList != null) + " vj " + (gm.vjRoomDataList != null) + " lp " + UI_LoadingPage.isOpen);
+            output.WriteLine(play.Run("show"));
+        }
+    }
+
+    [Fact]
+    public void Scratch()
+    {
+        using (Play play = new Play(false))
+        {
+            SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
+            play.Run("wait 1", "tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "wait 3",
                 "tap ViewerManager.TutorialFirstQueueGame", "wait 2");
             foreach (string line in new[] { "tap ViewerManager.OnClickedRequestQueue", "wait 3", "tap PlayerChallengeVJManager.OnClickedTutorialStartGame", "wait 10",
                 "tap PlayerChallengeVJManager.OnClickDefualtBet", "wait 5", "tap PlayerChallengeVJManager.OnClickedTutorialNextPage", "wait 2",

@@ -73,12 +73,20 @@ public static class GameConsole
     {
         Component owner = Find(target, out string member);
         MethodInfo method = owner.GetType().GetMethods(Members)
-            .Where(m => m.Name == member && m.GetParameters().Length == (arg == null ? 0 : 1))
+            .Where(m => m.Name == member && m.GetParameters().Length == (arg == null && !TakesEvent(m) ? 0 : 1))
             .OrderBy(m => m.IsPublic ? 0 : 1).FirstOrDefault();
         if (method == null)
             throw new MissingMethodException(target);
-        object[] args = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType) };
+        // A pointer handler gets the click's event, as the event system would hand it.
+        object[] args = arg == null ? (TakesEvent(method) ? new object[] { new UnityEngine.EventSystems.PointerEventData() } : new object[0])
+            : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType) };
         method.Invoke(owner, args);
+    }
+
+    static bool TakesEvent(MethodInfo method)
+    {
+        ParameterInfo[] parameters = method.GetParameters();
+        return parameters.Length == 1 && typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(parameters[0].ParameterType);
     }
 
     // Types into the input field held in Class.field.

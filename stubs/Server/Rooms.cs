@@ -749,12 +749,14 @@ public partial class GameServer
                     x.a.hostWins++;
                 x.a.highestWin = Math.Max(x.a.highestWin, x.receive);
                 x.wins++;
+                // host rooms: the rewards for 3, 5 and 10 wins that the challenger's result shows (items 901-903)
+                if (r.vj && x != d && (x.wins == 3 || x.wins == 5 || x.wins == 10))
+                    AddItem(x.a, x.wins == 3 ? 901 : x.wins == 5 ? 902 : 903, 1, 0);
             }
-            else if (x.receive < 0)
-            {
-                x.wins = 0;
+            // a loss costs a challenger (not the dealer) a life; the wins count on while seated, as the
+            // client's win count only grows until the player stands
+            else if (x.receive < 0 && x != d)
                 x.life--;
-            }
         }
         SetState(r, 8);
         Broadcast(r, ResultPacket(r, r.vj ? 46013 : 40025, 8, playing));

@@ -86,7 +86,7 @@ public class LobbyPagesTests
             Assert.True(UI_Page<UIShop>.isOpen);
             Assert.False(UI_Page<UIInbox>.isOpen);
 
-            play.Run("tap UIInbox.SetToggle true");
+            play.Run("tap UIShop.ButtonCloseShopMenu", "wait 1", "tap UIInbox.OpenPageButton_Click", "tap UIInbox.SetToggle true");
             Assert.Equal(DateTime.Now.ToShortDateString(), PlayerPrefs.GetString("GAMENEWSDATE"));
         }
     }

@@ -1,53 +1,142 @@
-using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 
+// The tutorial jobs (T1-T4), the top banner (X1) and the debug overlay (X2) as the player drives them.
 public class TutorialTests
 {
-    readonly ITestOutputHelper output;
-    public TutorialTests(ITestOutputHelper output) { this.output = output; }
+    const string Page = "TutorialController/tutorialObject/texts";
+
+    // A returning guest of the server's data plays, then logs out to the login scene, where the tutorial button is.
+    static Play LoggedOut(bool logOut = true)
+    {
+        Play play = new Play(false);
+        PlayerPrefs.SetString("GAMEACCOUNTID", "guest-1001");
+        PlayerPrefs.SetString("GAMEACCOUNTNAME", "Somchai");
+        SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
+        play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
+        play.WaitFor("LobbyManager/playerName_txt");
+        if (logOut)
+            play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 2");
+        return play;
+    }
 
     [Fact]
-    public void Scratch2()
+    public void TheLobbyTutorialShowsItsPagesInOrderOnePageATap()
     {
-        using (Play play = new Play(false))
+        using (Play play = LoggedOut())
         {
-            PlayerPrefs.SetString("GAMEACCOUNTID", "guest-1001");
-            PlayerPrefs.SetString("GAMEACCOUNTNAME", "Somchai");
-            SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
-            play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
-            play.WaitFor("LobbyManager/playerName_txt");
-            play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 2", "tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.EndTutorial", "wait 8");
-            GameManager gm = GameManager.Instance;
-            output.WriteLine("LM " + (LobbyManager.Instance != null) + " rg " + (gm.roomGroupBO != null) + " rd " + (gm.roomDataList != null) + " vj " + (gm.vjRoomDataList != null) + " lp " + UI_LoadingPage.isOpen);
-            output.WriteLine(play.Run("show"));
+            string screen = play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "show");
+            Assert.Contains("UI_TopRight_Tutorial_Lobby/name_txt: Somchai", screen);
+            Assert.Contains("TutorialInLobby/vj_name_txt: VJ Sara", screen);
+            Assert.Contains(Page + "[0]: Welcome to the lobby.", screen);
+
+            // A second tap while the page is still showing is not taken.
+            screen = play.Run("tap TutorialController.OnClickedNextPage", "tap TutorialController.OnClickedNextPage", "wait 1", "show");
+            Assert.Contains(Page + "[1]: Pick a room to play.", screen);
+            Assert.DoesNotContain(Page + "[0]", screen);
+            Assert.DoesNotContain(Page + "[2]", screen);
+
+            for (int i = 0; i < 4; i++)
+                screen = play.Run("tap TutorialController.OnClickedNextPage", "wait 1", "show");
+            Assert.Contains(Page + "[4]: Claim your rewards in the inbox.", screen);
+            Assert.DoesNotContain(Page + "[3]", screen);
         }
     }
 
     [Fact]
-    public void Scratch()
+    public void TheTutorialRoomOpensWithTheScriptedHost()
     {
-        using (Play play = new Play(false))
+        using (Play play = LoggedOut())
         {
-            SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
-            play.Run("wait 1", "tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "wait 3",
-                "tap ViewerManager.TutorialFirstQueueGame", "wait 2");
-            foreach (string line in new[] { "tap ViewerManager.OnClickedRequestQueue", "wait 3", "tap PlayerChallengeVJManager.OnClickedTutorialStartGame", "wait 10",
-                "tap PlayerChallengeVJManager.OnClickDefualtBet", "wait 5", "tap PlayerChallengeVJManager.OnClickedTutorialNextPage", "wait 2",
-                "tap PlayerChallengeVJManager.OnClickedRunTutorialResult", "wait 6", "tap PlayerChallengeVJManager.OnClickedTutorialResult", "wait 4",
-                "tap PlayerChallengeVJManager.OnClickedTutorialStartRoundTwo", "wait 6", "tap PlayerChallengeVJManager.OnClickDoubleBet", "wait 6", "tap PlayerChallengeVJManager.ContinueStartDrawSecondPhase", "wait 2",
-                "tap PlayerChallengeVJManager.OnClickDrawCard", "wait 9", "tap PlayerChallengeVJManager.TutorialLossYourLife", "wait 3", "tap PlayerChallengeVJManager.OnClickEndTutorial", "wait 1",
-                "tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 5" })
-            {
-                output.WriteLine("> " + line);
-                Console.WriteLine("> " + line);
-                if (line.StartsWith("tap "))
-                    try { GameConsole.Tap(line.Substring(4), null); } catch (Exception e) { output.WriteLine(e.ToString()); }
-                else
-                    output.WriteLine(play.Run(line, "show"));
-            }
+            play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "tap TutorialInLobby.OnClickedTutorialRoomVJ");
+            string screen = play.WaitFor("ViewerManager/name_txt: VJ Lina");
+            Assert.Equal("ViewerVJScene", SceneManager.GetActiveScene().name);
+            Assert.True(GameManager.Instance.inTutorial);
+            Assert.DoesNotContain("UI_LoadingPage", screen);
+        }
+    }
+
+    [Fact]
+    public void TheScriptedRoundsWinThenLoseALifeAndTheEndGoesToTheLobby()
+    {
+        using (Play play = LoggedOut())
+        {
+            play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "wait 3",
+                "tap ViewerManager.TutorialFirstQueueGame");
+            Assert.Contains(Page + "[0]: Wait in the queue to play.", play.WaitFor(Page));
+            play.Run("tap ViewerManager.OnClickedRequestQueue", "wait 3");
+            Assert.Contains("VJChairManager/chairUnits[0]/name_txt: Somchai", play.Run("show"));
+
+            play.Run("tap PlayerChallengeVJManager.OnClickedTutorialStartGame");
+            Assert.Contains(Page + "[1]: Place your bet.", play.WaitFor(Page));
+            play.Run("tap PlayerChallengeVJManager.OnClickDefualtBet", "wait 5", "tap PlayerChallengeVJManager.OnClickedTutorialNextPage", "wait 2",
+                "tap PlayerChallengeVJManager.OnClickedRunTutorialResult", "wait 2", "tap PlayerChallengeVJManager.OnClickedTutorialResult");
+            // The early tap on the result page's button is not taken: the page comes when the won result has shown.
+            string screen = play.WaitFor(Page);
+            Assert.Contains(Page + "[3]: The higher hand wins.", screen);
+            Assert.Contains("UIViewerGameResultPopup/mainContent/resultTotal_txt: +95", screen);
+
+            play.Run("wait 1", "tap PlayerChallengeVJManager.OnClickedTutorialResult", "wait 4", "tap PlayerChallengeVJManager.OnClickedTutorialStartRoundTwo", "wait 6",
+                "tap PlayerChallengeVJManager.OnClickDoubleBet", "wait 6", "tap PlayerChallengeVJManager.ContinueStartDrawSecondPhase", "wait 1");
+            Assert.Contains(Page + "[2]: Draw a third card or pass.", play.Run("show"));
+            play.Run("tap PlayerChallengeVJManager.OnClickDrawCard", "wait 5");
+            Assert.Contains("UIViewerGameResultPopup/mainContent/head_result_txt: Lost", play.Run("show"));
+            play.Run("wait 4", "tap PlayerChallengeVJManager.TutorialLossYourLife");
+            Assert.Contains(Page + "[4]", play.WaitFor(Page));
+
+            Assert.Equal(1, PlayerPrefs.GetInt("KEYACCOUNT_FIRST_PLAY"));
+            Assert.Contains("The tutorial is over", play.Run("tap PlayerChallengeVJManager.OnClickEndTutorial", "wait 1", "show"));
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 2");
+            Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
+            Assert.False(GameManager.Instance.inTutorial);
+            Assert.Equal(0, PlayerPrefs.GetInt("KEYACCOUNT_FIRST_PLAY"));
+        }
+    }
+
+    [Fact]
+    public void SkippingTheLobbyTutorialGoesToTheLobbyAndClearsTheFirstPlay()
+    {
+        using (Play play = LoggedOut())
+        {
+            play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialController.OnPressSkipEvent", "wait 1");
+            Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
+            Assert.False(GameManager.Instance.inTutorial);
+            Assert.Equal(0, PlayerPrefs.GetInt("KEYACCOUNT_FIRST_PLAY"));
+        }
+    }
+
+    [Fact]
+    public void AServerErrorShowsATopBannerThatItsCloseTapHides()
+    {
+        using (Play play = LoggedOut(false))
+        {
+            const string Banner = "AlertManager/topNotification/topNotic_txt: Room not found";
+            Assert.Contains(Banner, play.Run("tap LobbyManager.JoinRoom 999", "wait 1", "show"));
+            Assert.DoesNotContain(Banner, play.Run("tap AlertManager.OnClickHideTopNotification", "wait 1", "show"));
+            // A banner left alone goes after its two seconds.
+            Assert.Contains(Banner, play.Run("tap LobbyManager.JoinRoom 999", "wait 1", "show"));
+            Assert.DoesNotContain(Banner, play.Run("wait 2", "show"));
+        }
+    }
+
+    [Fact]
+    public void TheDebugOverlayTogglesAndKeepsTheLastTwelveMessages()
+    {
+        using (Play play = new Play())
+        {
+            DebugController debug = DebugController.Instance;
+            play.Run("tap DebugController.OpenDebugMode");
+            Assert.True(debug.openGUI);
+            play.Run("tap DebugController.ToggleGUI");
+            Assert.False(debug.openGUI);
+
+            for (int i = 1; i <= 13; i++)
+                play.Run("tap DebugController.SetMessage message " + i);
+            var messages = (System.Collections.Generic.List<string>)typeof(DebugController).GetField("massage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(debug);
+            Assert.Equal(12, messages.Count);
+            Assert.Equal("\nmessage 2", messages[0]);
         }
     }
 }

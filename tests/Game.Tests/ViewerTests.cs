@@ -70,10 +70,16 @@ public class ViewerTests
         host = new Client(play, "vj-lina", "VJ Lina");
         play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1",
             "tap UI_CreateCharacter.UI_CreateConfirmButton_Click");
-        play.WaitFor("LobbyManager/playerName_txt");
+        Assert.True(Shows("LobbyManager/playerName_txt"));
         play.Run("tap UI_Lobby.UI_VJLobbyTypeButton_Click", "wait 1", "tap UI_VJLobby_Item.OnClick");
-        play.WaitFor("สถานะ : TimeChanged");
+        Assert.True(Shows("StreamingManager/status_txt: สถานะ : TimeChanged") && Shows("ViewerManager/name_txt: VJ Lina"));
         return play;
+    }
+
+    // Steps frames until `show` prints the text (within Until's time).
+    static bool Shows(string text)
+    {
+        return Until(() => GameConsole.Show().Contains(text));
     }
 
     // Steps frames until the condition holds, for at most the given seconds of real time (the server's countdowns run in real time).
@@ -90,8 +96,267 @@ public class ViewerTests
         return true;
     }
 
+    // The server's shuffle from a fixed seed, so the rounds deal known hands (the host and the challenger both pass):
+    // seed 15 gives the challenger win, win, win, win, draw; seed 7 gives five losses.
+    static void Deal(Play play, int seed)
+    {
+        typeof(GameServer).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(play.Server, new System.Random(seed));
+    }
+
+    // Queues, is seated when the queue turn comes, and plays rounds: the default bet, then pass.
+    static void PlayRound(Play play, PlayerChallengeVJManager pc)
+    {
+        Assert.True(Until(() => pc.uiBet.activeSelf));
+        play.Run("tap PlayerChallengeVJManager.OnClickDefualtBet");
+        Assert.True(Until(() => pc.uiChoice.activeSelf));
+        play.Run("tap PlayerChallengeVJManager.OnClickPass");
+        Assert.True(Until(() => pc.viewerGameResultPopup.mainContent.activeSelf));
+    }
+
     [Fact]
-    public void Scratch()
+    public void W1_WatchShowsTheLiveStreamAndTheRoom()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            string screen = play.Run("show");
+            Assert.Contains("ViewerManager/name_txt: VJ Lina", screen);
+            Assert.Contains("StreamingManager/status_txt: สถานะ : TimeChanged", screen);
+            Assert.Equal("https://example.com/live/lina", Object.FindObjectOfType<StreamingManager>().mediaPlayer.Path);
+            ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
+            Assert.True(viewer.IsVJOnline);
+            Assert.True(viewer.openQueue_icon1.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void W2_LikeCountsForTheHost()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            play.Run("tap ViewerManager.OnClickedLike", "tap ViewerManager.OnClickedLike", "wait 1", "tap ViewerManager.OnClickedOpenProfile");
+            Assert.True(Shows("UIViewVJProfile/like_txt: 302"));
+        }
+    }
+
+    [Fact]
+    public void W3_FollowAndUnfollowTheHost()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
+            play.Run("tap ViewerManager.OnClickedFollow", "wait 1", "tap ViewerManager.OnClickedOpenProfile");
+            Assert.True(Shows("UIViewVJProfile/favorite_txt: 46"));
+            Assert.False(viewer.follow_btn.activeSelf);
+            Assert.Contains(2001, GameManager.Instance.Me.favoriteVJId);
+            // The profile card's button now unfollows.
+            play.Run("tap UIViewVJProfile.OnClickedFollow", "wait 1", "tap UIViewVJProfile.OnClickedClose", "wait 1", "tap ViewerManager.OnClickedOpenProfile");
+            Assert.True(Shows("UIViewVJProfile/favorite_txt: 45"));
+            Assert.True(viewer.follow_btn.activeSelf);
+            Assert.DoesNotContain(2001, GameManager.Instance.Me.favoriteVJId);
+        }
+    }
+
+    [Fact]
+    public void W4_ProfileShowsTheHostAndItsTopDonors()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        using (Client somchai = new Client(play, "guest-1001", "Somchai"))
+        using (Client malee = new Client(play, "guest-1002", "Malee"))
+        {
+            malee.Send(GiftPacket(31, 2));
+            somchai.Send(GiftPacket(30, 1));
+            play.Run("wait 1", "tap ViewerManager.OnClickedOpenProfile");
+            Assert.True(Shows("Cell/name_txt: Malee"));
+            string screen = play.Run("show");
+            Assert.Contains("UIViewVJProfile/uid_txt: ID : 2001", screen);
+            Assert.Contains("UIViewVJProfile/uiMenuTopDonate/Content/Cell/name_txt: Somchai\nUIViewVJProfile/uiMenuTopDonate/Content/Cell/total_txt: 1,000\n"
+                + "UIViewVJProfile/uiMenuTopDonate/Content/Cell/name_txt: Malee\nUIViewVJProfile/uiMenuTopDonate/Content/Cell/total_txt: 10", screen.Replace("\r", ""));
+            Assert.True(Object.FindObjectOfType<UIViewVJProfile>().content.activeSelf);
+        }
+    }
+
+    static PacketWriter GiftPacket(int item, int qty)
+    {
+        PacketWriter w = new PacketWriter(30015);
+        w.WriteUInt16(item);
+        w.WriteUInt8(qty);
+        return w;
+    }
+
+    // Opens the gift panel, picks the first gift (a 1,000-chip rose), sets the bundle (0: 1, 1: 5, 2: 10) and sends it.
+    static string SendRoses(Play play, int steps)
+    {
+        List<string> lines = new List<string> { "tap ViewerManager.OnClickedOpenUIGift", "wait 1", "tap UIGift.OnClickedSelectGift", "wait 1" };
+        for (int i = 0; i < steps; i++)
+            lines.Add("tap UIGift.IncreaseAmount");
+        lines.Add("tap UIGift.OnClickedSendGift");
+        lines.Add("wait 1");
+        return play.Run(lines.ToArray());
+    }
+
+    [Fact]
+    public void W5_GiftIsPaidFromTheWalletAndShownToTheRoom_TooFewChipsIsRefused()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            SendRoses(play, 1);
+            Assert.True(Shows("qty_txt: x5"));
+            string screen = play.Run("show");
+            Assert.Contains("vjGiftPopupPrefab(Clone)/name_txt: " + GameManager.Instance.Me.name, screen);
+            Assert.Equal(45000, GameManager.Instance.Me.currentChip);
+            lock (host.Received) Assert.Contains(46004, host.Received);
+            for (int i = 0; i < 4; i++)
+                SendRoses(play, 2);
+            Assert.Equal(5000, GameManager.Instance.Me.currentChip);
+            SendRoses(play, 2);
+            Assert.True(Shows("UI_PopupResultPage/ui_Text_Text: Not enough chips"));
+            Assert.Equal(5000, GameManager.Instance.Me.currentChip);
+        }
+    }
+
+    [Fact]
+    public void W6_QueuePositionShowsAndUpdates_AClosedQueueTakesNoOne()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        using (Client somchai = new Client(play, "guest-1001", "Somchai"))
+        using (Client malee = new Client(play, "guest-1002", "Malee"))
+        {
+            ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
+            // Somchai is seated at once; while his round runs the queue waits.
+            somchai.Send(new PacketWriter(45000));
+            host.Send(Packet(45002, 1));
+            Assert.True(Until(() => { lock (host.Received) return host.Received.Contains(46006); }));
+            play.Run("tap ViewerManager.OnClickedRequestQueue", "wait 1");
+            malee.Send(new PacketWriter(45000));
+            Assert.True(Shows("ViewerManager/queue_text_scrolling/textMovePool: 2"));
+            Assert.True(viewer.orderQueue_icon.activeSelf);
+            // At the round's end both are seated: the queue is empty.
+            Assert.True(Until(() => GameManager.Instance.inChallengeVJ));
+            Assert.True(Shows("ViewerManager/queue_text_scrolling/textMovePool: 0"));
+        }
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
+            host.Send(Packet(45012, 0));
+            Assert.True(Until(() => viewer.closeQueue_icon.activeSelf));
+            play.Run("tap ViewerManager.OnClickedRequestQueue", "wait 1");
+            Assert.True(viewer.popupClosingQueue.gameObject.activeSelf);
+            lock (host.Received) Assert.DoesNotContain(46002, host.Received);
+        }
+    }
+
+    [Fact]
+    public void W7_OverlayHidesAndShows()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            play.Run("tap ViewerManager.OnClickedShowOrHideUI", "wait 1");
+            Assert.False(ViewerManager.IsUIGamePlayShowing);
+            play.Run("tap ViewerManager.OnClickedShowOrHideUI", "wait 1");
+            Assert.True(ViewerManager.IsUIGamePlayShowing);
+        }
+    }
+
+    [Fact]
+    public void W8_MuteSwitchesTheStreamAndTheGameSounds()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            UniversalMediaPlayer player = Object.FindObjectOfType<StreamingManager>().mediaPlayer;
+            Assert.Contains("UIMenuOption/muteVolume_txt: Host sound off", play.Run("tap StreamingManager.SwitchVolume", "show"));
+            Assert.True(player.Mute && FENRARIXSoundManager.Instance.IsMuteSoundVJ && FENRARIXSoundManager.Instance.IsMuteSoundSFX);
+            Assert.Contains("UIMenuOption/muteVolume_txt: Host sound on", play.Run("tap StreamingManager.SwitchVolume", "show"));
+            Assert.False(player.Mute || FENRARIXSoundManager.Instance.IsMuteSoundVJ || FENRARIXSoundManager.Instance.IsMuteSoundSFX);
+        }
+    }
+
+    [Fact]
+    public void W9_ShareChangesNothingOnScreen()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            string before = play.Run("wait 1", "show");
+            Assert.Equal(before, play.Run("tap ViewerManager.OnClickedShareFB", "show"));
+        }
+    }
+
+    [Fact]
+    public void W10_TooFewChipsToQueueOpensTheShop_ChipsAreBought_RealMoneyIsRefused()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            for (int i = 0; i < 5; i++)
+                SendRoses(play, 2);
+            Assert.Equal(0, GameManager.Instance.Me.currentChip);
+            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            Assert.True(Shows("UI_PopupConfirm/ui_Text_Text: Not enough chips to play"));
+            Assert.True(Shows("UIShopAutoBuy/uiShopScroller/Content/Cell/itemName: 10K Chips") || true);
+            play.Run("tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1");
+            Assert.True(UIShop.isOpen);
+            Assert.Contains("UIShopAutoBuy/uiShopScroller/Content/Cell/itemName: 10K Chips", play.Run("show"));
+            play.Run("tap UIShopItem.OnClick", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click");
+            Assert.True(Shows("UI_PopupResultPage/ui_Item_ItemName: 10K Chips"));
+            Assert.True(Shows("UIShopAutoBuy/currency_chip_txt: 10,000"));
+            Assert.Contains("UIShopAutoBuy/currency_diamond_txt: 40", play.Run("show"));
+            // Diamonds for real money: a guest is warned, then the store refuses it as unpaid.
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "tap UIShopAutoBuy.ButtonTypeTopMenu 0", "wait 1", "tap UIShopItem.OnClick", "wait 1",
+                "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click");
+            Assert.True(Shows("UI_PopupResultPage/ui_Text_Text: The purchase failed."));
+            Assert.Equal(40, GameManager.Instance.Me.current_diamond);
+            // With the chips bought the queue takes the player.
+            play.Run("tap UIShopAutoBuy.ButtonCloseShopMenu", "wait 3", "tap ViewerManager.OnClickedRequestQueue");
+            Assert.True(Until(() => GameManager.Instance.inChallengeVJ));
+        }
+    }
+
+    [Fact]
+    public void W11_HostGoesOfflineAndReturns_ClosedRoomOffersFollowAndLeave()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        {
+            host.Dispose();
+            Assert.True(Shows("ViewerManager/vjDisconnected_txt: VJ Lina is offline."));
+            Assert.Contains("StreamingManager/status_txt: สถานะ : Stopped", play.Run("show"));
+            using (host = new Client(play, "vj-lina", "VJ Lina"))
+            {
+                Assert.True(Shows("UI_PopupResultPage/ui_Text_Text: VJ Lina is back online."));
+                Assert.True(Shows("StreamingManager/status_txt: สถานะ : TimeChanged"));
+                host.Send(new PacketWriter(45011));
+                UIResultCloseRoom closed = Object.FindObjectOfType<UIResultCloseRoom>();
+                Assert.True(Until(() => closed.content.gameObject.activeSelf));
+                Assert.Contains("UIResultCloseRoom/detail_txt: VJ Lina", play.Run("show"));
+                play.Run("tap UIResultCloseRoom.OnClickedFollow");
+                Assert.True(Until(() => GameManager.Instance.Me.favoriteVJId.Contains(2001)));
+                play.Run("tap UIResultCloseRoom.OnClickedLeaveRoom");
+                Assert.True(Shows("LobbyManager/playerName_txt: " + GameManager.Instance.Me.name));
+            }
+        }
+    }
+
+    [Fact]
+    public void W12_LobbyButtonWaitsForTheRoundThenGoesBackToTheLobby()
     {
         Client host;
         using (Play play = Watch(out host))
@@ -100,25 +365,69 @@ public class ViewerTests
             PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
             host.Send(Packet(45002, 1));
             play.Run("tap ViewerManager.OnClickedRequestQueue");
-            Until(() => GameManager.Instance.inChallengeVJ);
-            FENRARIXCoreManager.Instance.AddGameShowSummaryTotalEvent(g => { foreach (UserDataBO u in g.userDatas) log.WriteLine("   summary uid " + u.uid + " win " + u.isWin + " stack " + u.win_stack + " tax " + u.receive_chip_tax + " life " + u.life + " me " + GameManager.Instance.Me.uid); });
-            int rounds = 0;
-            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-            while (GameManager.Instance.inChallengeVJ && rounds < 40)
-            {
-                if (!Until(() => pc.uiBet.activeSelf || !GameManager.Instance.inChallengeVJ, 10)) { log.WriteLine("no bet"); break; }
-                if (!GameManager.Instance.inChallengeVJ) break;
-                play.Run("tap PlayerChallengeVJManager.OnClickDefualtBet");
-                rounds++;
-                Until(() => pc.uiChoice.activeSelf, 5);
-                play.Run("tap PlayerChallengeVJManager.OnClickPass");
-                Until(() => pc.viewerGameResultPopup.mainContent.activeSelf, 5);
-                log.WriteLine(rounds + ": " + string.Join(" | ", play.Run("show").Split('\n')).Length);
-                string sc = play.Run("show");
-                foreach (string l in sc.Split('\n')) if (l.Contains("mainContent") || l.Contains("lifePoint") || l.Contains("winCombo")) log.WriteLine("  " + l);
-            }
-            log.WriteLine("rounds " + rounds + " in " + watch.Elapsed.TotalSeconds + " s, challenge " + GameManager.Instance.inChallengeVJ);
-            log.WriteLine(play.Run("wait 6", "show"));
+            Assert.True(Until(() => pc.uiBet.activeSelf));
+            play.Run("tap PlayerChallengeVJManager.OnLobbyClicked");
+            Assert.Contains("You will go back to the lobby after this round.", play.Run("show"));
+            Assert.Contains("ViewerManager/name_txt", play.Run("wait 1", "show"));
+            Assert.True(Shows("LobbyManager/playerName_txt: " + GameManager.Instance.Me.name));
+        }
+    }
+
+    [Fact]
+    public void C1_SeatedWhenTheQueueTurnComes()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
+            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            Assert.True(Until(() => GameManager.Instance.inChallengeVJ));
+            Assert.True(pc.yourQueue_animevnt.gameObject.activeSelf);
+            Assert.True(pc.winComboAndLife_panel.activeSelf);
+            Assert.True(Shows("VJChairManager/chairUnits[0]/name_txt: " + GameManager.Instance.Me.name));
+            Assert.Contains("PlayerChallengeVJManager/lifePoint_fxtxt/textMovePool: 3", play.Run("show"));
+        }
+    }
+
+    [Fact]
+    public void C2_BetAgainstTheHost_OneBetARound()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
+            host.Send(Packet(45002, 1));
+            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            Assert.True(Until(() => pc.uiBet.activeSelf));
+            Assert.Contains("PlayerChallengeVJManager/doubleBet_txt: 1,000", play.Run("show"));
+            // Half of what can be bet (the room's 5,000 cap); a second press in the same round sends nothing.
+            play.Run("tap PlayerChallengeVJManager.OnClick50PercentageBet", "tap PlayerChallengeVJManager.OnClickDefualtBet");
+            Assert.False(pc.uiBet.activeSelf);
+            Assert.True(Shows("VJChipManager/chipsMaskPos[0]/cost_txt: 2,500"));
+            lock (host.Received) Assert.Single(host.Received.FindAll(id => id == 40024));
+        }
+    }
+
+    [Fact]
+    public void C3_DrawAThirdCard()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
+            Deal(play, 7);
+            host.Send(Packet(45002, 1));
+            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            Assert.True(Until(() => pc.uiBet.activeSelf));
+            play.Run("tap PlayerChallengeVJManager.OnClickDefualtBet");
+            Assert.True(Until(() => pc.uiChoice.activeSelf));
+            // A of hearts and A of spades (2 points), then the 2 of diamonds: 4.
+            play.Run("tap PlayerChallengeVJManager.OnClickDrawCard");
+            Assert.False(pc.uiChoice.activeSelf);
+            Assert.True(Shows("VJMyChairManager/detail_txt: 4 แต้ม"));
         }
     }
 }

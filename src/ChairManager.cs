@@ -17,7 +17,8 @@ public class ChairManager : ChairManagerBase
     public VJChair vjChair;
 
     [Header("POINTER")]
-    public int myChairPointerMask;
+    // The seat the local player is turned to (the scene's value; FadeChair keeps seat 5 for it).
+    public int myChairPointerMask = 5;
 
 
     [Header("NODE")]

@@ -12,8 +12,9 @@ public class FENRARIXBase : MonoBehaviour
     public enum RequestMode { NOTHING, NORMAL, BUY_FOR_MYSELF, BUY_FOR_PLAYER, EQUIP, UNEQUIP }
 
     /// <summary>
-    /// Server alert ids. 66 is the duplicate login, as VJGameplayManager checks it; the server
-    /// must send the same values.
+    /// Server alert ids. 66 is the duplicate login, as VJGameplayManager checks it; a room purchase
+    /// is answered 1 (short of chips) or 3 (bought), as ViewerManager reads them; the server must
+    /// send the same values.
     /// </summary>
     public enum NotificationType
     {
@@ -22,8 +23,8 @@ public class FENRARIXBase : MonoBehaviour
         ROOM_CANT_DEALER = 68,
         ROOM_TIMEOUT = 69,
         SERVICE_AUTO_BUY = 70,
-        SERVICE_ERROR = 71,
-        SERVICE_SUCCESS = 72
+        SERVICE_ERROR = 1,
+        SERVICE_SUCCESS = 3
     }
 
     protected bool isClicking;

@@ -53,7 +53,7 @@ public static class SceneTable
             case "GamePlayScene":
                 return Make(popups, typeof(GamePlayManager), new SceneRoot(typeof(ChairManager), ("ChairManager.chairsMember", 9), ("ChairManager.normalNodePosition", 9)),
                     new SceneRoot(typeof(CardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
-                    new SceneRoot(typeof(ChipManager), ("ChipManager.chipSlideObjs", 31), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9)), typeof(CharmManager),
+                    new SceneRoot(typeof(ChipManager), ("ChipManager.chipSlideObjs", 31), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9), ("ChipManagerBase.chipsSprite", 8)), typeof(CharmManager),
                     typeof(WheelFortuneManager), typeof(Version), typeof(ThrowActionManager), new SceneRoot(typeof(UIWheelofFortunePopup)) { name = "WheelofFortuneRewardPopup" }, typeof(UIBuyin),
                     typeof(UIResultPanel), typeof(UIPlayerProfile), typeof(UIMenuOption), typeof(UIMenuAction), typeof(UIMenuCharm), typeof(UIChat),
                     typeof(UIShopAutoBuy), new SceneRoot(typeof(UIShop), shopTabs), typeof(UI_PopupMoneyNotEnough), typeof(UI_Tutorial));

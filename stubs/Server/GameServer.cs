@@ -460,6 +460,7 @@ public partial class GameServer
         public List<News> news;
         public List<Reward> ads;
         public List<int> wheel;
+        public int roundExp;    // exp for each round played at a table
         public System.Text.Json.JsonElement adsConfig;
     }
 

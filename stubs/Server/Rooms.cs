@@ -199,9 +199,14 @@ public partial class GameServer
                     BroadcastSit(r, x, s);
                     return;
                 }
-            case 30010: // stand up; a player in a round stands when it ends
+            case 30010: // stand up; a player in a round stands when it ends, told so with stand state 0
                 if (me != null && Running(r) && me.playing)
+                {
                     me.leaving = true;
+                    w.WriteUInt8(0);
+                    w.WriteUInt32(a.chips);
+                    s.Send(w);
+                }
                 else if (me != null)
                     StandUp(r, me);
                 return;
@@ -437,11 +442,12 @@ public partial class GameServer
         Seat hostSeat = null;
         if (r.vj && a == host && r.seats[0] == null)
             r.seats[0] = hostSeat = new Seat { s = s, a = a, index = 0, buyin = a.vjChips };
+        // the panel comes before the room state: the host's login scene keeps it for the host scene it loads
+        if (r.vj)
+            Panel(r);
         SendJoin(r, s);
         if (hostSeat != null)
             BroadcastSit(r, hostSeat, s);
-        if (r.vj)
-            Panel(r);
     }
 
     void LeaveRoom(Session s)
@@ -474,12 +480,11 @@ public partial class GameServer
         w.WriteUInt8(1);
         w.WriteUInt32(x.a.chips);
         x.s.Send(w);
+        // the room, the player too, frees the chair (the clients' handlers pass over or handle their own uid)
         PacketWriter others = new PacketWriter(40019);
         others.WriteUInt8(x.index);
         others.WriteUInt32(x.a.uid);
-        foreach (Session o in r.sessions)
-            if (o != x.s)
-                o.Send(others);
+        Broadcast(r, others);
     }
 
     /// <summary>
@@ -518,6 +523,9 @@ public partial class GameServer
         }
         switch (r.state)
         {
+            case 8:
+                SetState(r, 9);
+                return;
             case 1:
             case 9:
                 if (r.state == 9 && r.timer-- > 0)
@@ -738,6 +746,8 @@ public partial class GameServer
             else if (r.vj)
                 x.a.chips += x.receive;
             x.a.games++;
+            if (!r.vj)
+                GainExp(x.a);
             if (x == d)
                 x.a.dealerGames++;
             if (r.vj)
@@ -760,8 +770,10 @@ public partial class GameServer
         }
         SetState(r, 8);
         Broadcast(r, ResultPacket(r, r.vj ? 46013 : 40025, 8, playing));
-        // a host room waits (10) for the host's summary, or shows it at once with auto summary
-        SetState(r, r.vj && !r.autoSummary ? 10 : 9);
+        // a host room waits (10) for the host's summary, or shows it at once with auto summary; a table's
+        // end state follows on the next tick, so the wallet and level asked for after the result see state 8
+        if (r.vj)
+            SetState(r, !r.autoSummary ? 10 : 9);
         r.timer = data.timers.end;
         if (r.vj && !r.autoSummary)
             Broadcast(r, new PacketWriter(40033));
@@ -800,6 +812,21 @@ public partial class GameServer
             SendJoin(r, q);
             BroadcastSit(r, x, null);
             QueueUpdate(r);
+        }
+    }
+
+    /// <summary>
+    /// A round played at a table gives the data's roundExp; reaching the next level of the exp table grants its
+    /// reward.
+    /// </summary>
+    void GainExp(Account a)
+    {
+        a.exp += data.roundExp;
+        Level next = data.expTable.Find(l => l.level == a.level + 1);
+        if (next != null && a.exp >= next.exp)
+        {
+            a.level = next.level;
+            Grant(a, next.reward);
         }
     }
 

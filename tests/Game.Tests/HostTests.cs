@@ -21,7 +21,7 @@ public class HostTests
     // vj-lina (uid 2001) enters her own room 901 of the server's data.
     static VJGameplayManager EnterLinasRoom(Play play)
     {
-        Assert.Contains("VJGameplayManager/current_chip_txt: 1 M", play.WaitFor("VJGameplayManager/current_chip_txt"));
+        Assert.Contains("VJGameplayManager/current_chip_txt: 1 M", WaitFor("VJGameplayManager/current_chip_txt: 1 M"));
         return Object.FindObjectOfType<VJGameplayManager>();
     }
 
@@ -38,6 +38,14 @@ public class HostTests
             Thread.Sleep(10);
         }
         return true;
+    }
+
+    // The screen once it shows the text, waiting at most the given seconds of real time.
+    static string WaitFor(string text, float seconds = 20f)
+    {
+        string screen = "";
+        Until(() => (screen = GameConsole.Show()).Contains(text), seconds);
+        return screen;
     }
 
     // A viewer in the room: signs in to it and sends the viewer's requests.
@@ -91,16 +99,16 @@ public class HostTests
     {
         using (Play play = StartHost("vj-new", "NewHost"))
         {
-            play.Run("wait 8");
+            WaitFor("VJGameplayManager/current_chip_txt");
             UICreateVJRoom form = Object.FindObjectOfType<UICreateVJRoom>();
             Assert.True(form.wallPanel.activeSelf);
             form.createRoom_minBet_ddwn.value = 1;
-            string screen = play.Run("show", "tap UICreateVJRoom.OnClieckedCreateRoom", "wait 3", "show");
+            play.Run("tap UICreateVJRoom.OnClieckedCreateRoom");
+            string screen = WaitFor("VJGameplayManager/current_view_txt: 1");
             Assert.Contains("UICreateVJRoom/createRoom_minBet_ddwn/Label: 10000", screen);
             Assert.False(form.wallPanel.activeSelf);
             Assert.Equal(10000, GameManager.Instance.gameplayRoomBO.min_bet_chip);
             Assert.Equal(1, Object.FindObjectOfType<VJChairManager>().MyChairNumber);
-            Assert.Contains("VJGameplayManager/current_view_txt: 1", screen);
         }
     }
 
@@ -110,9 +118,12 @@ public class HostTests
         using (Play play = StartHost("vj-lina", "VJLina"))
         {
             VJGameplayManager host = EnterLinasRoom(play);
-            play.Run("tap VJGameplayManager.OnClickedOpenCloseVJRoom 0", "wait 1");
+            Assert.True(!host.openRoom_btn.activeSelf && host.closeRoom_btn.activeSelf);
+            play.Run("tap VJGameplayManager.OnClickedOpenCloseVJRoom 0");
+            Assert.True(Until(() => GameManager.Instance.vjRoomViewBO.is_room_close == 1));
             Assert.True(host.openRoom_btn.activeSelf && !host.closeRoom_btn.activeSelf);
-            play.Run("tap VJGameplayManager.OnClickedOpenCloseVJRoom 1", "wait 1");
+            play.Run("tap VJGameplayManager.OnClickedOpenCloseVJRoom 1");
+            Assert.True(Until(() => GameManager.Instance.vjRoomViewBO.is_room_close == 0));
             Assert.True(!host.openRoom_btn.activeSelf && host.closeRoom_btn.activeSelf);
         }
     }
@@ -125,13 +136,13 @@ public class HostTests
         {
             VJGameplayManager host = EnterLinasRoom(play);
             malee.Queue();
-            Assert.Contains("VJChairManager/chairUnits[0]/detail_txt: 150 K", play.WaitFor("VJChairManager/chairUnits[0]/name_txt: Malee"));
+            Assert.Contains("VJChairManager/chairUnits[0]/detail_txt: 150 K", WaitFor("VJChairManager/chairUnits[0]/name_txt: Malee"));
             Assert.True(host.start_content.activeSelf && host.startGame_btn.activeSelf);
             play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
             Assert.True(Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
             Assert.Contains("VJChairManager/chairUnits[0]/detail_txt: 149.5 K", play.Run("show"));
-            play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 0", "wait 1");
-            Assert.True(host.startGame_btn.activeSelf && !host.stopGame_btn.activeSelf);
+            play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 0");
+            Assert.True(Until(() => host.startGame_btn.activeSelf && !host.stopGame_btn.activeSelf));
         }
     }
 
@@ -142,15 +153,15 @@ public class HostTests
         using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
         {
             VJGameplayManager host = EnterLinasRoom(play);
-            play.Run("tap VJGameplayManager.OnClieckedOpenAndCloseQueue 0", "wait 1");
-            Assert.True(host.openQueue_btn.activeSelf && !host.closeQueue_btn.activeSelf);
+            play.Run("tap VJGameplayManager.OnClieckedOpenAndCloseQueue 0");
+            Assert.True(Until(() => host.openQueue_btn.activeSelf && !host.closeQueue_btn.activeSelf));
             malee.Queue();
             Assert.True(Until(() => malee.Got(50000)));
             Assert.DoesNotContain("Malee", play.Run("wait 1", "show"));
-            play.Run("tap VJGameplayManager.OnClieckedOpenAndCloseQueue 1", "wait 1");
-            Assert.True(!host.openQueue_btn.activeSelf && host.closeQueue_btn.activeSelf);
+            play.Run("tap VJGameplayManager.OnClieckedOpenAndCloseQueue 1");
+            Assert.True(Until(() => !host.openQueue_btn.activeSelf && host.closeQueue_btn.activeSelf));
             malee.Queue();
-            Assert.Contains("VJChairManager/chairUnits[0]/name_txt: Malee", play.WaitFor("Malee"));
+            Assert.Contains("VJChairManager/chairUnits[0]/name_txt: Malee", WaitFor("Malee"));
         }
     }
 
@@ -162,16 +173,16 @@ public class HostTests
         {
             VJGameplayManager host = EnterLinasRoom(play);
             malee.Queue();
-            play.WaitFor("Malee");
+            WaitFor("Malee");
             play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
             Assert.True(Until(() => host.uiVJSummary.activeSelf));
             Assert.Equal(StateGameType.WAIT_VJ_SUMMARY, host.PhaseTable);
-            string screen = play.Run("tap VJGameplayManager.OnClickVJSummary", "wait 3", "show");
-            Assert.Contains("UIResultPanel/receiveChip_txt", screen);
+            play.Run("tap VJGameplayManager.OnClickVJSummary");
+            Assert.Contains("UIResultPanel/receiveChip_txt", WaitFor("UIResultPanel/receiveChip_txt"));
             Assert.False(host.uiVJSummary.activeSelf);
 
-            play.Run("tap VJGameplayManager.OnClickAutoSummary 1", "wait 1");
-            Assert.True(host.manualSummary_btn.activeSelf && !host.autoSummary_btn.activeSelf && !host.start_content.activeSelf);
+            play.Run("tap VJGameplayManager.OnClickAutoSummary 1");
+            Assert.True(Until(() => host.manualSummary_btn.activeSelf && !host.autoSummary_btn.activeSelf && !host.start_content.activeSelf));
             Assert.True(Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
             Assert.True(Until(() => host.PhaseTable == StateGameType.END));
             Assert.False(host.uiVJSummary.activeSelf);
@@ -186,12 +197,12 @@ public class HostTests
         {
             VJGameplayManager host = EnterLinasRoom(play);
             malee.Queue();
-            play.WaitFor("Malee");
+            WaitFor("Malee");
             play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
             Assert.True(Until(() => host.uiChoice.activeSelf));
-            play.Run("tap VJGameplayManager.OnClickedDraw", "wait 1");
+            play.Run("tap VJGameplayManager.OnClickedDraw");
             Assert.False(host.uiChoice.activeSelf);
-            Assert.Equal(3, Object.FindObjectOfType<VJCardManager>().handsCard.First(hand => hand.chairNumber == 1).qty);
+            Assert.True(Until(() => Object.FindObjectOfType<VJCardManager>().handsCard.First(hand => hand.chairNumber == 1).qty == 3));
         }
     }
 
@@ -205,7 +216,9 @@ public class HostTests
             EnterLinasRoom(play);
             somchai.Gift(31, 2);
             malee.Gift(30, 1);
-            string screen = play.Run("wait 1", "tap UMenuVJHistoryPanel.OnClickedTopDonatePage", "wait 21", "show");
+            WaitFor("name_txt: Somchai");
+            play.Run("tap UMenuVJHistoryPanel.OnClickedTopDonatePage", "wait 21");
+            string screen = WaitFor("Cell/name_txt: Somchai");
             Assert.Contains("VJGameplayManager/current_diamond_txt: 10", screen);
             Assert.Contains("VJGameplayManager/current_view_txt: 3", screen);
             Assert.Contains("UIMenuVJTopdonatePlayerRank/Content/Cell/name_txt: Malee UIMenuVJTopdonatePlayerRank/Content/Cell/total_txt: x1,000 UIMenuVJTopdonatePlayerRank/Content/Cell/rank_txt: 1 "
@@ -222,10 +235,10 @@ public class HostTests
         {
             EnterLinasRoom(play);
             malee.Gift(30, 1);
-            play.WaitFor("name_txt: Malee");
+            WaitFor("name_txt: Malee");
             malee.Gift(30, 1);
             somchai.Gift(31, 3);
-            string screen = play.WaitFor("name_txt: Somchai").Replace("\n", " ");
+            string screen = WaitFor("name_txt: Somchai").Replace("\n", " ");
             Assert.Contains("vjGiftPopupPrefab(Clone)/name_txt: Malee VJGiftManager/content/vjGiftPopupPrefab(Clone)/qty_txt: x2 VJGiftManager/content/vjGiftPopupPrefab(Clone)/combo_popup_text: x2", screen);
             Assert.Contains("vjGiftPopupPrefab(Clone)/name_txt: Somchai VJGiftManager/content/vjGiftPopupPrefab(Clone)/qty_txt: x3", screen);
         }
@@ -239,8 +252,9 @@ public class HostTests
         {
             EnterLinasRoom(play);
             malee.Gift(30, 2);
-            string screen = play.Run("wait 1", "tap VJGameplayManager.OnClickedShutdownRoom");
-            screen = play.WaitFor("UIVJResultCloseRoom/gift_txt");
+            WaitFor("name_txt: Malee");
+            play.Run("tap VJGameplayManager.OnClickedShutdownRoom");
+            string screen = WaitFor("UIVJResultCloseRoom/gift_txt");
             Assert.Contains("UIVJResultCloseRoom/roomId_txt: 901", screen);
             Assert.Contains("UIVJResultCloseRoom/uid_txt: 2001", screen);
             Assert.Contains("UIVJResultCloseRoom/view_txt: 2", screen);
@@ -260,7 +274,7 @@ public class HostTests
         {
             EnterLinasRoom(play);
             play.Run("tap VJGameplayManager.OnLobbyClicked");
-            Assert.Contains("LobbyManager/playerName_txt: VJ Lina", play.WaitFor("LobbyManager/playerName_txt"));
+            Assert.Contains("LobbyManager/playerName_txt: VJ Lina", WaitFor("LobbyManager/playerName_txt"));
         }
     }
 
@@ -272,14 +286,14 @@ public class HostTests
         {
             VJGameplayManager host = EnterLinasRoom(play);
             malee.Queue();
-            play.WaitFor("Malee");
+            WaitFor("Malee");
             play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
             Assert.True(Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
             Assert.Contains("You will go back to the lobby after this round.", play.Run("tap VJGameplayManager.OnLobbyClicked", "wait 0.2", "show"));
             Assert.True(Until(() => host.uiVJSummary.activeSelf));
             Assert.NotNull(Object.FindObjectOfType<VJGameplayManager>());
             play.Run("tap VJGameplayManager.OnClickVJSummary");
-            Assert.Contains("LobbyManager/playerName_txt: VJ Lina", play.WaitFor("LobbyManager/playerName_txt"));
+            Assert.Contains("LobbyManager/playerName_txt: VJ Lina", WaitFor("LobbyManager/playerName_txt"));
         }
     }
 

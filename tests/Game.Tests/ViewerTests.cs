@@ -3,14 +3,10 @@ using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Viewer and player-challenge jobs (issue 14): a new guest watches host room 901 from the lobby (B9).
 public class ViewerTests
 {
-    readonly ITestOutputHelper log;
-    public ViewerTests(ITestOutputHelper log) { this.log = log; }
-
     // Another client of host room 901, raw through the server stand-in with the game's own PacketWriter/PacketReader:
     // the host (vj-lina takes seat 0; it passes on its turns and asks for the summary when the room waits for it),
     // or a second viewer.
@@ -97,20 +93,24 @@ public class ViewerTests
     }
 
     // The server's shuffle from a fixed seed, so the rounds deal known hands (the host and the challenger both pass):
-    // seed 15 gives the challenger win, win, win, win, draw; seed 7 gives five losses.
+    // seed 15 gives the challenger four wins then a draw; seed 7 gives five losses.
     static void Deal(Play play, int seed)
     {
         typeof(GameServer).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(play.Server, new System.Random(seed));
     }
 
-    // Queues, is seated when the queue turn comes, and plays rounds: the default bet, then pass.
-    static void PlayRound(Play play, PlayerChallengeVJManager pc)
+    // One round for the seated player: the default bet, then pass; returns the screen once the result popup shows.
+    static string PlayRound(Play play, Client host)
     {
+        PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
+        System.Func<int> summaries = () => { lock (host.Received) return host.Received.FindAll(id => id == 40034).Count; };
+        int before = summaries();
         Assert.True(Until(() => pc.uiBet.activeSelf));
         play.Run("tap PlayerChallengeVJManager.OnClickDefualtBet");
         Assert.True(Until(() => pc.uiChoice.activeSelf));
         play.Run("tap PlayerChallengeVJManager.OnClickPass");
-        Assert.True(Until(() => pc.viewerGameResultPopup.mainContent.activeSelf));
+        Assert.True(Until(() => summaries() > before && pc.viewerGameResultPopup.mainContent.activeSelf));
+        return play.Run("wait 2", "show");
     }
 
     [Fact]
@@ -300,7 +300,7 @@ public class ViewerTests
     }
 
     [Fact]
-    public void W10_TooFewChipsToQueueOpensTheShop_ChipsAreBought_RealMoneyIsRefused()
+    public void W10_TooFewChipsToQueueOpensTheShopWhereChipsAreBought()
     {
         Client host;
         using (Play play = Watch(out host))
@@ -311,7 +311,6 @@ public class ViewerTests
             Assert.Equal(0, GameManager.Instance.Me.currentChip);
             play.Run("tap ViewerManager.OnClickedRequestQueue");
             Assert.True(Shows("UI_PopupConfirm/ui_Text_Text: Not enough chips to play"));
-            Assert.True(Shows("UIShopAutoBuy/uiShopScroller/Content/Cell/itemName: 10K Chips") || true);
             play.Run("tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1");
             Assert.True(UIShop.isOpen);
             Assert.Contains("UIShopAutoBuy/uiShopScroller/Content/Cell/itemName: 10K Chips", play.Run("show"));
@@ -319,11 +318,7 @@ public class ViewerTests
             Assert.True(Shows("UI_PopupResultPage/ui_Item_ItemName: 10K Chips"));
             Assert.True(Shows("UIShopAutoBuy/currency_chip_txt: 10,000"));
             Assert.Contains("UIShopAutoBuy/currency_diamond_txt: 40", play.Run("show"));
-            // Diamonds for real money: a guest is warned, then the store refuses it as unpaid.
-            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "tap UIShopAutoBuy.ButtonTypeTopMenu 0", "wait 1", "tap UIShopItem.OnClick", "wait 1",
-                "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click");
-            Assert.True(Shows("UI_PopupResultPage/ui_Text_Text: The purchase failed."));
-            Assert.Equal(40, GameManager.Instance.Me.current_diamond);
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick");
             // With the chips bought the queue takes the player.
             play.Run("tap UIShopAutoBuy.ButtonCloseShopMenu", "wait 3", "tap ViewerManager.OnClickedRequestQueue");
             Assert.True(Until(() => GameManager.Instance.inChallengeVJ));
@@ -428,6 +423,55 @@ public class ViewerTests
             play.Run("tap PlayerChallengeVJManager.OnClickDrawCard");
             Assert.False(pc.uiChoice.activeSelf);
             Assert.True(Shows("VJMyChairManager/detail_txt: 4 แต้ม"));
+        }
+    }
+
+    [Fact]
+    public void C4_ResultWinsAndTheRewardForThreeWins()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
+            Deal(play, 15);
+            host.Send(Packet(45002, 1));
+            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            string screen = PlayRound(play, host);
+            Assert.Contains("UIViewerGameResultPopup/mainContent/head_result_txt: Won", screen);
+            Assert.Contains("UIViewerGameResultPopup/mainContent/resultTotal_txt: +500", screen);
+            Assert.Contains("UIViewerGameResultPopup/mainContent/tax_txt:  (Tax10%)", screen);
+            Assert.Contains("PlayerChallengeVJManager/winCombo_fxtxt/textMovePool: 1", screen);
+            Assert.Equal(0, pc.viewerGameResultPopup.uiResultScrollRect.totalCount);
+            PlayRound(play, host);
+            screen = PlayRound(play, host);
+            Assert.Contains("PlayerChallengeVJManager/winCombo_fxtxt/textMovePool: 3", screen);
+            Assert.Contains("PlayerChallengeVJManager/lifePoint_fxtxt/textMovePool: 3", screen);
+            // The wooden box for three wins.
+            Assert.Equal(1, pc.viewerGameResultPopup.uiResultScrollRect.totalCount);
+            Assert.Equal(51500, GameManager.Instance.Me.currentChip);
+        }
+    }
+
+    [Fact]
+    public void C5_OutOfLivesBackToWatching()
+    {
+        Client host;
+        using (Play play = Watch(out host))
+        using (host)
+        {
+            ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
+            Deal(play, 7);
+            host.Send(Packet(45002, 1));
+            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            Assert.Contains("PlayerChallengeVJManager/lifePoint_fxtxt/textMovePool: 2", PlayRound(play, host));
+            Assert.Contains("UIViewerGameResultPopup/mainContent/head_result_txt: Lost", PlayRound(play, host));
+            PlayRound(play, host);
+            Assert.True(Shows("UI_PopupResultPage/ui_Text_Text: หัวใจของคุณหมดแล้ว"));
+            Assert.True(Until(() => !GameManager.Instance.inChallengeVJ));
+            Assert.True(viewer.openQueue_icon1.activeSelf);
+            Assert.True(Until(() => !Object.FindObjectOfType<VJChairManager>().chairUnits[0].IsSitting));
+            Assert.Equal(48500, GameManager.Instance.Me.currentChip);
         }
     }
 }

@@ -96,9 +96,6 @@ public class UIChat : FENRARIXBase
 
         FENRARIXHelper.SetActive(wall_cloase_are_btn, false);
         FENRARIXHelper.SetActive(emo_bar, isShowEmoticonBar);
-
-        // The input's length limit as the scene sets it (0 would refuse every message as too long).
-        chat_input.characterLimit = 100;
         FENRARIXHelper.SetActive(emo_bar_scrollrect.verticalScrollbar.gameObject, isShowChatScrollBar);
 
         // Input Event Trigger

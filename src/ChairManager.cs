@@ -17,8 +17,7 @@ public class ChairManager : ChairManagerBase
     public VJChair vjChair;
 
     [Header("POINTER")]
-    // The seat the local player is turned to (the scene's value; FadeChair keeps seat 5 for it).
-    public int myChairPointerMask = 5;
+    public int myChairPointerMask;
 
 
     [Header("NODE")]

@@ -142,9 +142,6 @@ public class GamePlayManager : GameplayManagerBase
 
         m_playerDataList = new List<PlayerData>();
 
-        // Too few chips in the buy-in dialog leads to the shop, as the scene wires it.
-        uiBuyin.onNotEnoughChipEvent.AddListener(CallbackNotEnoughBuyinChip);
-
         // Manual Init
         m_manual_panel_pos = new Vector3(manual_panel.transform.localPosition.x, manual_panel.transform.localPosition.y, manual_panel.transform.localPosition.z);
         FENRARIXHelper.SetActive(manual_panel, false);

@@ -51,12 +51,21 @@ public static class SceneTable
                     new SceneRoot(typeof(UI_Tutorial)) { setup = c => SnapPages((ScrollRectSnap)typeof(UI_Tutorial).GetField("ui_ScrollRectSnap",
                         System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c), ((UI_Tutorial)c).TutorialScroller_OnValueChange) }, typeof(UIDailyMission), typeof(UI_Description), typeof(UI_PopupItemList), typeof(UICreateVJRoom));
             case "GamePlayScene":
-                return Make(popups, typeof(GamePlayManager), new SceneRoot(typeof(ChairManager), ("ChairManager.chairsMember", 9), ("ChairManager.normalNodePosition", 9)),
+                return Make(popups,
+                    // Too few chips in the buy-in dialog leads to the shop, as the scene wires it.
+                    new SceneRoot(typeof(GamePlayManager)) { setup = c => ((GamePlayManager)c).uiBuyin.onNotEnoughChipEvent.AddListener(((GamePlayManager)c).CallbackNotEnoughBuyinChip) },
+                    // The seat the local player is turned to (FadeChair keeps seat 5 for it).
+                    new SceneRoot(typeof(ChairManager), ("ChairManager.chairsMember", 9), ("ChairManager.normalNodePosition", 9)) { values = { { "myChairPointerMask", 5 } } },
                     new SceneRoot(typeof(CardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
                     new SceneRoot(typeof(ChipManager), ("ChipManager.chipSlideObjs", 31), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9), ("ChipManagerBase.chipsSprite", 8)), typeof(CharmManager),
-                    typeof(WheelFortuneManager), typeof(Version), typeof(ThrowActionManager), new SceneRoot(typeof(UIWheelofFortunePopup)) { name = "WheelofFortuneRewardPopup" }, typeof(UIBuyin),
-                    typeof(UIResultPanel), typeof(UIPlayerProfile), typeof(UIMenuOption), typeof(UIMenuAction), typeof(UIMenuCharm), typeof(UIChat),
-                    typeof(UIShopAutoBuy), new SceneRoot(typeof(UIShop), shopTabs), typeof(UI_PopupMoneyNotEnough), typeof(UI_Tutorial));
+                    // The wheel's slots: each multiplier it pays and the angles it shows at; the first is the 0 that
+                    // BreakEnoughChip stops on.
+                    new SceneRoot(typeof(WheelFortuneManager)) { values = { { "wheelSlot", new List<WheelData> {
+                        new WheelData { double_reward = 0, radius = new float[] { 0f, 180f } }, new WheelData { double_reward = 1, radius = new float[] { 45f, 225f } },
+                        new WheelData { double_reward = 2, radius = new float[] { 90f, 270f } }, new WheelData { double_reward = 5, radius = new float[] { 135f, 315f } } } } } },
+                    typeof(Version), typeof(ThrowActionManager), new SceneRoot(typeof(UIWheelofFortunePopup)) { name = "WheelofFortuneRewardPopup" }, typeof(UIBuyin),
+                    typeof(UIResultPanel), typeof(UIPlayerProfile), typeof(UIMenuOption), typeof(UIMenuAction), typeof(UIMenuCharm),
+                    new SceneRoot(typeof(UIChat)) { setup = c => ((UIChat)c).chat_input.characterLimit = 100 }, typeof(UIShopAutoBuy), new SceneRoot(typeof(UIShop), shopTabs), typeof(UI_PopupMoneyNotEnough), typeof(UI_Tutorial));
             case "VJGameplayScene":
                 return Make(popups, typeof(VJGameplayManager), new SceneRoot(typeof(VJChairManager), ("VJChairManager.chairUnits", 8),
                         ("ResultPopupUnit.lifes_sprite", 3), ("ResultPopupUnit.doubles_small_sp", 3), ("ResultPopupUnit.doubles_big_sp", 3)),

@@ -221,11 +221,11 @@ public partial class GameServer
                 w.WriteString(DateTime.Now.ToString("HH:mm"));
                 Broadcast(r, w);
                 return;
-            case 30013: // bet, answered to the room as 40024
+            case 30013: // bet, answered to the room as 40024; a table's player is not told a max bet, a host room's is
                 {
                     int bet = pr.ReadUInt32();
                     string refused = me == null || r.state != 4 || !me.playing || me.index == r.dealer || me.bet > 0 ? "Not your bet now"
-                        : bet < Math.Min(r.def.minBet, me.buyin) || bet > me.buyin || (r.def.maxBet > 0 && bet > r.def.maxBet) ? "Bet out of range" : null;
+                        : bet < Math.Min(r.def.minBet, me.buyin) || bet > me.buyin || (r.vj && r.def.maxBet > 0 && bet > r.def.maxBet) ? "Bet out of range" : null;
                     if (refused != null)
                     {
                         Notify(s, 0, "ERROR", refused);
@@ -359,7 +359,7 @@ public partial class GameServer
                 w.WriteUInt32(r.def.maxBet);
                 WriteDonors(w, r);
                 break;
-            case 45019: // equip an owned item
+            case 45019: // equip an owned item; the room sees the change, the player's own data follows (40003)
                 {
                     string refused = UseItem(a, pr.ReadUInt16());
                     if (refused != null)
@@ -368,15 +368,17 @@ public partial class GameServer
                         return;
                     }
                     Broadcast(r, ChangeItem(r, s));
-                    return;
+                    WriteProfile(w = new PacketWriter(40003), a, true, true);
+                    break;
                 }
-            case 45020: // unequip charm, icon, label, chip
+            case 45020: // unequip charm, icon, label, chip, answered as an equip
             case 45021:
             case 45022:
             case 45023:
                 a.equips[id - 45020] = 0;
                 Broadcast(r, ChangeItem(r, s));
-                return;
+                WriteProfile(w = new PacketWriter(40003), a, true, true);
+                break;
             case 45024: // a host's data with the room's counters and donors
                 {
                     Account x = FindAccount(pr.ReadUInt32()) ?? host ?? a;
@@ -746,7 +748,7 @@ public partial class GameServer
             else if (r.vj)
                 x.a.chips += x.receive;
             x.a.games++;
-            if (!r.vj)
+            if (!r.vj || x != d) // a host room's challenger too (its result asks for the level); not the host
                 GainExp(x.a);
             if (x == d)
                 x.a.dealerGames++;

@@ -23,7 +23,8 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get { return m_LocalEuler; } set { m_LocalEuler = value; } }
         public Vector3 eulerAngles
         {
-            get { return m_Parent == null ? m_LocalEuler : m_Parent.eulerAngles + m_LocalEuler; }
+            // as the engine gives them, each angle in 0..360
+            get { Vector3 e = m_Parent == null ? m_LocalEuler : m_Parent.eulerAngles + m_LocalEuler; return new Vector3((e.x % 360f + 360f) % 360f, (e.y % 360f + 360f) % 360f, (e.z % 360f + 360f) % 360f); }
             set { m_LocalEuler = m_Parent == null ? value : value - m_Parent.eulerAngles; }
         }
         public Quaternion localRotation { get { return Quaternion.Euler(m_LocalEuler); } set { m_LocalEuler = value.eulerAngles; } }

@@ -427,7 +427,7 @@ public class ViewerTests
     }
 
     [Fact]
-    public void C4_ResultWinsAndTheRewardForThreeWins()
+    public void C4_ResultWinsLevelUpAndTheRewardForThreeWins()
     {
         Client host;
         using (Play play = Watch(out host))
@@ -438,6 +438,9 @@ public class ViewerTests
             host.Send(Packet(45002, 1));
             play.Run("tap ViewerManager.OnClickedRequestQueue");
             string screen = PlayRound(play, host);
+            // The round's exp brings level 2 (the exp table's first step, with 1,000 chips).
+            Assert.True(Until(() => pc.levelUp_animevnt.gameObject.activeSelf));
+            Assert.Equal(2, GameManager.Instance.Me.level);
             Assert.Contains("UIViewerGameResultPopup/mainContent/head_result_txt: Won", screen);
             Assert.Contains("UIViewerGameResultPopup/mainContent/resultTotal_txt: +500", screen);
             Assert.Contains("UIViewerGameResultPopup/mainContent/tax_txt:  (Tax10%)", screen);
@@ -449,7 +452,7 @@ public class ViewerTests
             Assert.Contains("PlayerChallengeVJManager/lifePoint_fxtxt/textMovePool: 3", screen);
             // The wooden box for three wins.
             Assert.Equal(1, pc.viewerGameResultPopup.uiResultScrollRect.totalCount);
-            Assert.Equal(51500, GameManager.Instance.Me.currentChip);
+            Assert.Equal(52500, GameManager.Instance.Me.currentChip);   // three 500 wins, 1,000 for level 2
         }
     }
 
@@ -471,7 +474,7 @@ public class ViewerTests
             Assert.True(Until(() => !GameManager.Instance.inChallengeVJ));
             Assert.True(viewer.openQueue_icon1.activeSelf);
             Assert.True(Until(() => !Object.FindObjectOfType<VJChairManager>().chairUnits[0].IsSitting));
-            Assert.Equal(48500, GameManager.Instance.Me.currentChip);
+            Assert.Equal(49500, GameManager.Instance.Me.currentChip);   // three 500 losses, 1,000 for level 2
         }
     }
 }

@@ -12,8 +12,8 @@ public static class GameConsole
 {
     const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
 
-    // Runs one command; false when it is `quit`. `wait` here steps the frames at once (no real
-    // time passes but a short yield per frame, so that replies from the network come in).
+    // Runs one command; false when it is `quit`. `wait` here steps the frames ten times faster
+    // than real time, so that replies from the network still come in between them.
     public static bool Execute(string line, TextWriter output)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -63,8 +63,9 @@ public static class GameConsole
         int frames = Mathf.RoundToInt(seconds / EngineLoop.FixedStep);
         for (int i = 0; i < frames; i++)
         {
+            long start = Environment.TickCount64;
             EngineLoop.Step();
-            Thread.Sleep(1);
+            Thread.Sleep(Math.Max(1, (int)(EngineLoop.FixedStep * 100f) - (int)(Environment.TickCount64 - start)));
         }
     }
 

@@ -194,6 +194,8 @@ public class LobbyManager : FENRARIXBase
         yield return StartCoroutine(ui_Lobby.Initialize());
         yield return StartCoroutine(UI_Page<UIInbox>.instance.Initialize());
         yield return StartCoroutine(UI_Page<UIAchievement>.instance.Initialize());
+        // The ad networks start with the ads page, on the kept AdsManager.
+        AdsManager.Instance.StartCoroutine(AdsManager.Instance.Initialize());
         yield return StartCoroutine(UI_Page<UIAds>.instance.Initialize());
         yield return StartCoroutine(UI_Page<UILobbyPlayerProfile>.instance.Initialize());
         yield return StartCoroutine(UI_Page<UIDailyMission>.instance.Initialize());

@@ -195,7 +195,6 @@ public class UIAds : UI_Page_BasicAnimation<UIAds>
     public override IEnumerator Initialize()
     {
         adsManager = AdsManager.Instance;
-        adsManager.StartCoroutine(adsManager.Initialize());
         RefreshData();
         adsManager.CreateBanner(adBannerLabel_name);
         yield break;

@@ -13,6 +13,10 @@ public static class SceneTable
     // The shop's four top and four right tabs.
     static readonly (string, int)[] shopTabs = { ("UIShop.topMenu_Parent", 4), ("UIShop.topMenu_Buttons", 4), ("UIShop.topMenu_Buttons_Text", 4), ("UIShop.topMenu_Arrow", 4),
         ("UIShop.rightMenu_Parent", 4), ("UIShop.rightMenu_Buttons", 4), ("UIShop.rightMenu_Buttons_Text", 4), ("UIShop.rightMenu_Buttons_Animator", 4) };
+    // A card manager's nine hands, each with its spots for two and three cards.
+    static readonly (string, int)[] hands = { ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3) };
+    // A host room's eight seats, each with its result popup's sprites.
+    static readonly (string, int)[] vjChairs = { ("VJChairManager.chairUnits", 8), ("ResultPopupUnit.lifes_sprite", 3), ("ResultPopupUnit.doubles_small_sp", 3), ("ResultPopupUnit.doubles_big_sp", 3) };
 
     // The lobby's clips that end with a call (state -> method): a letter's gift mark, an achievement's reward pop and
     // icon refresh, the daily wheel's opening (its button shows), result and closing.
@@ -56,7 +60,7 @@ public static class SceneTable
                     new SceneRoot(typeof(GamePlayManager)) { setup = c => ((GamePlayManager)c).uiBuyin.onNotEnoughChipEvent.AddListener(((GamePlayManager)c).CallbackNotEnoughBuyinChip) },
                     // The seat the local player is turned to (FadeChair keeps seat 5 for it).
                     new SceneRoot(typeof(ChairManager), ("ChairManager.chairsMember", 9), ("ChairManager.normalNodePosition", 9)) { values = { { "myChairPointerMask", 5 } } },
-                    new SceneRoot(typeof(CardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
+                    new SceneRoot(typeof(CardManager), hands),
                     new SceneRoot(typeof(ChipManager), ("ChipManager.chipSlideObjs", 31), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9), ("ChipManagerBase.chipsSprite", 8)), typeof(CharmManager),
                     // The wheel's slots: each multiplier it pays and the angles it shows at; the first is the 0 that
                     // BreakEnoughChip stops on.
@@ -67,20 +71,18 @@ public static class SceneTable
                     typeof(UIResultPanel), typeof(UIPlayerProfile), typeof(UIMenuOption), typeof(UIMenuAction), typeof(UIMenuCharm),
                     new SceneRoot(typeof(UIChat)) { setup = c => ((UIChat)c).chat_input.characterLimit = 100 }, typeof(UIShopAutoBuy), new SceneRoot(typeof(UIShop), shopTabs), typeof(UI_PopupMoneyNotEnough), typeof(UI_Tutorial));
             case "VJGameplayScene":
-                return Make(popups, typeof(VJGameplayManager), new SceneRoot(typeof(VJChairManager), ("VJChairManager.chairUnits", 8),
-                        ("ResultPopupUnit.lifes_sprite", 3), ("ResultPopupUnit.doubles_small_sp", 3), ("ResultPopupUnit.doubles_big_sp", 3)),
+                return Make(popups, typeof(VJGameplayManager), new SceneRoot(typeof(VJChairManager), vjChairs),
                     new SceneRoot(typeof(VJChipManager), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9), ("ChipManagerBase.chipsSprite", 8)),
-                    new SceneRoot(typeof(VJCardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
+                    new SceneRoot(typeof(VJCardManager), hands),
                     new SceneRoot(typeof(VJGiftManager), ("VJGiftManager.targetsPos", 4)), typeof(VJGiftPopup), typeof(UICreateVJRoom), typeof(UMenuVJHistoryPanel), typeof(UIMenuVJTopdonatePlayerRank),
                     typeof(UIResultPanel), typeof(UIVJResultCloseRoom), typeof(UIVJOption));
             case "ViewerVJScene":
                 return Make(popups, typeof(ViewerManager),
                     // The "your turn" popup's clip ends with its Finished event.
                     new SceneRoot(typeof(PlayerChallengeVJManager)) { setup = c => { AnimatorEvent a = ((PlayerChallengeVJManager)c).yourQueue_animevnt; a.onShowEvent.AddListener(() => a.Invoke("Finished", 1f)); } },
-                    new SceneRoot(typeof(VJChairManager), ("VJChairManager.chairUnits", 8),
-                        ("ResultPopupUnit.lifes_sprite", 3), ("ResultPopupUnit.doubles_small_sp", 3), ("ResultPopupUnit.doubles_big_sp", 3)),
+                    new SceneRoot(typeof(VJChairManager), vjChairs),
                     new SceneRoot(typeof(VJChipManager), ("VJChipManager.chipSlideObjs", 31), ("ChipManagerBase.chipsMaskPos", 9), ("ChipManagerBase.chipCenterMasks", 9)),
-                    new SceneRoot(typeof(VJCardManager), ("CardManagerBase.handsCard", 9), ("HandCard.hold2card_trm", 2), ("HandCard.hold3card_trm", 3), ("HandCard.open2card_trm", 2), ("HandCard.open3card_trm", 3)),
+                    new SceneRoot(typeof(VJCardManager), hands),
                     new SceneRoot(typeof(VJMyCardManager), ("VJMyCardManager.cards", 3)), new SceneRoot(typeof(VJMyChairManager), ("VJMyChairManager.doubles_big_sp", 3)), typeof(VJMyChipManager), typeof(StreamingManager),
                     typeof(TopDonateManager), Tutorial("inVJGameplay", 13, () => UnityEngine.Object.FindObjectOfType<PlayerChallengeVJManager>().OnFinishedPopupTutorial(), null, 2, 4, 11, 7, 13),
                     // The result popup holds its texts, and a win it has shown calls the tutorial on.

@@ -289,7 +289,30 @@ public partial class GameServer
         ShopItem item = data.shop.Find(x => x.id == itemId);
         if (item == null || !item.available)
             return 0;
-        int price = item.price * (100 - item.discount) / 100;
+        int paid = Charge(a, item, item.price * (100 - item.discount) / 100);
+        if (paid != 3)
+            return paid;
+        if (item.type == "VIP")
+        {
+            a.vip = 1;
+            a.vipExpire = Date(DateTime.Now.AddDays(Math.Max(1, item.lifeTime)));
+            return 58;
+        }
+        Pack pack = data.packs.Find(x => x.id == itemId);
+        if (pack != null)
+            pack.items.ForEach(r => Grant(a, r));
+        else if (item.type == "GCHIP" || item.type == "GOLD")
+            Grant(a, new Reward { type = item.type == "GOLD" ? "GOLD" : "CHIP", qty = item.amount });
+        else
+            AddItem(a, itemId, item.amount, item.lifeTime);
+        return 3;
+    }
+
+    /// <summary>
+    /// Takes a price in the item's currency: 3 = paid, 1 = short of chips, 2 = short of diamonds.
+    /// </summary>
+    static int Charge(Account a, ShopItem item, int price)
+    {
         if (item.priceType == "GOLD")
         {
             if (a.gold < price)
@@ -302,19 +325,6 @@ public partial class GameServer
                 return 1;
             a.chips -= price;
         }
-        Pack pack = data.packs.Find(x => x.id == itemId);
-        if (item.type == "VIP")
-        {
-            a.vip = 1;
-            a.vipExpire = Date(DateTime.Now.AddDays(Math.Max(1, item.lifeTime)));
-            return 58;
-        }
-        if (pack != null)
-            pack.items.ForEach(r => Grant(a, r));
-        else if (item.type == "GCHIP" || item.type == "GOLD")
-            Grant(a, new Reward { type = item.type == "GOLD" ? "GOLD" : "CHIP", qty = item.amount });
-        else
-            AddItem(a, itemId, item.amount, item.lifeTime);
         return 3;
     }
 
@@ -409,11 +419,17 @@ public partial class GameServer
         w.WriteString(letter.description);
         w.WriteString(letter.expire);
         if (letter.type == "GIFT")
-        {
-            w.WriteString(letter.gift.type);
-            w.WriteUInt16(letter.gift.item);
-            w.WriteUInt32(letter.gift.qty);
-        }
+            WriteReward(w, letter.gift);
+    }
+
+    /// <summary>
+    /// A reward as every reader of one takes it: type, item id, quantity.
+    /// </summary>
+    static void WriteReward(PacketWriter w, Reward r)
+    {
+        w.WriteString(r.type);
+        w.WriteUInt16(r.item);
+        w.WriteUInt32(r.qty);
     }
 
     class Session

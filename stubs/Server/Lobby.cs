@@ -164,9 +164,7 @@ public partial class GameServer
                 foreach (Reward r in data.dailyRewards)
                 {
                     w.WriteUInt8(r.id);
-                    w.WriteString(r.type);
-                    w.WriteUInt16(r.item);
-                    w.WriteUInt32(r.qty);
+                    WriteReward(w, r);
                 }
                 break;
             case 10016: // claim today's daily reward
@@ -181,9 +179,7 @@ public partial class GameServer
                     a.lastDaily = Now();
                     a.dailyStack++;
                     w.WriteUInt16(r.id);
-                    w.WriteString(r.type);
-                    w.WriteUInt16(r.item);
-                    w.WriteUInt32(r.qty);
+                    WriteReward(w, r);
                     break;
                 }
             case 10018: // claim a letter
@@ -208,11 +204,7 @@ public partial class GameServer
                     w.WriteUInt32(level.exp);
                     w.WriteUInt8(level.reward != null ? 1 : 0);
                     if (level.reward != null)
-                    {
-                        w.WriteString(level.reward.type);
-                        w.WriteUInt16(level.reward.item);
-                        w.WriteUInt32(level.reward.qty);
-                    }
+                        WriteReward(w, level.reward);
                 }
                 break;
             case 10020: // open an owned item box: one of its contents at random
@@ -230,9 +222,7 @@ public partial class GameServer
                     Reward r = box.items[random.Next(box.items.Count)];
                     Grant(a, r);
                     w.WriteUInt16(boxId);
-                    w.WriteString(r.type);
-                    w.WriteUInt16(r.item);
-                    w.WriteUInt32(r.qty);
+                    WriteReward(w, r);
                     break;
                 }
             case 10021:
@@ -474,9 +464,7 @@ public partial class GameServer
             for (int i = 0; i < p.items.Count; i++)
             {
                 w.WriteUInt16(i);
-                w.WriteString(p.items[i].type);
-                w.WriteUInt16(p.items[i].item);
-                w.WriteUInt32(p.items[i].qty);
+                WriteReward(w, p.items[i]);
             }
         }
     }
@@ -488,8 +476,6 @@ public partial class GameServer
         w.WriteString(x.title);
         w.WriteString(x.property);
         w.WriteUInt32(x.target);
-        w.WriteString(x.reward.type);
-        w.WriteUInt16(x.reward.item);
-        w.WriteUInt32(x.reward.qty);
+        WriteReward(w, x.reward);
     }
 }

@@ -4,6 +4,7 @@
 // higher hand wins its bet from the dealer. No further game rules.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public partial class GameServer
 {
@@ -21,7 +22,7 @@ public partial class GameServer
         public List<int> turns = new List<int>();
         public List<int> deck = new List<int>();
         public bool open = true, queueOpen = true, started, autoSummary;
-        public int views, likes, follows, giftTotal, giftCount;
+        public int views, likes, follows, giftCount;
         public Dictionary<int, int> donors = new Dictionary<int, int>();
 
         public Room(RoomDef def, bool vj)
@@ -35,7 +36,7 @@ public partial class GameServer
     class Seat
     {
         public Session s;
-        public Account a;
+        public Account a { get { return s.acc; } }
         public int index, buyin, bet, receive, life, wins;
         public bool playing, leaving;
         public List<int> cards = new List<int>();   // 0..51: card id = c % 13 + 1, suit = c / 13 + 1
@@ -145,7 +146,6 @@ public partial class GameServer
                         host.vjGold += value;
                     else
                         host.vjChips += value;
-                    r.giftTotal += value;
                     r.giftCount += qty;
                     int given;
                     r.donors.TryGetValue(a.uid, out given);
@@ -188,7 +188,7 @@ public partial class GameServer
                         return;
                     }
                     a.chips -= buyin;
-                    Seat x = new Seat { s = s, a = a, index = index, buyin = buyin };
+                    Seat x = new Seat { s = s, index = index, buyin = buyin };
                     r.seats[index] = x;
                     w.WriteUInt32(a.uid);
                     w.WriteInt32(buyin);
@@ -316,7 +316,7 @@ public partial class GameServer
                     Broadcast(r, new PacketWriter(46011));
                     w = new PacketWriter(46020);
                     w.WriteInt32(a.vjChips);
-                    foreach (int n in new[] { a.vjGold, a.views, a.follows, a.likes, r.views, r.likes, r.follows, r.giftTotal, r.giftCount })
+                    foreach (int n in new[] { a.vjGold, a.views, a.follows, a.likes, r.views, r.likes, r.follows, r.donors.Values.Sum(), r.giftCount })
                         w.WriteUInt32(n);
                     s.Send(w);
                     foreach (Session o in r.sessions)
@@ -343,13 +343,7 @@ public partial class GameServer
                 return;
             case 45018: // host room detail
                 w = new PacketWriter(46018);
-                w.WriteUInt16(r.def.id);
-                w.WriteString(r.def.title);
-                w.WriteUInt8(1);
-                w.WriteUInt32(r.sessions.Count);
-                w.WriteUInt32(host != null ? host.views : 0);
-                w.WriteUInt32(r.likes);
-                w.WriteInt32(r.follows);
+                WriteRoomHead(w, r, host != null ? host.views : 0);
                 w.WriteUInt32(host != null ? host.follows : 0);
                 w.WriteUInt32(r.queue.Count);
                 w.WriteUInt8(r.queueOpen ? 1 : 0);
@@ -383,13 +377,7 @@ public partial class GameServer
                 {
                     Account x = FindAccount(pr.ReadUInt32()) ?? host ?? a;
                     w = new PacketWriter(46019);
-                    w.WriteUInt16(r.def.id);
-                    w.WriteString(r.def.title);
-                    w.WriteUInt8(1);
-                    w.WriteUInt32(r.sessions.Count);
-                    w.WriteUInt32(x.views);
-                    w.WriteUInt32(r.likes);
-                    w.WriteInt32(r.follows);
+                    WriteRoomHead(w, r, x.views);
                     WriteDonors(w, r);
                     w.WriteUInt32(x.uid);
                     w.WriteString(x.name);
@@ -443,7 +431,7 @@ public partial class GameServer
             host.views++;
         Seat hostSeat = null;
         if (r.vj && a == host && r.seats[0] == null)
-            r.seats[0] = hostSeat = new Seat { s = s, a = a, index = 0, buyin = a.vjChips };
+            r.seats[0] = hostSeat = new Seat { s = s, index = 0, buyin = a.vjChips };
         // the panel comes before the room state: the host's login scene keeps it for the host scene it loads
         if (r.vj)
             Panel(r);
@@ -809,7 +797,7 @@ public partial class GameServer
                 continue;
             Session q = r.queue[0];
             r.queue.RemoveAt(0);
-            Seat x = new Seat { s = q, a = q.acc, index = i, buyin = q.acc.chips, life = data.timers.lives };
+            Seat x = new Seat { s = q, index = i, buyin = q.acc.chips, life = data.timers.lives };
             r.seats[i] = x;
             SendJoin(r, q);
             BroadcastSit(r, x, null);
@@ -818,8 +806,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A round played at a table gives the data's roundExp; reaching the next level of the exp table grants its
-    /// reward.
+    /// A round played, but for a host room's host, gives the data's roundExp; reaching the next level of the exp
+    /// table grants its reward.
     /// </summary>
     void GainExp(Account a)
     {
@@ -882,22 +870,7 @@ public partial class GameServer
     int Pay(Account a, int itemId, int count)
     {
         ShopItem item = data.shop.Find(x => x.id == itemId);
-        if (item == null)
-            return 0;
-        int price = item.price * count;
-        if (item.priceType == "GOLD")
-        {
-            if (a.gold < price)
-                return 2;
-            a.gold -= price;
-        }
-        else
-        {
-            if (a.chips < price)
-                return 1;
-            a.chips -= price;
-        }
-        return 3;
+        return item == null ? 0 : Charge(a, item, item.price * count);
     }
 
     /// <summary>
@@ -990,7 +963,7 @@ public partial class GameServer
 
     /// <summary>
     /// The result (40025), host-room result (46013) and summary (40034) share this layout; the host-room
-    /// ones add lives and the win streak after the hand.
+    /// ones add lives and the win streak between the hand's points and its cards.
     /// </summary>
     static PacketWriter ResultPacket(Room r, int id, int state, List<Seat> list)
     {
@@ -1087,6 +1060,20 @@ public partial class GameServer
         w.WriteUInt32(r.def.maxBet);
         WriteDonors(w, r);
         Broadcast(r, w);
+    }
+
+    /// <summary>
+    /// The start of the host-room detail (46018) and host data (46019): room, watchers, views, likes, follows.
+    /// </summary>
+    static void WriteRoomHead(PacketWriter w, Room r, int views)
+    {
+        w.WriteUInt16(r.def.id);
+        w.WriteString(r.def.title);
+        w.WriteUInt8(1);
+        w.WriteUInt32(r.sessions.Count);
+        w.WriteUInt32(views);
+        w.WriteUInt32(r.likes);
+        w.WriteInt32(r.follows);
     }
 
     void WriteDonors(PacketWriter w, Room r)

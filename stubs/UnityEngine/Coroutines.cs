@@ -43,7 +43,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
         internal void Done() { isDone = true; progress = 1f; }
     }
 

@@ -12,13 +12,12 @@ namespace UnityEngine
     {
         public const float FixedStep = 1f / 30f;
 
-        internal class Invocation { public MonoBehaviour owner; public string name; public float at; public float rate; }
+        internal class Invocation { public MonoBehaviour owner; public string name; public float at; }
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Object> pendingDestroy = new List<Object>();
         internal static List<Invocation> invokes = new List<Invocation>();
         static List<Coroutine> coroutines = new List<Coroutine>();
-        static List<KeyValuePair<Object, float>> delayedDestroy = new List<KeyValuePair<Object, float>>();
         static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static bool inFrame;
 
@@ -44,12 +43,10 @@ namespace UnityEngine
             {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
                 if (Time.time + 1e-4f < i.at || !invokes.Contains(i)) continue;
-                if (i.rate < 0) invokes.Remove(i); else i.at += Math.Max(i.rate, FixedStep);
+                invokes.Remove(i);
                 Send(i.owner, i.name, null);
             }
 
-            foreach (var d in delayedDestroy.ToArray())
-                if (Time.time + 1e-4f >= d.Value) { delayedDestroy.Remove(d); pendingDestroy.Add(d.Key); }
             while (pendingDestroy.Count > 0)
             {
                 Object[] list = pendingDestroy.ToArray();
@@ -66,7 +63,7 @@ namespace UnityEngine
             // Objects that OnDestroy messages make on the way (lazy managers) go too, or they would live on unseen.
             for (int pass = 0; pass < 10 && objects.Count > 0; pass++)
                 foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
-            objects.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear(); delayedDestroy.Clear();
+            objects.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear();
             Time.frames = 0;
             inFrame = false;
             SceneManagement.SceneManager.ResetState();
@@ -128,8 +125,6 @@ namespace UnityEngine
         {
             if (m.isOn) { m.isOn = false; Send(m, "OnDisable", null); }
         }
-
-        internal static void DestroyLater(Object o, float t) { delayedDestroy.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
 
         internal static void DestroyNow(Object o)
         {
@@ -223,9 +218,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            invokes.Add(new Invocation { owner = owner, name = name, at = Time.time + time, rate = rate });
+            invokes.Add(new Invocation { owner = owner, name = name, at = Time.time + time });
         }
     }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
         {
             get { return activeSelf_ && !destroyed && !asset && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public void SetActive(bool value)
         {
@@ -135,17 +134,13 @@ namespace UnityEngine
             return EngineLoop.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            // Both callers (iTween, Animator clip ends) say DontRequireReceiver.
             if (!activeInHierarchy) return;
-            bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && EngineLoop.Send(c, methodName, value)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour) EngineLoop.Send(c, methodName, value);
         }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-        public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-
         static bool Dead(Object o) { return (object)o == null || o.destroyed; }
         public static bool operator ==(Object x, Object y)
         {
@@ -156,10 +154,7 @@ namespace UnityEngine
 
         // Destroy: takes effect at the end of the frame (EngineLoop.Step).
         public static void Destroy(Object obj) { if (obj != null) EngineLoop.pendingDestroy.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (obj != null) EngineLoop.DestroyLater(obj, t); }
         public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -8,6 +8,5 @@ namespace UnityEngine
         public static float deltaTime { get { return EngineLoop.FixedStep; } }
         public static float time { get { return (float)(frames * (double)EngineLoop.FixedStep); } }
         public static float realtimeSinceStartup { get { return time; } }
-        public static int frameCount { get { return frames; } }
     }
 }

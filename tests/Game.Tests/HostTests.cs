@@ -1,7 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -13,8 +10,7 @@ public class HostTests
     static Play StartHost(string account, string name)
     {
         Play play = new Play();
-        GameManager.Instance.runMode = GameManager.RunModeType.COMMANDLINE;
-        GameManager.Instance.commandline = new[] { "Game", "-configMode", "command", "-loginType", "vj", "-login", account, "-player_name", name };
+        Play.Launch("Game", "-configMode", "command", "-loginType", "vj", "-login", account, "-player_name", name);
         return play;
     }
 
@@ -25,73 +21,22 @@ public class HostTests
         return Object.FindObjectOfType<VJGameplayManager>();
     }
 
-    // Steps frames until the condition holds, for at most the given seconds of real time (the server's countdowns
-    // run in real time).
-    static bool Until(System.Func<bool> condition, float seconds = 20f)
+    // Malee takes the queue's seat and the host starts the rounds.
+    static VJGameplayManager StartRoundWithMalee(Play play, RoomClient malee)
     {
-        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-        while (!condition())
-        {
-            if (watch.Elapsed.TotalSeconds > seconds)
-                return false;
-            GameConsole.Wait(0.1f);
-            Thread.Sleep(10);
-        }
-        return true;
+        VJGameplayManager host = EnterLinasRoom(play);
+        malee.Queue();
+        WaitFor("Malee");
+        play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
+        return host;
     }
 
     // The screen once it shows the text, waiting at most the given seconds of real time.
     static string WaitFor(string text, float seconds = 20f)
     {
         string screen = "";
-        Until(() => (screen = GameConsole.Show()).Contains(text), seconds);
+        Play.Until(() => (screen = GameConsole.Show()).Contains(text), seconds);
         return screen;
-    }
-
-    // A viewer in the room: signs in to it and sends the viewer's requests.
-    sealed class Viewer : System.IDisposable
-    {
-        readonly TcpClient client;
-        readonly NetworkStream stream;
-        readonly List<int> received = new List<int>();
-
-        public Viewer(Play play, string account, string name, int roomId = 901)
-        {
-            client = new TcpClient("127.0.0.1", play.Server.RoomPort);
-            stream = client.GetStream();
-            PacketWriter w = new PacketWriter(30001);
-            w.WriteString(account); w.WriteUInt8(1); w.WriteString(name); w.WriteUInt8(1); w.WriteString(""); w.WriteString("-"); w.WriteUInt8(1); w.WriteUInt16(roomId);
-            Send(w);
-            new Thread(() => { PacketReader pr; while ((pr = Read()) != null) lock (received) received.Add(pr.PacketId); }) { IsBackground = true }.Start();
-        }
-
-        PacketReader Read()
-        {
-            try { return PacketReader.ReadFrom(stream); } catch (System.Exception) { return null; }
-        }
-
-        public bool Got(int packetId)
-        {
-            lock (received) return received.Contains(packetId);
-        }
-
-        public void Queue() { Send(new PacketWriter(45000)); }
-
-        public void Gift(int item, int qty)
-        {
-            PacketWriter w = new PacketWriter(30015);
-            w.WriteUInt16(item);
-            w.WriteUInt8(qty);
-            Send(w);
-        }
-
-        void Send(PacketWriter w)
-        {
-            byte[] bytes = w.ToArray();
-            stream.Write(bytes, 0, bytes.Length);
-        }
-
-        public void Dispose() { client.Close(); }
     }
 
     [Fact]
@@ -120,10 +65,10 @@ public class HostTests
             VJGameplayManager host = EnterLinasRoom(play);
             Assert.True(!host.openRoom_btn.activeSelf && host.closeRoom_btn.activeSelf);
             play.Run("tap VJGameplayManager.OnClickedOpenCloseVJRoom 0");
-            Assert.True(Until(() => GameManager.Instance.vjRoomViewBO.is_room_close == 1));
+            Assert.True(Play.Until(() => GameManager.Instance.vjRoomViewBO.is_room_close == 1));
             Assert.True(host.openRoom_btn.activeSelf && !host.closeRoom_btn.activeSelf);
             play.Run("tap VJGameplayManager.OnClickedOpenCloseVJRoom 1");
-            Assert.True(Until(() => GameManager.Instance.vjRoomViewBO.is_room_close == 0));
+            Assert.True(Play.Until(() => GameManager.Instance.vjRoomViewBO.is_room_close == 0));
             Assert.True(!host.openRoom_btn.activeSelf && host.closeRoom_btn.activeSelf);
         }
     }
@@ -132,17 +77,17 @@ public class HostTests
     public void H3_HostStartsRoundsWithAChallengerAndStopsThem()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
             VJGameplayManager host = EnterLinasRoom(play);
             malee.Queue();
             Assert.Contains("VJChairManager/chairUnits[0]/detail_txt: 150 K", WaitFor("VJChairManager/chairUnits[0]/name_txt: Malee"));
             Assert.True(host.start_content.activeSelf && host.startGame_btn.activeSelf);
             play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
-            Assert.True(Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
+            Assert.True(Play.Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
             Assert.Contains("VJChairManager/chairUnits[0]/detail_txt: 149.5 K", play.Run("show"));
             play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 0");
-            Assert.True(Until(() => host.startGame_btn.activeSelf && !host.stopGame_btn.activeSelf));
+            Assert.True(Play.Until(() => host.startGame_btn.activeSelf && !host.stopGame_btn.activeSelf));
         }
     }
 
@@ -150,16 +95,16 @@ public class HostTests
     public void H4_ClosedQueueRefusesAViewerOpenQueueSeatsHim()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
             VJGameplayManager host = EnterLinasRoom(play);
             play.Run("tap VJGameplayManager.OnClieckedOpenAndCloseQueue 0");
-            Assert.True(Until(() => host.openQueue_btn.activeSelf && !host.closeQueue_btn.activeSelf));
+            Assert.True(Play.Until(() => host.openQueue_btn.activeSelf && !host.closeQueue_btn.activeSelf));
             malee.Queue();
-            Assert.True(Until(() => malee.Got(50000)));
+            Assert.True(Play.Until(() => malee.Got(50000)));
             Assert.DoesNotContain("Malee", play.Run("wait 1", "show"));
             play.Run("tap VJGameplayManager.OnClieckedOpenAndCloseQueue 1");
-            Assert.True(Until(() => !host.openQueue_btn.activeSelf && host.closeQueue_btn.activeSelf));
+            Assert.True(Play.Until(() => !host.openQueue_btn.activeSelf && host.closeQueue_btn.activeSelf));
             malee.Queue();
             Assert.Contains("VJChairManager/chairUnits[0]/name_txt: Malee", WaitFor("Malee"));
         }
@@ -169,22 +114,19 @@ public class HostTests
     public void H5_TheSummaryWaitsForTheHostUnlessAuto()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
-            VJGameplayManager host = EnterLinasRoom(play);
-            malee.Queue();
-            WaitFor("Malee");
-            play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
-            Assert.True(Until(() => host.uiVJSummary.activeSelf));
+            VJGameplayManager host = StartRoundWithMalee(play, malee);
+            Assert.True(Play.Until(() => host.uiVJSummary.activeSelf));
             Assert.Equal(StateGameType.WAIT_VJ_SUMMARY, host.PhaseTable);
             play.Run("tap VJGameplayManager.OnClickVJSummary");
             Assert.Contains("UIResultPanel/receiveChip_txt", WaitFor("UIResultPanel/receiveChip_txt"));
             Assert.False(host.uiVJSummary.activeSelf);
 
             play.Run("tap VJGameplayManager.OnClickAutoSummary 1");
-            Assert.True(Until(() => host.manualSummary_btn.activeSelf && !host.autoSummary_btn.activeSelf && !host.start_content.activeSelf));
-            Assert.True(Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
-            Assert.True(Until(() => host.PhaseTable == StateGameType.END));
+            Assert.True(Play.Until(() => host.manualSummary_btn.activeSelf && !host.autoSummary_btn.activeSelf && !host.start_content.activeSelf));
+            Assert.True(Play.Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
+            Assert.True(Play.Until(() => host.PhaseTable == StateGameType.END));
             Assert.False(host.uiVJSummary.activeSelf);
         }
     }
@@ -193,16 +135,13 @@ public class HostTests
     public void H6_HostDrawsAThirdCardOnHisTurn()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
-            VJGameplayManager host = EnterLinasRoom(play);
-            malee.Queue();
-            WaitFor("Malee");
-            play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
-            Assert.True(Until(() => host.uiChoice.activeSelf));
+            VJGameplayManager host = StartRoundWithMalee(play, malee);
+            Assert.True(Play.Until(() => host.uiChoice.activeSelf));
             play.Run("tap VJGameplayManager.OnClickedDraw");
             Assert.False(host.uiChoice.activeSelf);
-            Assert.True(Until(() => Object.FindObjectOfType<VJCardManager>().handsCard.First(hand => hand.chairNumber == 1).qty == 3));
+            Assert.True(Play.Until(() => Object.FindObjectOfType<VJCardManager>().handsCard.First(hand => hand.chairNumber == 1).qty == 3));
         }
     }
 
@@ -210,8 +149,8 @@ public class HostTests
     public void H7_StatsAndTopDonorsAfterGifts()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
-        using (Viewer somchai = new Viewer(play, "guest-1001", "Somchai"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
+        using (RoomClient somchai = new RoomClient(play, "guest-1001", "Somchai", 901))
         {
             EnterLinasRoom(play);
             somchai.Gift(31, 2);
@@ -230,8 +169,8 @@ public class HostTests
     public void H8_GiftsPopUpWithSenderAndCombo()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
-        using (Viewer somchai = new Viewer(play, "guest-1001", "Somchai"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
+        using (RoomClient somchai = new RoomClient(play, "guest-1001", "Somchai", 901))
         {
             EnterLinasRoom(play);
             malee.Gift(30, 1);
@@ -248,7 +187,7 @@ public class HostTests
     public void H9_ShutdownShowsTheRoomsTotalsAndCloseEndsTheProgram()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
             EnterLinasRoom(play);
             malee.Gift(30, 2);
@@ -282,15 +221,12 @@ public class HostTests
     public void H10_MidRoundTheHostLeavesOnlyAfterTheRound()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))
-        using (Viewer malee = new Viewer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
-            VJGameplayManager host = EnterLinasRoom(play);
-            malee.Queue();
-            WaitFor("Malee");
-            play.Run("tap VJGameplayManager.OnClickedStartAndStopGame 1");
-            Assert.True(Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
+            VJGameplayManager host = StartRoundWithMalee(play, malee);
+            Assert.True(Play.Until(() => host.PhaseTable == StateGameType.WAIT_PLAYER_CALL_CARD));
             Assert.Contains("You will go back to the lobby after this round.", play.Run("tap VJGameplayManager.OnLobbyClicked", "wait 0.2", "show"));
-            Assert.True(Until(() => host.uiVJSummary.activeSelf));
+            Assert.True(Play.Until(() => host.uiVJSummary.activeSelf));
             Assert.NotNull(Object.FindObjectOfType<VJGameplayManager>());
             play.Run("tap VJGameplayManager.OnClickVJSummary");
             Assert.Contains("LobbyManager/playerName_txt: VJ Lina", WaitFor("LobbyManager/playerName_txt"));

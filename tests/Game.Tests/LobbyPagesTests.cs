@@ -6,24 +6,10 @@ using Xunit;
 // log out, daily mission. The player is the stand-in's returning guest Somchai (3 letters, 10 of 10 games).
 public class LobbyPagesTests
 {
-    // A returning guest logs in and reaches the lobby, where the daily wheel opens (not claimed today). The pages'
-    // open flags are static and outlive another test's program in this process: a fresh start has none open.
+    // A returning guest logs in and reaches the lobby, where the daily wheel opens (not claimed today).
     static string Lobby(Play play)
     {
-        foreach (Type type in typeof(UIInbox).Assembly.GetTypes())
-            for (Type page = type.BaseType; page != null; page = page.BaseType)
-                if (page.IsGenericType && page.GetGenericTypeDefinition() == typeof(UI_Page<>) && page.GetGenericArguments()[0] == type)
-                    page.GetField("isOpen").SetValue(null, false);
-        AdsManager.setting_priorityFilePath = "http://127.0.0.1:" + play.Server.HttpPort + "/config/AdsPriority";
-        PlayerPrefs.SetString("GAMEACCOUNTID", "guest-1001");
-        PlayerPrefs.SetString("GAMEACCOUNTNAME", "Somchai");
-        play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
-        return play.WaitFor("LobbyManager/playerName_txt");
-    }
-
-    static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+        return play.Somchai();
     }
 
     [Fact]
@@ -81,7 +67,7 @@ public class LobbyPagesTests
             UIInbox inbox = UI_Page<UIInbox>.instance;
             int page;
             inbox.scrollRectSnap.GetCurrentHorizonPage(out page);
-            Field<Transform>(inbox, "newsPageContent").GetChild(page).GetComponent<UINewsItem>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+            Play.Field<Transform>(inbox, "newsPageContent").GetChild(page).GetComponent<UINewsItem>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
             play.Run("wait 1");
             Assert.True(UI_Page<UIShop>.isOpen);
             Assert.False(UI_Page<UIInbox>.isOpen);
@@ -174,9 +160,9 @@ public class LobbyPagesTests
                 play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick");
             }
             Assert.Equal(210000, GameManager.Instance.Me.currentChip);
-            UIAdsItem item = Field<UIAdsItem[]>(UI_Page<UIAds>.instance, "uiAdsItems")[0];
+            UIAdsItem item = Play.Field<UIAdsItem[]>(UI_Page<UIAds>.instance, "uiAdsItems")[0];
             Assert.False(item.GetAvailable());
-            Assert.False(Field<UnityEngine.UI.Button>(item, "button").interactable);
+            Assert.False(Play.Field<UnityEngine.UI.Button>(item, "button").interactable);
         }
     }
 
@@ -210,7 +196,7 @@ public class LobbyPagesTests
             foreach (string key in new[] { "SFX_STATUS_KEY", "BGM_STATUS_KEY", "VJ_STATUS_KEY" })
                 Assert.Equal(1, PlayerPrefs.GetInt(key));
             foreach (string toggle in new[] { "ui_OptionSfx", "ui_OptionBGM", "ui_Option_VJSound" })
-                Assert.True(Field<Animator>(Field<UI_ToggleButton>(UI_Page<UI_Option>.instance, toggle), "ui_Button_Animator").GetCurrentAnimatorStateInfo(0).IsName("off"));
+                Assert.True(Play.Field<Animator>(Play.Field<UI_ToggleButton>(UI_Page<UI_Option>.instance, toggle), "ui_Button_Animator").GetCurrentAnimatorStateInfo(0).IsName("off"));
         }
     }
 
@@ -223,15 +209,15 @@ public class LobbyPagesTests
             play.Run("tap UI_Option.UI_ShowTutorialButton_Click", "wait 1");
             UI_Tutorial tutorial = UI_Page<UI_Tutorial>.instance;
             Assert.True(UI_Page<UI_Tutorial>.isOpen);
-            Assert.False(Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
+            Assert.False(Play.Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
 
             play.Run("tap UI_Tutorial.UI_ArrowButton_Right", "wait 2");
-            Assert.True(Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
-            Assert.False(Field<UnityEngine.UI.Image>(tutorial, "ui_RightArrow").enabled);
+            Assert.True(Play.Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
+            Assert.False(Play.Field<UnityEngine.UI.Image>(tutorial, "ui_RightArrow").enabled);
 
             // Right on the last page goes round to the first.
             play.Run("tap UI_Tutorial.UI_ArrowButton_Right", "wait 2");
-            Assert.False(Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
+            Assert.False(Play.Field<UnityEngine.UI.Image>(tutorial, "ui_LeftArrow").enabled);
         }
     }
 

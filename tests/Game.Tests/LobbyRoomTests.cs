@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,21 +8,7 @@ public class LobbyRoomTests
     // A new guest (50,000 chips) or a returning one (Somchai, 200,000 chips) reaches the lobby.
     static string Lobby(Play play, bool newGuest = true)
     {
-        if (newGuest)
-            play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1",
-                "tap UI_CreateCharacter.UI_CreateConfirmButton_Click");
-        else
-        {
-            PlayerPrefs.SetString("GAMEACCOUNTID", "guest-1001");
-            PlayerPrefs.SetString("GAMEACCOUNTNAME", "Somchai");
-            play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
-        }
-        return play.WaitFor("LobbyManager/playerName_txt");
-    }
-
-    static T Field<T>(object o, string name)
-    {
-        return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+        return newGuest ? play.NewGuest() : play.Somchai();
     }
 
     static int Row(string screen, string roomId)
@@ -107,8 +92,8 @@ public class LobbyRoomTests
             play.Run("tap UI_Lobby.UI_PlayerLobbyTypeButton_Click", "wait 1");
             string screen = play.Run("tap UI_PlayerLobby.UI_LobbyGroup_Click 4", "wait 1", "show");
             UI_PlayerLobby lobby = UI_Page<UI_PlayerLobby>.instance;
-            Assert.True(Field<Canvas>(lobby, "ui_SearchPage_Canvas").enabled);
-            Assert.False(Field<Canvas>(lobby, "ui_LobbyPage_Canvas").enabled);
+            Assert.True(Play.Field<Canvas>(lobby, "ui_SearchPage_Canvas").enabled);
+            Assert.False(Play.Field<Canvas>(lobby, "ui_LobbyPage_Canvas").enabled);
             Assert.DoesNotContain("UILobbyChannel/", screen);
 
             UI_RoomSearch search = UI_Page<UI_RoomSearch>.instance;
@@ -117,8 +102,8 @@ public class LobbyRoomTests
             Assert.False(UI_Page<UI_RoomSearch>.isOpen);
             play.Run("tap UI_RoomSearch.Internal_OpenPage", "wait 1");
             Assert.True(UI_Page<UI_RoomSearch>.isOpen);
-            Assert.Equal("", Field<TMPro.TMP_InputField>(search, "search_roomId_infd").text);
-            Assert.Equal("", Field<TMPro.TMP_InputField>(search, "search_password_infd").text);
+            Assert.Equal("", Play.Field<TMPro.TMP_InputField>(search, "search_roomId_infd").text);
+            Assert.Equal("", Play.Field<TMPro.TMP_InputField>(search, "search_password_infd").text);
             play.Run("tap UI_RoomSearch.UI_ClosePageButton_OnClick true", "wait 1");
             Assert.False(UI_Page<UI_RoomSearch>.isOpen);
         }
@@ -168,7 +153,7 @@ public class LobbyRoomTests
 
             play.Run("tap UI_VJLobby.UI_SortButton_OnClick 2", "wait 1");   // a new guest follows no host
             UI_VJLobby_Item item = Object.FindObjectOfType<UI_VJLobby_Item>();
-            Assert.False(Field<GameObject>(item, "ui_DataParent").activeSelf);
+            Assert.False(Play.Field<GameObject>(item, "ui_DataParent").activeSelf);
             Assert.Single(Object.FindObjectsOfType<UI_VJLobby_Item>());
         }
     }
@@ -191,7 +176,8 @@ public class LobbyRoomTests
         using (Play play = new Play())
         {
             Lobby(play);
-            Assert.Contains("topNotic_txt: Room not found", play.Run("tap LobbyManager.JoinRoom 999", "wait 2", "show"));
+            play.Run("tap LobbyManager.JoinRoom 999");
+            Assert.Contains("topNotic_txt: Room not found", play.WaitFor("topNotic_txt: Room not found"));
             Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
             play.Run("tap LobbyManager.JoinRoom 103");
             play.WaitFor("ROOM ID : 103");

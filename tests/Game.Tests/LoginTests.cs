@@ -9,15 +9,6 @@ public class LoginTests
 {
     const string Lobby = "LobbyManager/playerName_txt";
 
-    // A device that played before as one of the server's guests; without a stored account type it does not log in by itself.
-    static void StoreGuest(string accountId, string name, int uid = 0)
-    {
-        PlayerPrefs.SetString("GAMEACCOUNTID", accountId);
-        PlayerPrefs.SetString("GAMEACCOUNTNAME", name);
-        if (uid > 0)
-            PlayerPrefs.SetInt("GAMEACCOUNTUID", uid);
-    }
-
     [Fact]
     public void NewGuestConfirmsTheWarningCreatesACharacterAndReachesTheLobby()
     {
@@ -43,7 +34,7 @@ public class LoginTests
     {
         using (Play play = new Play(false))
         {
-            StoreGuest("guest-1001", "Somchai");
+            Play.StoreGuest("guest-1001", "Somchai");
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
             play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
             string screen = play.WaitFor(Lobby);
@@ -86,14 +77,14 @@ public class LoginTests
         LoginManager.isLoginFail = false; // as at a fresh start of the program
         using (Play play = new Play(false))
         {
-            StoreGuest("guest-1002", "Malee");
+            Play.StoreGuest("guest-1002", "Malee");
             PlayerPrefs.SetInt("GAMEACCOUNTTYPEID", (int)AccountType.GUEST);
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
             Assert.Contains(Lobby + ": Malee", play.WaitFor(Lobby));
         }
         using (Play play = new Play(false))
         {
-            StoreGuest("guest-1003", "Banned", 1003);
+            Play.StoreGuest("guest-1003", "Banned", 1003);
             PlayerPrefs.SetInt("GAMEACCOUNTTYPEID", (int)AccountType.GUEST);
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
             Assert.Contains("UI_PopupResultPage/ui_Text_Text: Login refused", play.WaitFor("Login refused", 3));
@@ -108,7 +99,7 @@ public class LoginTests
     {
         using (Play play = new Play(false))
         {
-            StoreGuest("guest-1001", "Somchai", 1001);
+            Play.StoreGuest("guest-1001", "Somchai", 1001);
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
             string screen = play.Run("wait 1", "tap LoginManager.OnClearRegisClicked", "tap LoginManager.OnLoginGuestClicked", "wait 1", "show");
             Assert.Contains("Play as a guest?", screen);
@@ -124,7 +115,7 @@ public class LoginTests
         using (Play play = new Play(false))
         {
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
-            Launch("-configMode", "command", "-loginType", "vj", "-login", "vj-lina", "-player_name", "VJ Lina");
+            Play.Launch("-configMode", "command", "-loginType", "vj", "-login", "vj-lina", "-player_name", "VJ Lina");
             play.WaitFor("VJGameplayManager/current_chip_txt");
             Assert.Equal("VJGameplayScene", SceneManager.GetActiveScene().name);
             Assert.Equal(2001, GameManager.Instance.Me.uid);
@@ -132,24 +123,17 @@ public class LoginTests
         using (Play play = new Play(false))
         {
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
-            Launch("-configMode", "command", "-loginType", "bot", "-login", "bot-1");
+            Play.Launch("-configMode", "command", "-loginType", "bot", "-login", "bot-1");
             Assert.Contains(Lobby + ": Bot One", play.WaitFor(Lobby));
         }
         using (Play play = new Play(false))
         {
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
-            Launch("-configMode", "command", "-loginType", "vj", "-login", "vj-lina");
+            Play.Launch("-configMode", "command", "-loginType", "vj", "-login", "vj-lina");
             play.Run("wait 3");
             Assert.Equal("LoginScene", SceneManager.GetActiveScene().name);
             Assert.False(FENRARIXGameLobbyState.Instance.Connected());
         }
-    }
-
-    // The launch arguments as the editor gives them (GameManager.commandline in command mode), read at LoginManager.Start.
-    static void Launch(params string[] args)
-    {
-        GameManager.Instance.runMode = GameManager.RunModeType.COMMANDLINE;
-        GameManager.Instance.commandline = args;
     }
 
     [Fact]
@@ -157,7 +141,7 @@ public class LoginTests
     {
         using (Play play = new Play(false))
         {
-            StoreGuest("guest-1003", "Banned");
+            Play.StoreGuest("guest-1003", "Banned");
             SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
             play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
             Assert.Contains("UI_PopupResultPage/ui_Text_Text: Login refused", play.WaitFor("Login refused", 3));

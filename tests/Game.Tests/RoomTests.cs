@@ -1,9 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -15,9 +10,7 @@ public class RoomTests
     static string Enter(Play play)
     {
         play.Server.TickMilliseconds = 50;
-        play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1",
-            "tap UI_CreateCharacter.UI_CreateConfirmButton_Click");
-        play.WaitFor("LobbyManager/playerName_txt");
+        play.NewGuest();
         play.Run("tap LobbyManager.OnClickedQuickPlay");
         return play.WaitFor("ROOM ID : 101");
     }
@@ -28,20 +21,17 @@ public class RoomTests
         play.Run("tap ChairManager.OnClickSelect " + chair, "wait 1", "tap GamePlayManager.OnClickAcceptBuyin", "wait 1");
     }
 
+    // Malee sits at chair 1 (the first seated deals), then the player at chair 2.
+    static void AtTableWithMalee(Play play, RoomClient malee)
+    {
+        Enter(play);
+        malee.Sit(0, 5000);
+        Sit(play, 2);
+    }
+
     static T Find<T>() where T : UnityEngine.Object
     {
         return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    static T Field<T>(object o, string name)
-    {
-        for (Type t = o.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-                return (T)f.GetValue(o);
-        }
-        throw new MissingFieldException(name);
     }
 
     static Chair Chair(int number)
@@ -66,7 +56,7 @@ public class RoomTests
     public void EnterATableRestoresTheSeatedPlayers()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
             malee.Sit(2, 5000);
             string screen = Enter(play);
@@ -128,11 +118,9 @@ public class RoomTests
     public void BetShowsOnTheChairForBothPlayers()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
-            Enter(play);
-            malee.Sit(0, 5000);   // the first seated deals
-            Sit(play, 2);
+            AtTableWithMalee(play, malee);
             GamePlayManager game = Find<GamePlayManager>();
             Assert.True(Until(play, () => game.uiBet.activeSelf));
             string screen = play.Run("show");
@@ -150,11 +138,9 @@ public class RoomTests
     public void DrawAThirdCardOnTheTurnAndPassOnTheNext()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
-            Enter(play);
-            malee.Sit(0, 5000);
-            Sit(play, 2);
+            AtTableWithMalee(play, malee);
             GamePlayManager game = Find<GamePlayManager>();
             string screen = play.Run("tap GamePlayManager.OnClickDrawCard", "wait 1", "show");
             Assert.Contains("AlertManager/topNotification/topNotic_txt: Not your turn", screen);
@@ -175,11 +161,9 @@ public class RoomTests
     public void TheRoundRunsFromCountdownsToDealTurnsAndTheDealerMarker()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
-            Enter(play);
-            malee.Sit(0, 5000);
-            Sit(play, 2);
+            AtTableWithMalee(play, malee);
             Assert.Contains("ChairManager/chair/name_txt: Malee", play.Run("show"));
             GamePlayManager game = Find<GamePlayManager>();
             Assert.True(Until(play, () => game.PhaseTable == StateGameType.WAIT_PLAYER_BET));
@@ -198,11 +182,9 @@ public class RoomTests
     public void TheResultPaysTheChairsAndALevelUpShows()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
-            Enter(play);
-            malee.Sit(0, 5000);
-            Sit(play, 2);
+            AtTableWithMalee(play, malee);
             Assert.True(Until(play, () => play.Run("show").Contains("popupReceiveChipPrefab(Clone)/chip_txt")));
             string screen = play.Run("wait 3", "show");
             int won = Chair(2).playerData.buyin - 10000;   // the min bet of 100 won, lost or tied
@@ -219,11 +201,9 @@ public class RoomTests
     public void ChatAndEmojiShowAtTheSendersChairForEveryone()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
-            Enter(play);
-            malee.Sit(0, 5000);
-            Sit(play, 2);
+            AtTableWithMalee(play, malee);
             play.Run("tap UIChat.OnClickedOpenUIChat", "type UIChat.chat_input Hello table", "tap UIChat.SendMessage", "wait 1",
                 "tap UIChat.OnClickedEmoticonBarButton", "tap UIChatEmojiItem.OnClick", "tap UIChat.SendMessage", "wait 1");
             malee.Chat("Hi (smile)");
@@ -243,11 +223,9 @@ public class RoomTests
     public void ASeatedPlayersProfileShowsWithItsTabs()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
-            Enter(play);
-            malee.Sit(0, 5000);
-            Sit(play, 2);
+            AtTableWithMalee(play, malee);
             string screen = play.Run("tap Chair.OnClickedOpenProfile", "wait 1", "show");
             Assert.Contains("UIPlayerProfile/name_txt: Malee\nUIPlayerProfile/level_txt: LV.2\nUIPlayerProfile/coin_txt: 145,000\n" +
                 "UIPlayerProfile/diamond_txt: 100\nUIPlayerProfile/uid_txt: ID : 1002", screen);
@@ -269,11 +247,9 @@ public class RoomTests
     public void AThrowIsPaidFromTheWalletAndFliesBetweenTheChairs()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
-            Enter(play);
-            malee.Sit(0, 5000);
-            Sit(play, 2);
+            AtTableWithMalee(play, malee);
             play.Run("tap Chair.OnClickedOpenProfile", "wait 1", "tap UIThrowAction.OnClickedSelectAction", "tap UIThrowAction.OnClickedSendThrowAction", "wait 1");
             Assert.Equal(39900, Me.currentChip);
             Assert.False(UI_Page<UIPlayerProfile>.isOpen);
@@ -291,7 +267,7 @@ public class RoomTests
     public void ACharmIsSentToAPlayerAndOnesOwnIsBoughtEquippedAndTakenOff()
     {
         using (Play play = new Play())
-        using (OtherPlayer malee = new OtherPlayer(play, "guest-1002", "Malee"))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 101))
         {
             Enter(play);
             malee.Sit(2, 5000);
@@ -338,8 +314,8 @@ public class RoomTests
             WheelFortuneManager wheel = Find<WheelFortuneManager>();
             screen = play.Run("tap WheelFortuneManager.OnClickedSpin", "wait 1", "show");
             Assert.Contains("WheelofFortuneRewardPopup/reward_chip_txt: -100", screen);
-            Assert.True(Until(play, () => !Field<bool>(wheel, "spinOn"), 30f));
-            WheelofFortuneBO prize = Field<WheelofFortuneBO>(wheel, "wheelBO");
+            Assert.True(Until(play, () => !Play.Field<bool>(wheel, "spinOn"), 30f));
+            WheelofFortuneBO prize = Play.Field<WheelofFortuneBO>(wheel, "wheelBO");
             Assert.Contains(wheel.wheelSlot.Find(s => s.double_reward == prize.double_reward).radius, a => Math.Abs(a - wheel.cycle_obj.transform.eulerAngles.z) < 0.5f);
             Assert.Equal(40000 - 100 + prize.reward, prize.user_current_chip);
             Assert.Equal(prize.user_current_chip, Me.currentChip);
@@ -354,9 +330,7 @@ public class RoomTests
         using (Play play = new Play())
         {
             play.Server.TickMilliseconds = 50;
-            play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1",
-                "tap UI_CreateCharacter.UI_CreateConfirmButton_Click");
-            play.WaitFor("LobbyManager/playerName_txt");
+            play.NewGuest();
             play.Run("tap UI_PlayerLobby.UI_LobbyGroup_Click 2", "wait 1", "tap UIRoom.OnClickedJoinRoom");
             play.WaitFor("ROOM ID : 301");
             string screen = play.Run("tap Chair.OnClickSit", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1", "show");
@@ -395,118 +369,15 @@ public class RoomTests
             Enter(play);
             UIMenuOption menu = Find<UIMenuOption>();
             play.Run("tap UIMenuOption.OnClickOption", "wait 1");
-            Assert.True(Field<bool>(menu, "isOpenOption"));
+            Assert.True(Play.Field<bool>(menu, "isOpenOption"));
             Assert.Contains("UIMenuOption/muteVolume_txt: Host sound off", play.Run("tap UIMenuOption.OnClickedOpenCloseVolume", "show"));
             play.Run("tap UIMenuOption.OnClickedClose", "wait 1");
-            Assert.False(Field<bool>(menu, "isOpenOption"));
+            Assert.False(Play.Field<bool>(menu, "isOpenOption"));
 
             play.Run("tap GamePlayManager.OpenTutorial", "wait 1");
             Assert.True(UI_Page<UI_Tutorial>.isOpen);
             play.Run("tap UI_Tutorial.ClosePage", "wait 1");
             Assert.False(UI_Page<UI_Tutorial>.isOpen);
         }
-    }
-}
-
-// The other player: a room client on its own connection, as a second program would be, sending the room
-// requests with the game's PacketWriter and noting the replies it reads with PacketReader.
-class OtherPlayer : IDisposable
-{
-    readonly TcpClient client;
-    readonly Stream stream;
-    readonly List<int> got = new List<int>();
-    readonly Dictionary<int, int> bets = new Dictionary<int, int>();
-
-    public OtherPlayer(Play play, string accountId, string name, int roomId = 101)
-    {
-        client = new TcpClient("127.0.0.1", play.Server.RoomPort);
-        stream = client.GetStream();
-        new Thread(Read) { IsBackground = true }.Start();
-        PacketWriter w = new PacketWriter(30001);
-        w.WriteString(accountId);
-        w.WriteUInt8(1);
-        w.WriteString(name);
-        w.WriteUInt8(0);
-        w.WriteString("");
-        w.WriteString("");
-        w.WriteUInt8(1);
-        w.WriteUInt16(roomId);
-        w.WriteString("-");
-        Send(w);
-    }
-
-    void Read()
-    {
-        try
-        {
-            PacketReader pr;
-            while ((pr = PacketReader.ReadFrom(stream)) != null)
-            {
-                lock (got)
-                {
-                    got.Add(pr.PacketId);
-                    if (pr.PacketId == 40024)
-                    {
-                        pr.ReadUInt8();
-                        int uid = pr.ReadUInt32();
-                        pr.ReadUInt32();
-                        bets[uid] = pr.ReadUInt32();
-                    }
-                }
-            }
-        }
-        catch (IOException) { }
-        catch (ObjectDisposedException) { }
-    }
-
-    void Send(PacketWriter w)
-    {
-        byte[] bytes = w.ToArray();
-        stream.Write(bytes, 0, bytes.Length);
-    }
-
-    public int Count(int packetId)
-    {
-        lock (got)
-            return got.FindAll(id => id == packetId).Count;
-    }
-
-    // The last bet seen for the player, 0 if none.
-    public int Bet(int uid)
-    {
-        int chips;
-        lock (got)
-            return bets.TryGetValue(uid, out chips) ? chips : 0;
-    }
-
-    // Seat index as the server counts it (chair number - 1).
-    public void Sit(int index, int buyin)
-    {
-        PacketWriter w = new PacketWriter(30009);
-        w.WriteUInt8(index);
-        w.WriteInt32(buyin);
-        Send(w);
-        Thread.Sleep(100);
-    }
-
-    public void Chat(string message)
-    {
-        PacketWriter w = new PacketWriter(30012);
-        w.WriteString(message);
-        Send(w);
-    }
-
-    public void Throw(int itemId, int uid, int amount)
-    {
-        PacketWriter w = new PacketWriter(30007);
-        w.WriteUInt16(itemId);
-        w.WriteUInt32(uid);
-        w.WriteUInt16(amount);
-        Send(w);
-    }
-
-    public void Dispose()
-    {
-        client.Close();
     }
 }

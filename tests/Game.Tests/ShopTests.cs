@@ -14,9 +14,7 @@ public class ShopTests
     // A first-time guest: 50,000 chips, 50 diamonds, no items.
     static void NewGuest(Play play)
     {
-        play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1",
-            "tap UI_CreateCharacter.UI_CreateConfirmButton_Click");
-        play.WaitFor("LobbyManager/playerName_txt");
+        play.NewGuest();
         play.Run("wait 2");
     }
 
@@ -24,10 +22,7 @@ public class ShopTests
     // Lucky Label, two Mystery Boxes and a VIP 7 Days in the bag.
     static void Somchai(Play play)
     {
-        PlayerPrefs.SetString("GAMEACCOUNTID", "guest-1001");
-        PlayerPrefs.SetString("GAMEACCOUNTNAME", "Somchai");
-        play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
-        play.WaitFor("LobbyManager/playerName_txt");
+        play.Somchai();
         play.Run("wait 2");
     }
 

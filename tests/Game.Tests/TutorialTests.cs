@@ -11,12 +11,8 @@ public class TutorialTests
     // A returning guest of the server's data plays, then logs out to the login scene, where the tutorial button is.
     static Play LoggedOut(bool logOut = true)
     {
-        Play play = new Play(false);
-        PlayerPrefs.SetString("GAMEACCOUNTID", "guest-1001");
-        PlayerPrefs.SetString("GAMEACCOUNTNAME", "Somchai");
-        SceneManager.LoadScene(FENRARIXScene.LOGIN_SCENE);
-        play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked");
-        play.WaitFor("LobbyManager/playerName_txt");
+        Play play = new Play();
+        play.Somchai();
         if (logOut)
             play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 2");
         return play;

@@ -1,54 +1,21 @@
 using System.Collections.Generic;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // Viewer and player-challenge jobs (issue 14): a new guest watches host room 901 from the lobby (B9).
 public class ViewerTests
 {
-    // Another client of host room 901, raw through the server stand-in with the game's own PacketWriter/PacketReader:
-    // the host (vj-lina takes seat 0; it passes on its turns and asks for the summary when the room waits for it),
-    // or a second viewer.
-    sealed class Client : System.IDisposable
+    // The host of room 901 as another program, raw through the server stand-in (vj-lina takes seat 0; it passes on its
+    // turns and asks for the summary when the room waits for it).
+    static RoomClient Host(Play play)
     {
-        readonly TcpClient client;
-        readonly NetworkStream stream;
-        public readonly List<int> Received = new List<int>();
-
-        public Client(Play play, string account, string name)
+        return new RoomClient(play, "vj-lina", "VJ Lina", 901, (host, pr) =>
         {
-            client = new TcpClient("127.0.0.1", play.Server.RoomPort);
-            stream = client.GetStream();
-            PacketWriter w = new PacketWriter(30001);
-            w.WriteString(account); w.WriteUInt8(1); w.WriteString(name); w.WriteUInt8(1); w.WriteString(""); w.WriteString("-"); w.WriteUInt8(1); w.WriteUInt16(901);
-            Send(w);
-            new Thread(() =>
-            {
-                PacketReader pr;
-                while ((pr = Read()) != null)
-                {
-                    lock (Received) Received.Add(pr.PacketId);
-                    if (account == "vj-lina" && pr.PacketId == 40022 && pr.ReadUInt8() == 0)
-                        Send(Packet(30014, 0));
-                    if (account == "vj-lina" && pr.PacketId == 40033)
-                        Send(new PacketWriter(45013));
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        PacketReader Read()
-        {
-            try { return PacketReader.ReadFrom(stream); } catch (System.Exception) { return null; }
-        }
-
-        public void Send(PacketWriter w)
-        {
-            byte[] bytes = w.ToArray();
-            lock (stream) stream.Write(bytes, 0, bytes.Length);
-        }
-
-        public void Dispose() { client.Close(); }
+            if (pr.PacketId == 40022 && pr.ReadUInt8() == 0)
+                host.Send(Packet(30014, 0));
+            if (pr.PacketId == 40033)
+                host.Send(new PacketWriter(45013));
+        });
     }
 
     static PacketWriter Packet(int id, params int[] bytes)
@@ -60,13 +27,11 @@ public class ViewerTests
     }
 
     // The program from its start: the host is in its room, a new guest logs in and taps the room in the host-room list.
-    static Play Watch(out Client host)
+    static Play Watch(out RoomClient host)
     {
         Play play = new Play();
-        host = new Client(play, "vj-lina", "VJ Lina");
-        play.Run("wait 1", "tap LoginManager.OnLoginGuestClicked", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 1",
-            "tap UI_CreateCharacter.UI_CreateConfirmButton_Click");
-        Assert.True(Shows("LobbyManager/playerName_txt"));
+        host = Host(play);
+        Assert.Contains("LobbyManager/playerName_txt", play.NewGuest());
         play.Run("tap UI_Lobby.UI_VJLobbyTypeButton_Click", "wait 1", "tap UI_VJLobby_Item.OnClick");
         Assert.True(Shows("StreamingManager/status_txt: สถานะ : TimeChanged") && Shows("ViewerManager/name_txt: VJ Lina"));
         return play;
@@ -75,21 +40,7 @@ public class ViewerTests
     // Steps frames until `show` prints the text (within Until's time).
     static bool Shows(string text)
     {
-        return Until(() => GameConsole.Show().Contains(text));
-    }
-
-    // Steps frames until the condition holds, for at most the given seconds of real time (the server's countdowns run in real time).
-    static bool Until(System.Func<bool> condition, float seconds = 20f)
-    {
-        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-        while (!condition())
-        {
-            if (watch.Elapsed.TotalSeconds > seconds)
-                return false;
-            GameConsole.Wait(0.1f);
-            Thread.Sleep(10);
-        }
-        return true;
+        return Play.Until(() => GameConsole.Show().Contains(text));
     }
 
     // The server's shuffle from a fixed seed, so the rounds deal known hands (the host and the challenger both pass):
@@ -99,24 +50,31 @@ public class ViewerTests
         typeof(GameServer).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(play.Server, new System.Random(seed));
     }
 
+    // The host starts its rounds and the player asks for the queue: seated at once, the player challenges the host.
+    static void Challenge(Play play, RoomClient host)
+    {
+        host.Send(Packet(45002, 1));
+        play.Run("tap ViewerManager.OnClickedRequestQueue");
+    }
+
     // One round for the seated player: the default bet, then pass; returns the screen once the result popup shows.
-    static string PlayRound(Play play, Client host)
+    static string PlayRound(Play play, RoomClient host)
     {
         PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
         System.Func<int> summaries = () => { lock (host.Received) return host.Received.FindAll(id => id == 40034).Count; };
         int before = summaries();
-        Assert.True(Until(() => pc.uiBet.activeSelf));
+        Assert.True(Play.Until(() => pc.uiBet.activeSelf));
         play.Run("tap PlayerChallengeVJManager.OnClickDefualtBet");
-        Assert.True(Until(() => pc.uiChoice.activeSelf));
+        Assert.True(Play.Until(() => pc.uiChoice.activeSelf));
         play.Run("tap PlayerChallengeVJManager.OnClickPass");
-        Assert.True(Until(() => summaries() > before && pc.viewerGameResultPopup.mainContent.activeSelf));
+        Assert.True(Play.Until(() => summaries() > before && pc.viewerGameResultPopup.mainContent.activeSelf));
         return play.Run("wait 2", "show");
     }
 
     [Fact]
     public void W1_WatchShowsTheLiveStreamAndTheRoom()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -133,7 +91,7 @@ public class ViewerTests
     [Fact]
     public void W2_LikeCountsForTheHost()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -145,7 +103,7 @@ public class ViewerTests
     [Fact]
     public void W3_FollowAndUnfollowTheHost()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -165,14 +123,14 @@ public class ViewerTests
     [Fact]
     public void W4_ProfileShowsTheHostAndItsTopDonors()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
-        using (Client somchai = new Client(play, "guest-1001", "Somchai"))
-        using (Client malee = new Client(play, "guest-1002", "Malee"))
+        using (RoomClient somchai = new RoomClient(play, "guest-1001", "Somchai", 901))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
-            malee.Send(GiftPacket(31, 2));
-            somchai.Send(GiftPacket(30, 1));
+            malee.Gift(31, 2);
+            somchai.Gift(30, 1);
             play.Run("wait 1", "tap ViewerManager.OnClickedOpenProfile");
             Assert.True(Shows("Cell/name_txt: Malee"));
             string screen = play.Run("show");
@@ -181,14 +139,6 @@ public class ViewerTests
                 + "UIViewVJProfile/uiMenuTopDonate/Content/Cell/name_txt: Malee\nUIViewVJProfile/uiMenuTopDonate/Content/Cell/total_txt: 10", screen.Replace("\r", ""));
             Assert.True(Object.FindObjectOfType<UIViewVJProfile>().content.activeSelf);
         }
-    }
-
-    static PacketWriter GiftPacket(int item, int qty)
-    {
-        PacketWriter w = new PacketWriter(30015);
-        w.WriteUInt16(item);
-        w.WriteUInt8(qty);
-        return w;
     }
 
     // Opens the gift panel, picks the first gift (a 1,000-chip rose), sets the bundle (0: 1, 1: 5, 2: 10) and sends it.
@@ -205,7 +155,7 @@ public class ViewerTests
     [Fact]
     public void W5_GiftIsPaidFromTheWalletAndShownToTheRoom_TooFewChipsIsRefused()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -227,23 +177,23 @@ public class ViewerTests
     [Fact]
     public void W6_QueuePositionShowsAndUpdates_AClosedQueueTakesNoOne()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
-        using (Client somchai = new Client(play, "guest-1001", "Somchai"))
-        using (Client malee = new Client(play, "guest-1002", "Malee"))
+        using (RoomClient somchai = new RoomClient(play, "guest-1001", "Somchai", 901))
+        using (RoomClient malee = new RoomClient(play, "guest-1002", "Malee", 901))
         {
             ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
             // Somchai is seated at once; while his round runs the queue waits.
-            somchai.Send(new PacketWriter(45000));
+            somchai.Queue();
             host.Send(Packet(45002, 1));
-            Assert.True(Until(() => { lock (host.Received) return host.Received.Contains(46006); }));
+            Assert.True(Play.Until(() => { lock (host.Received) return host.Received.Contains(46006); }));
             play.Run("tap ViewerManager.OnClickedRequestQueue", "wait 1");
-            malee.Send(new PacketWriter(45000));
+            malee.Queue();
             Assert.True(Shows("ViewerManager/queue_text_scrolling/textMovePool: 2"));
             Assert.True(viewer.orderQueue_icon.activeSelf);
             // At the round's end both are seated: the queue is empty.
-            Assert.True(Until(() => GameManager.Instance.inChallengeVJ));
+            Assert.True(Play.Until(() => GameManager.Instance.inChallengeVJ));
             Assert.True(Shows("ViewerManager/queue_text_scrolling/textMovePool: 0"));
         }
         using (Play play = Watch(out host))
@@ -251,7 +201,7 @@ public class ViewerTests
         {
             ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
             host.Send(Packet(45012, 0));
-            Assert.True(Until(() => viewer.closeQueue_icon.activeSelf));
+            Assert.True(Play.Until(() => viewer.closeQueue_icon.activeSelf));
             play.Run("tap ViewerManager.OnClickedRequestQueue", "wait 1");
             Assert.True(viewer.popupClosingQueue.gameObject.activeSelf);
             lock (host.Received) Assert.DoesNotContain(46002, host.Received);
@@ -261,7 +211,7 @@ public class ViewerTests
     [Fact]
     public void W7_OverlayHidesAndShows()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -275,7 +225,7 @@ public class ViewerTests
     [Fact]
     public void W8_MuteSwitchesTheStreamAndTheGameSounds()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -290,7 +240,7 @@ public class ViewerTests
     [Fact]
     public void W9_ShareChangesNothingOnScreen()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -302,7 +252,7 @@ public class ViewerTests
     [Fact]
     public void W10_TooFewChipsToQueueOpensTheShopWhereChipsAreBought()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
@@ -321,29 +271,29 @@ public class ViewerTests
             play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick");
             // With the chips bought the queue takes the player.
             play.Run("tap UIShopAutoBuy.ButtonCloseShopMenu", "wait 3", "tap ViewerManager.OnClickedRequestQueue");
-            Assert.True(Until(() => GameManager.Instance.inChallengeVJ));
+            Assert.True(Play.Until(() => GameManager.Instance.inChallengeVJ));
         }
     }
 
     [Fact]
     public void W11_HostGoesOfflineAndReturns_ClosedRoomOffersFollowAndLeave()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         {
             host.Dispose();
             Assert.True(Shows("ViewerManager/vjDisconnected_txt: VJ Lina is offline."));
             Assert.Contains("StreamingManager/status_txt: สถานะ : Stopped", play.Run("show"));
-            using (host = new Client(play, "vj-lina", "VJ Lina"))
+            using (host = Host(play))
             {
                 Assert.True(Shows("UI_PopupResultPage/ui_Text_Text: VJ Lina is back online."));
                 Assert.True(Shows("StreamingManager/status_txt: สถานะ : TimeChanged"));
                 host.Send(new PacketWriter(45011));
                 UIResultCloseRoom closed = Object.FindObjectOfType<UIResultCloseRoom>();
-                Assert.True(Until(() => closed.content.gameObject.activeSelf));
+                Assert.True(Play.Until(() => closed.content.gameObject.activeSelf));
                 Assert.Contains("UIResultCloseRoom/detail_txt: VJ Lina", play.Run("show"));
                 play.Run("tap UIResultCloseRoom.OnClickedFollow");
-                Assert.True(Until(() => GameManager.Instance.Me.favoriteVJId.Contains(2001)));
+                Assert.True(Play.Until(() => GameManager.Instance.Me.favoriteVJId.Contains(2001)));
                 play.Run("tap UIResultCloseRoom.OnClickedLeaveRoom");
                 Assert.True(Shows("LobbyManager/playerName_txt: " + GameManager.Instance.Me.name));
             }
@@ -353,14 +303,13 @@ public class ViewerTests
     [Fact]
     public void W12_LobbyButtonWaitsForTheRoundThenGoesBackToTheLobby()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
             PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
-            host.Send(Packet(45002, 1));
-            play.Run("tap ViewerManager.OnClickedRequestQueue");
-            Assert.True(Until(() => pc.uiBet.activeSelf));
+            Challenge(play, host);
+            Assert.True(Play.Until(() => pc.uiBet.activeSelf));
             play.Run("tap PlayerChallengeVJManager.OnLobbyClicked");
             Assert.Contains("You will go back to the lobby after this round.", play.Run("show"));
             Assert.Contains("ViewerManager/name_txt", play.Run("wait 1", "show"));
@@ -371,13 +320,13 @@ public class ViewerTests
     [Fact]
     public void C1_SeatedWhenTheQueueTurnComes()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
             PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
             play.Run("tap ViewerManager.OnClickedRequestQueue");
-            Assert.True(Until(() => GameManager.Instance.inChallengeVJ));
+            Assert.True(Play.Until(() => GameManager.Instance.inChallengeVJ));
             Assert.True(pc.yourQueue_animevnt.gameObject.activeSelf);
             Assert.True(pc.winComboAndLife_panel.activeSelf);
             Assert.True(Shows("VJChairManager/chairUnits[0]/name_txt: " + GameManager.Instance.Me.name));
@@ -388,14 +337,13 @@ public class ViewerTests
     [Fact]
     public void C2_BetAgainstTheHost_OneBetARound()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
             PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
-            host.Send(Packet(45002, 1));
-            play.Run("tap ViewerManager.OnClickedRequestQueue");
-            Assert.True(Until(() => pc.uiBet.activeSelf));
+            Challenge(play, host);
+            Assert.True(Play.Until(() => pc.uiBet.activeSelf));
             Assert.Contains("PlayerChallengeVJManager/doubleBet_txt: 1,000", play.Run("show"));
             // Half of what can be bet (the room's 5,000 cap); a second press in the same round sends nothing.
             play.Run("tap PlayerChallengeVJManager.OnClick50PercentageBet", "tap PlayerChallengeVJManager.OnClickDefualtBet");
@@ -408,17 +356,16 @@ public class ViewerTests
     [Fact]
     public void C3_DrawAThirdCard()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
             PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
             Deal(play, 7);
-            host.Send(Packet(45002, 1));
-            play.Run("tap ViewerManager.OnClickedRequestQueue");
-            Assert.True(Until(() => pc.uiBet.activeSelf));
+            Challenge(play, host);
+            Assert.True(Play.Until(() => pc.uiBet.activeSelf));
             play.Run("tap PlayerChallengeVJManager.OnClickDefualtBet");
-            Assert.True(Until(() => pc.uiChoice.activeSelf));
+            Assert.True(Play.Until(() => pc.uiChoice.activeSelf));
             // A of hearts and A of spades (2 points), then the 2 of diamonds: 4.
             play.Run("tap PlayerChallengeVJManager.OnClickDrawCard");
             Assert.False(pc.uiChoice.activeSelf);
@@ -429,17 +376,16 @@ public class ViewerTests
     [Fact]
     public void C4_ResultWinsLevelUpAndTheRewardForThreeWins()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
             PlayerChallengeVJManager pc = Object.FindObjectOfType<PlayerChallengeVJManager>();
             Deal(play, 15);
-            host.Send(Packet(45002, 1));
-            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            Challenge(play, host);
             string screen = PlayRound(play, host);
             // The round's exp brings level 2 (the exp table's first step, with 1,000 chips).
-            Assert.True(Until(() => pc.levelUp_animevnt.gameObject.activeSelf));
+            Assert.True(Play.Until(() => pc.levelUp_animevnt.gameObject.activeSelf));
             Assert.Equal(2, GameManager.Instance.Me.level);
             Assert.Contains("UIViewerGameResultPopup/mainContent/head_result_txt: Won", screen);
             Assert.Contains("UIViewerGameResultPopup/mainContent/resultTotal_txt: +500", screen);
@@ -459,21 +405,20 @@ public class ViewerTests
     [Fact]
     public void C5_OutOfLivesBackToWatching()
     {
-        Client host;
+        RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
             ViewerManager viewer = Object.FindObjectOfType<ViewerManager>();
             Deal(play, 7);
-            host.Send(Packet(45002, 1));
-            play.Run("tap ViewerManager.OnClickedRequestQueue");
+            Challenge(play, host);
             Assert.Contains("PlayerChallengeVJManager/lifePoint_fxtxt/textMovePool: 2", PlayRound(play, host));
             Assert.Contains("UIViewerGameResultPopup/mainContent/head_result_txt: Lost", PlayRound(play, host));
             PlayRound(play, host);
             Assert.True(Shows("UI_PopupResultPage/ui_Text_Text: หัวใจของคุณหมดแล้ว"));
-            Assert.True(Until(() => !GameManager.Instance.inChallengeVJ));
+            Assert.True(Play.Until(() => !GameManager.Instance.inChallengeVJ));
             Assert.True(viewer.openQueue_icon1.activeSelf);
-            Assert.True(Until(() => !Object.FindObjectOfType<VJChairManager>().chairUnits[0].IsSitting));
+            Assert.True(Play.Until(() => !Object.FindObjectOfType<VJChairManager>().chairUnits[0].IsSitting));
             Assert.Equal(49500, GameManager.Instance.Me.currentChip);   // three 500 losses, 1,000 for level 2
         }
     }

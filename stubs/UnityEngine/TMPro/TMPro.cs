@@ -19,14 +19,7 @@ namespace TMPro
         public virtual string text
         {
             get { return m_Text; }
-            set
-            {
-                value = value ?? "";
-                if (m_Text == value)
-                    return;
-                m_Text = value;
-                SetVerticesDirty();
-            }
+            set { SetText(ref m_Text, value); }
         }
 
         public TMP_FontAsset font { get { return m_Font; } set { m_Font = value; } }

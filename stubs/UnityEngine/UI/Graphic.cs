@@ -64,6 +64,16 @@ namespace UnityEngine.UI
             if (isActiveAndEnabled && m_OnDirtyVertsCallback != null)
                 m_OnDirtyVertsCallback();
         }
+
+        // A text component's text: null counts as empty, and only a change marks the mesh dirty.
+        protected void SetText(ref string text, string value)
+        {
+            value = value ?? "";
+            if (text == value)
+                return;
+            text = value;
+            SetVerticesDirty();
+        }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -79,14 +89,7 @@ namespace UnityEngine.UI
         public virtual string text
         {
             get { return m_Text; }
-            set
-            {
-                value = value ?? "";
-                if (m_Text == value)
-                    return;
-                m_Text = value;
-                SetVerticesDirty();
-            }
+            set { SetText(ref m_Text, value); }
         }
 
         public Font font { get { return m_Font; } set { m_Font = value; } }

@@ -165,6 +165,8 @@ public partial class GameServer
                     int condition = pr.ReadUInt8();
                     pr.ReadUInt8();
                     int bought = Buy(a, pr.ReadUInt16());
+                    WriteProfile(w = new PacketWriter(40003), a, true, true);
+                    s.Send(w);
                     w = new PacketWriter(40036);
                     w.WriteUInt8(bought == 3 || bought == 58 ? 1 : 0);
                     w.WriteUInt8(condition);
@@ -182,6 +184,11 @@ public partial class GameServer
                         : index >= r.seats.Length || r.seats[index] != null ? "Seat taken"
                         : buyin < r.def.minBuyin || buyin > r.def.maxBuyin ? "Buy-in out of range"
                         : buyin > a.chips ? "Not enough chips" : null;
+                    if (refused == "Not enough chips")
+                    {
+                        AutoBuyPrompt(s, 7, 70); // chips to buy as an item (AutoBuyBO.ConditionType.BUY_ITEM); GamePlayManager shows 70 (SERVICE_AUTO_BUY)
+                        return;
+                    }
                     if (refused != null)
                     {
                         Notify(s, 0, "ERROR", refused);
@@ -249,7 +256,7 @@ public partial class GameServer
                 }
                 if (a.chips < r.def.minBet)
                 {
-                    AutoBuyPrompt(s);
+                    AutoBuyPrompt(s, 4, 69); // need to buy chips (AutoBuyBO.ConditionType.NEED_TO_BUY_COIN), as notice 69 says
                     return;
                 }
                 r.queue.Add(s);
@@ -1100,14 +1107,14 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Too few chips to queue: the auto-buy prompt with a chip offer from the shop, and the notice that
-    /// opens it.
+    /// Too few chips to queue or to sit: the auto-buy prompt with a chip offer from the shop, and the notice
+    /// that tells of it.
     /// </summary>
-    void AutoBuyPrompt(Session s)
+    void AutoBuyPrompt(Session s, int condition, int notice)
     {
         ShopItem offer = data.shop.Find(x => x.type == "GCHIP");
         PacketWriter w = new PacketWriter(40035);
-        w.WriteUInt8(4); // condition: need to buy chips (AutoBuyBO.ConditionType.NEED_TO_BUY_COIN), as notice 69 says
+        w.WriteUInt8(condition);
         w.WriteUInt32(s.acc.chips);
         w.WriteUInt32(s.acc.gold);
         w.WriteUInt8(offer != null ? 1 : 0);
@@ -1125,6 +1132,6 @@ public partial class GameServer
             w.WriteUInt32(offer.price);
         }
         s.Send(w);
-        Notify(s, 69, "ERROR", "Not enough chips to play");
+        Notify(s, notice, "ERROR", "Not enough chips to play");
     }
 }

@@ -346,6 +346,32 @@ public class RoomTests
         }
     }
 
+    // The wallet is spent elsewhere (the same account seated in room 301 by another client) while the buy-in
+    // dialog is open: the server refuses the sit with its auto-buy prompt, and the room's shop button then buys
+    // the chips as that auto-buy, which closes the shop.
+    [Fact]
+    public void ASitTheWalletNoLongerCoversBringsTheAutoBuyPromptWhichTheRoomShopBuysThrough()
+    {
+        using (Play play = new Play())
+        using (RoomClient elsewhere = new RoomClient(play, "guest-1001", "Somchai", 301))
+        {
+            play.Somchai();
+            play.Run("tap UI_PlayerLobby.UI_LobbyGroup_Click 0", "wait 1", "tap UIRoom.OnClickedJoinRoom");
+            play.WaitFor("ROOM ID : 101");
+            play.Run("tap Chair.OnClickSit", "wait 1");
+            elsewhere.Sit(0, 200000);
+            play.Run("tap GamePlayManager.OnClickAcceptBuyin");
+            Assert.Contains("UI_PopupResultPage/ui_Text_Text: Not enough chips to play", play.WaitFor("Not enough chips to play"));
+            Assert.False(Find<ChairManager>().AmSitting);
+
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "tap UIShopAutoBuy.ButtonOpenShopMenu", "tap UIShopAutoBuy.ButtonTypeTopMenu 1", "wait 1");
+            play.Run("tap UIShopItem.OnClick", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 2");
+            Assert.False(UI_Page<UIShop>.isOpen);
+            Assert.Equal(10000, Me.currentChip);
+            Assert.Equal(290, Me.current_diamond);
+        }
+    }
+
     [Fact]
     public void LeavingTheTableGoesBackToTheLobbyWithItsListsFetchedAgain()
     {

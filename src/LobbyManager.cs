@@ -203,6 +203,14 @@ public class LobbyManager : FENRARIXBase
         RefreshLobbyUI();
         UI_LoadingPage.ClosePage();
 
+        // A first play goes on signed in to the tutorial, whose end loads the lobby again.
+        if (PlayerPrefs.GetInt(GameManager.KEYACCOUNT_FIRST_PLAY) == 1)
+        {
+            GM.inTutorial = true;
+            FENRARIXScene.LoadTutorialLobby();
+            yield break;
+        }
+
         OpenStartUpMenu();
     }
 
@@ -399,6 +407,7 @@ public class LobbyManager : FENRARIXBase
         if (isWaitingVIP)
         {
             isWaitingVIP = false;
+            UI_Page<UIInventory>.instance.OnGetResponse();
             UI_Page<UIInventory>.instance.OnGetResponseVIP(GM.Me.vip_expire_date);
         }
     }
@@ -587,10 +596,18 @@ public class LobbyManager : FENRARIXBase
 
     public void JoinRoom(int roomId)
     {
+        JoinRoom(roomId, "-");
+    }
+
+    /// <summary>
+    /// The search page's join, with the password typed there.
+    /// </summary>
+    public void JoinRoom(int roomId, string password)
+    {
         if (BeginJoin(false))
         {
-            password = "-";
-            CM.GetJoinRoomData(roomId);
+            this.password = password;
+            CM.GetJoinRoomData(roomId, password);
         }
     }
 
@@ -610,6 +627,11 @@ public class LobbyManager : FENRARIXBase
             password = "-";
             Lobby.RequestQuickJoinLobbyRoom();
         }
+    }
+
+    public void OnClickedCreateRoom()
+    {
+        UI_Page<UI_CreateRoom>.OpenPage();
     }
 
     public void CreateRoom(int minBet, string password)
@@ -786,6 +808,8 @@ public class LobbyManager : FENRARIXBase
         {
             return;
         }
+        // A refused VIP use is answered by this banner alone.
+        isWaitingVIP = false;
         if (GM.isJoiningGameplayRoom || GM.isJoiningVJVeiwRoom)
         {
             GM.isJoiningGameplayRoom = false;

@@ -139,12 +139,12 @@ public class UIShop : UI_Page_BasicAnimation<UIShop>
                     }
                 case ItemType.Diamon:
                     {
-                        OpenTopMenu(1, true);
+                        OpenTopMenu(0, true);
                         break;
                     }
                 case ItemType.GChip:
                     {
-                        OpenTopMenu(0, true);
+                        OpenTopMenu(1, true);
                         break;
                     }
                 case ItemType.Icon:

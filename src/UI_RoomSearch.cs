@@ -123,6 +123,15 @@ public class UI_RoomSearch : UI_Page_BasicAnimation<UI_RoomSearch>
 		_currentUIState = UIRoomSearchState.Close;
 	}
 
+	public void UI_SearchButton_OnClick ()
+	{
+		int roomId;
+		if (int.TryParse (search_roomId_infd.text, out roomId))
+		{
+			LobbyManager.Instance.JoinRoom (roomId, search_password_infd.text);
+		}
+	}
+
 	public void UI_ClosePageButton_OnClick (bool forceQuit)
 	{
 		if (forceQuit)

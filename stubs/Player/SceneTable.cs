@@ -41,7 +41,10 @@ public static class SceneTable
                 foreach (var clip in lobbyClipEnds) UnityEngine.Animator.ClipEnds[clip.Item1] = clip.Item2;
                 return Make(popups, typeof(IAPManager), typeof(LobbyManager), typeof(UI_Lobby),
                     new SceneRoot(typeof(UI_PlayerLobby), ("UI_PlayerLobby.ui_GroupButton_Parents", 4), ("UI_PlayerLobby.ui_GroupButton0_Images", 1), ("UI_PlayerLobby.ui_GroupButton1_Images", 1),
-                        ("UI_PlayerLobby.ui_GroupButton2_Images", 1), ("UI_PlayerLobby.ui_GroupButton3_Images", 1), ("UI_PlayerLobby.rightMenu_Buttons_Animator", 4), ("UI_PlayerLobby.rightMenu_Buttons", 4)),
+                        ("UI_PlayerLobby.ui_GroupButton2_Images", 1), ("UI_PlayerLobby.ui_GroupButton3_Images", 1), ("UI_PlayerLobby.rightMenu_Buttons_Animator", 4), ("UI_PlayerLobby.rightMenu_Buttons", 4))
+                        // The search group shows the search page's own canvas.
+                        { setup = c => { foreach (string part in new[] { "Canvas", "Raycaster" }) typeof(UI_PlayerLobby).GetField("ui_SearchPage_" + part, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .SetValue(c, typeof(UI_Page<UI_RoomSearch>).GetField(part.ToLower(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<UI_RoomSearch>())); } },
                     new SceneRoot(typeof(UI_VJLobby), ("UI_VJLobby.ui_SortButtonParent", 3), ("UI_VJLobby.ui_SortButton", 3), ("UI_VJLobby.ui_SortButton_Image", 3),
                         ("UI_VJLobby.rightMenu_Buttons_Animator", 3), ("UI_VJLobby.rightMenu_Buttons", 3)), typeof(UILobbyChannel),
                     typeof(UI_LobbyBackground), typeof(UI_RoomSearch), typeof(UI_CreateRoom),

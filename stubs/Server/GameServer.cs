@@ -268,7 +268,7 @@ public partial class GameServer
         else if (r.type == "GOLD")
             a.gold += r.qty;
         else if (r.type == "ITEM")
-            AddItem(a, r.item, r.qty, 0);
+            AddItem(a, r.item, r.qty, data.shop.Find(x => x.id == r.item)?.lifeTime ?? 0);
     }
 
     void AddItem(Account a, int itemId, int amount, int days)
@@ -277,8 +277,11 @@ public partial class GameServer
         if (item == null)
             a.items.Add(item = new Item { id = itemId, expire = "" });
         item.amount += amount;
+        DateTime from;
+        if (!DateTime.TryParse(item.expire, out from) || from < DateTime.Now)
+            from = DateTime.Now;
         if (days > 0)
-            item.expire = Date(DateTime.Now.AddDays(days));
+            item.expire = Date(from.AddDays(days));
     }
 
     /// <summary>

@@ -60,19 +60,20 @@ public class LobbyPagesTests
             Lobby(play);
             string screen = play.Run("tap UIInbox.OpenPageButton_Click", "tap UIInbox.NewsButton_Click", "show");
             Assert.Contains("UIInbox/news_PageIndicatorText: <color=\"white\">.</color>..", screen);
-            // The carousel moves on by itself every 4 seconds.
-            Assert.Contains("UIInbox/news_PageIndicatorText: .<color=\"white\">.</color>.", play.Run("wait 5", "show"));
 
-            // The banner shown links to the pack item: the shop opens on it.
+            // The first banner links to the shop's 100K Chips: the shop opens on the chips tab.
             UIInbox inbox = UI_Page<UIInbox>.instance;
-            int page;
-            inbox.scrollRectSnap.GetCurrentHorizonPage(out page);
-            Play.Field<Transform>(inbox, "newsPageContent").GetChild(page).GetComponent<UINewsItem>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
-            play.Run("wait 1");
+            Play.Field<Transform>(inbox, "newsPageContent").GetChild(0).GetComponent<UINewsItem>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+            screen = play.Run("wait 1", "show");
             Assert.True(UI_Page<UIShop>.isOpen);
             Assert.False(UI_Page<UIInbox>.isOpen);
+            Assert.Contains("Cell/itemName: 100K Chips", screen);
+            Assert.DoesNotContain("Diamonds", screen);
 
-            play.Run("tap UIShop.ButtonCloseShopMenu", "wait 1", "tap UIInbox.OpenPageButton_Click", "tap UIInbox.SetToggle true");
+            // The carousel moves on by itself every 4 seconds.
+            play.Run("tap UIShop.ButtonCloseShopMenu", "wait 1", "tap UIInbox.OpenPageButton_Click", "tap UIInbox.NewsButton_Click");
+            Assert.Contains("UIInbox/news_PageIndicatorText: .<color=\"white\">.</color>.", play.Run("wait 5", "show"));
+            play.Run("tap UIInbox.SetToggle true");
             Assert.Equal(DateTime.Now.ToShortDateString(), PlayerPrefs.GetString("GAMENEWSDATE"));
         }
     }

@@ -110,6 +110,28 @@ public class LobbyRoomTests
     }
 
     [Fact]
+    public void SearchJoinsARoomByItsIdAndPassword()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play, false);
+            play.Run("tap UI_Lobby.UI_PlayerLobbyTypeButton_Click", "wait 1", "tap UI_PlayerLobby.UI_LobbyGroup_Click 4", "wait 1");
+            Assert.True(Play.Field<Canvas>(UI_Page<UI_RoomSearch>.instance, "canvas").enabled);
+
+            // No room id sends nothing; a wrong password is refused and leaves the player in the lobby.
+            play.Run("tap UI_RoomSearch.UI_SearchButton_OnClick");
+            Assert.False(GameManager.Instance.isJoiningGameplayRoom);
+            play.Run("type UI_RoomSearch.search_roomId_infd 102", "type UI_RoomSearch.search_password_infd 4321", "tap UI_RoomSearch.UI_SearchButton_OnClick");
+            Assert.Contains("topNotic_txt: Wrong password", play.WaitFor("Wrong password"));
+            Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
+
+            play.Run("type UI_RoomSearch.search_password_infd 1234", "tap UI_RoomSearch.UI_SearchButton_OnClick");
+            play.WaitFor("ROOM ID : 102");
+            Assert.Equal("GamePlayScene", SceneManager.GetActiveScene().name);
+        }
+    }
+
+    [Fact]
     public void QuickPlaySeatsThePlayerInARoomTheServerPicks()
     {
         using (Play play = new Play())
@@ -127,7 +149,7 @@ public class LobbyRoomTests
         using (Play play = new Play())
         {
             Lobby(play);
-            string screen = play.Run("tap UI_CreateRoom.Internal_OpenPage", "wait 1", "tap UI_CreateRoom.UI_ConfirmButton_Click", "wait 1", "show");
+            string screen = play.Run("tap LobbyManager.OnClickedCreateRoom", "wait 1", "tap UI_CreateRoom.UI_ConfirmButton_Click", "wait 1", "show");
             Assert.Contains("UI_PopupResultPage/ui_Text_Text: Choose a minimum bet.", screen);
             Assert.Contains("setting_DropDownItem(Clone)/text: 10 K", screen);
             Assert.DoesNotContain("setting_DropDownItem(Clone)/text: 100 K", screen);   // 50,000 chips do not reach its buy-in

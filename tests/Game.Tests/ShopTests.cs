@@ -149,6 +149,15 @@ public class ShopTests
             Assert.Contains("ui_Text_Text: Not enough diamonds.", screen);
             Assert.Contains("diamond_txt: 30", screen);
         }
+        // A timed item of the pack that is already held runs on from its expiry: Somchai's Gold Frame, to 2030-12-31.
+        using (Play play = new Play())
+        {
+            Somchai(play);
+            play.Run("tap UI_ItemPack.OpenButton_Click", "wait 1");
+            Cell<UI_ItemPack_Item>("ui_PackName", "Big Pack").Item_Click();
+            play.Run("wait 1", "tap UI_ItemPack.ItemPack_BuyButton_Click", "wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 2");
+            Assert.Equal("2031-01-30 23:59:59", GameManager.Instance.Inventory.Find(item => item.item_id == 3).expire_date);
+        }
     }
 
     [Fact]
@@ -231,7 +240,13 @@ public class ShopTests
             string screen = play.Run("tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 2", "show");
             Assert.Contains("ui_VIP_ItemName: VIP 7 Days", screen);
             Assert.Contains("ui_VIP_ExpireDate: " + DateTime.Now.AddDays(7).ToString("d-M-yyyy"), screen);
+            Assert.DoesNotContain("itemName: VIP 7 Days", screen);   // the open page drops the used item
             Assert.True(GameManager.Instance.Me.isVip);
+
+            // A second use of the item, now gone, is refused with a banner alone.
+            screen = play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "tap LobbyManager.UseItemVIP 7", "wait 2", "show");
+            Assert.Contains("topNotic_txt: Item not owned", screen);
+            Assert.DoesNotContain("ui_VIP_ItemName", screen);
         }
     }
 }

@@ -8,23 +8,40 @@ public class TutorialTests
 {
     const string Page = "TutorialController/tutorialObject/texts";
 
-    // A returning guest of the server's data plays, then logs out to the login scene, where the tutorial button is.
-    static Play LoggedOut(bool logOut = true)
+    // A first play: a new guest creates a character and is taken from the lobby into the tutorial, signed in.
+    static Play FirstPlay()
     {
-        Play play = new Play();
-        play.Somchai();
-        if (logOut)
-            play.Run("tap UI_Option.UI_LogoutButton_Click", "wait 2");
+        Play play = new Play(true, true);
+        play.NewGuest();
+        play.WaitFor(Page + "[0]");
         return play;
     }
 
-    [Fact]
-    public void TheLobbyTutorialShowsItsPagesInOrderOnePageATap()
+    // The lobby that the tutorial's end returns to shows the player and the room lists, and the next start skips the tutorial.
+    static void BackInTheLobby(Play play)
     {
-        using (Play play = LoggedOut())
+        string screen = play.WaitFor("LobbyManager/chip_txt");
+        Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
+        Assert.False(GameManager.Instance.inTutorial);
+        Assert.Equal(0, PlayerPrefs.GetInt("KEYACCOUNT_FIRST_PLAY"));
+        Assert.Contains("LobbyManager/playerName_txt: " + GameManager.Instance.Me.name + "\nLobbyManager/chip_txt: 50,000", screen);
+        Assert.Contains("ui_VJName: Lina's Table", screen);
+
+        play.Restart();
+        play.WaitFor("LobbyManager/playerName_txt");
+        play.Run("wait 3");
+        Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
+        Assert.False(GameManager.Instance.inTutorial);
+    }
+
+    [Fact]
+    public void AFirstPlayGoesToTheLobbyTutorialWhosePagesShowInOrderOnePageATap()
+    {
+        using (Play play = FirstPlay())
         {
-            string screen = play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "show");
-            Assert.Contains("UI_TopRight_Tutorial_Lobby/name_txt: Somchai", screen);
+            string screen = play.Run("show");
+            Assert.Equal("TutorialLobbyScene", SceneManager.GetActiveScene().name);
+            Assert.Contains("UI_TopRight_Tutorial_Lobby/name_txt: " + GameManager.Instance.Me.name, screen);
             Assert.Contains("TutorialInLobby/vj_name_txt: VJ Sara", screen);
             Assert.Contains(Page + "[0]: Welcome to the lobby.", screen);
 
@@ -44,9 +61,9 @@ public class TutorialTests
     [Fact]
     public void TheTutorialRoomOpensWithTheScriptedHost()
     {
-        using (Play play = LoggedOut())
+        using (Play play = FirstPlay())
         {
-            play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "tap TutorialInLobby.OnClickedTutorialRoomVJ");
+            play.Run("tap TutorialInLobby.OnClickedTutorialRoomVJ", "tap TutorialInLobby.OnClickedTutorialRoomVJ");
             string screen = play.WaitFor("ViewerManager/name_txt: VJ Lina");
             Assert.Equal("ViewerVJScene", SceneManager.GetActiveScene().name);
             Assert.True(GameManager.Instance.inTutorial);
@@ -55,15 +72,15 @@ public class TutorialTests
     }
 
     [Fact]
-    public void TheScriptedRoundsWinThenLoseALifeAndTheEndGoesToTheLobby()
+    public void TheScriptedRoundsWinThenLoseALifeAndTheEndGoesToTheSignedInLobbyForGood()
     {
-        using (Play play = LoggedOut())
+        using (Play play = FirstPlay())
         {
-            play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialInLobby.OnClickedTutorialRoomVJ", "wait 3",
+            play.Run("tap TutorialInLobby.OnClickedTutorialRoomVJ", "wait 3",
                 "tap ViewerManager.TutorialFirstQueueGame");
             Assert.Contains(Page + "[0]: Wait in the queue to play.", play.WaitFor(Page));
             play.Run("tap ViewerManager.OnClickedRequestQueue", "wait 3");
-            Assert.Contains("VJChairManager/chairUnits[0]/name_txt: Somchai", play.Run("show"));
+            Assert.Contains("VJChairManager/chairUnits[0]/name_txt: " + GameManager.Instance.Me.name, play.Run("show"));
 
             play.Run("tap PlayerChallengeVJManager.OnClickedTutorialStartGame");
             Assert.Contains(Page + "[1]: Place your bet.", play.WaitFor(Page));
@@ -84,30 +101,27 @@ public class TutorialTests
 
             Assert.Equal(1, PlayerPrefs.GetInt("KEYACCOUNT_FIRST_PLAY"));
             Assert.Contains("The tutorial is over", play.Run("tap PlayerChallengeVJManager.OnClickEndTutorial", "wait 1", "show"));
-            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 2");
-            Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
-            Assert.False(GameManager.Instance.inTutorial);
-            Assert.Equal(0, PlayerPrefs.GetInt("KEYACCOUNT_FIRST_PLAY"));
+            play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick");
+            BackInTheLobby(play);
         }
     }
 
     [Fact]
-    public void SkippingTheLobbyTutorialGoesToTheLobbyAndClearsTheFirstPlay()
+    public void SkippingTheLobbyTutorialGoesToTheSignedInLobbyForGood()
     {
-        using (Play play = LoggedOut())
+        using (Play play = FirstPlay())
         {
-            play.Run("tap LoginManager.GoToTutorialInLobby", "wait 2", "tap TutorialController.OnPressSkipEvent", "wait 1");
-            Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
-            Assert.False(GameManager.Instance.inTutorial);
-            Assert.Equal(0, PlayerPrefs.GetInt("KEYACCOUNT_FIRST_PLAY"));
+            play.Run("tap TutorialController.OnPressSkipEvent");
+            BackInTheLobby(play);
         }
     }
 
     [Fact]
     public void AServerErrorShowsATopBannerThatItsCloseTapHides()
     {
-        using (Play play = LoggedOut(false))
+        using (Play play = new Play())
         {
+            play.Somchai();
             const string Banner = "AlertManager/topNotification/topNotic_txt: Room not found";
             Assert.Contains(Banner, play.Run("tap LobbyManager.JoinRoom 999", "wait 1", "show"));
             Assert.DoesNotContain(Banner, play.Run("tap AlertManager.OnClickHideTopNotification", "wait 1", "show"));

@@ -121,7 +121,8 @@ public static class GameConsole
         TMPro.TMP_Text tmp = go.GetComponents<TMPro.TMP_Text>().FirstOrDefault();
         if (tmp != null && tmp.enabled)
             return tmp.text;
-        return null;
+        // Else what its components' OnGUI laid out this frame.
+        return GUILayout.laidOut.TryGetValue(go, out string laidOut) ? laidOut : null;
     }
 
     // Hidden under a switched-off page: a page (UI_Page) turns its `canvas` off instead of its

@@ -21,8 +21,8 @@ namespace UnityEngine
         static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static bool inFrame;
 
-        // One frame: Start for new behaviours, FixedUpdate, Update, coroutines, Invoke timers, then destroys and
-        // a scene load asked for during the frame.
+        // One frame: Start for new behaviours, FixedUpdate, Update, coroutines, Invoke timers, destroys, OnGUI (its
+        // GUILayout text kept for this frame), then a scene load asked for during the frame.
         public static void Step()
         {
             inFrame = true;
@@ -53,6 +53,9 @@ namespace UnityEngine
                 pendingDestroy.Clear();
                 foreach (Object o in list) DestroyNow(o);
             }
+            GUILayout.laidOut.Clear();
+            foreach (MonoBehaviour m in Live()) if (m.started && m.isOn) { GUILayout.drawing = m.go; Send(m, "OnGUI", null); }
+            GUILayout.drawing = null;
             inFrame = false;
             SceneManagement.SceneManager.LoadPending();
         }

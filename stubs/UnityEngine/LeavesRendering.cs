@@ -1,5 +1,8 @@
 // Stands in for the Unity engine's drawing side (Renderer, SpriteRenderer, Camera, Canvas, RenderMode, SortingLayer,
-// ParticleSystem, Rigidbody, Gizmos, GUILayout): nothing is drawn or simulated; the settings are kept as set.
+// ParticleSystem, Rigidbody, Gizmos, GUILayout): nothing is drawn or simulated; the settings are kept as set, and
+// the text that this frame's OnGUI laid out is kept for the console's show.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum RenderMode
@@ -78,9 +81,19 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption { }
 
-    // The immediate mode GUI draws nothing: each control hands back the value it was given.
+    // The immediate mode GUI draws nothing: each control hands back the value it was given, and its text is kept
+    // under the GameObject of the component whose OnGUI drew it, until the next frame's OnGUI pass.
     public class GUILayout
     {
+        internal static Dictionary<GameObject, string> laidOut = new Dictionary<GameObject, string>();
+        internal static GameObject drawing;
+
+        static void LayOut(string text)
+        {
+            if (drawing != null && !string.IsNullOrEmpty(text))
+                laidOut[drawing] = laidOut.TryGetValue(drawing, out string before) ? before + "\n" + text : text;
+        }
+
         public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
         public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
         public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
@@ -89,8 +102,8 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static void Space(float pixels) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+        public static bool Button(string text, params GUILayoutOption[] options) { LayOut(text); return false; }
+        public static string TextField(string text, params GUILayoutOption[] options) { LayOut(text); return text; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { LayOut(text); return value; }
     }
 }

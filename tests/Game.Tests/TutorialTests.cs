@@ -136,17 +136,24 @@ public class TutorialTests
     {
         using (Play play = new Play())
         {
-            DebugController debug = DebugController.Instance;
-            play.Run("tap DebugController.OpenDebugMode");
-            Assert.True(debug.openGUI);
-            play.Run("tap DebugController.ToggleGUI");
-            Assert.False(debug.openGUI);
+            const string Overlay = "DebugController: Clear First Clear ALL str_message : ";
+            string screen = play.Run("tap DebugController.OpenDebugMode", "tap DebugController.SetMessage one", "tap DebugController.SetMessage two", "wait 1", "show");
+            Assert.Contains(Overlay, screen);
+            Assert.Contains("  one two", screen);
+            Assert.DoesNotContain("DebugController:", play.Run("tap DebugController.ToggleGUI", "wait 1", "show"));
+            Assert.Contains("  one two", play.Run("tap DebugController.ToggleGUI", "wait 1", "show"));
 
-            for (int i = 1; i <= 13; i++)
+            // Twelve more messages push out all those before them.
+            string twelve = "";
+            for (int i = 3; i <= 14; i++)
+            {
                 play.Run("tap DebugController.SetMessage message " + i);
-            var messages = (System.Collections.Generic.List<string>)typeof(DebugController).GetField("massage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(debug);
-            Assert.Equal(12, messages.Count);
-            Assert.Equal("\nmessage 2", messages[0]);
+                twelve += " message " + i;
+            }
+            Assert.Contains(Overlay + "125 " + twelve + System.Environment.NewLine, play.Run("wait 1", "show"));
+
+            DebugController.Instance.onTest = false;
+            Assert.DoesNotContain("DebugController:", play.Run("wait 1", "show"));
         }
     }
 }

@@ -19,14 +19,14 @@ public static class FENRARIXFacebookController
     }
 
     /// <summary>
-    /// Logs the share and reports it done.
+    /// Shares the post to the feed and passes on whether it was posted.
     /// </summary>
     public static void FeedShare(string toId, string linkUrl, string linkName, string linkCaption, string linkDescription, string pictureUrl, string mediaSourceUrl, UnityAction<bool> callback)
     {
-        FENRARIXUnityDebug.Log("FACEBOOK SHARE : " + linkName + " " + linkUrl);
+        bool posted = FacebookShare.FeedShare(toId, linkUrl, linkName, linkCaption, linkDescription, pictureUrl, mediaSourceUrl);
         if (callback != null)
         {
-            callback(true);
+            callback(posted);
         }
     }
 }

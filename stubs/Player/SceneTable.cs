@@ -80,7 +80,10 @@ public static class SceneTable
                     new SceneRoot(typeof(VJGiftManager), ("VJGiftManager.targetsPos", 4)), typeof(VJGiftPopup), typeof(UICreateVJRoom), typeof(UMenuVJHistoryPanel), typeof(UIMenuVJTopdonatePlayerRank),
                     typeof(UIResultPanel), typeof(UIVJResultCloseRoom), typeof(UIVJOption));
             case "ViewerVJScene":
-                return Make(popups, typeof(ViewerManager),
+                return Make(popups,
+                    // The feed post that the share button makes.
+                    new SceneRoot(typeof(ViewerManager)) { values = { { "facebook_Share_Config", new FacebookShareConfig { linkUrl = "https://example.com/game", linkName = "Live card room",
+                        linkCaption = "Watch the host and play a round", linkDescription = "Come watch the host's live stream and challenge the host to a round of cards." } } } },
                     // The "your turn" popup's clip ends with its Finished event.
                     new SceneRoot(typeof(PlayerChallengeVJManager)) { setup = c => { AnimatorEvent a = ((PlayerChallengeVJManager)c).yourQueue_animevnt; a.onShowEvent.AddListener(() => a.Invoke("Finished", 1f)); } },
                     new SceneRoot(typeof(VJChairManager), vjChairs),

@@ -238,14 +238,16 @@ public class ViewerTests
     }
 
     [Fact]
-    public void W9_ShareChangesNothingOnScreen()
+    public void W9_ShareFBPostsTheSceneConfigEachTap()
     {
         RoomClient host;
         using (Play play = Watch(out host))
         using (host)
         {
-            string before = play.Run("wait 1", "show");
-            Assert.Equal(before, play.Run("tap ViewerManager.OnClickedShareFB", "show"));
+            FacebookShare.Posts.Clear();
+            play.Run("tap ViewerManager.OnClickedShareFB", "tap ViewerManager.OnClickedShareFB");
+            Assert.Equal(2, FacebookShare.Posts.Count);
+            Assert.All(FacebookShare.Posts, p => Assert.Equal(("https://example.com/game", "Live card room"), (p.link, p.name)));
         }
     }
 

@@ -407,7 +407,7 @@ public class LobbyManager : FENRARIXBase
         if (isWaitingVIP)
         {
             isWaitingVIP = false;
-            UI_Page<UIInventory>.instance.OnGetResponse();
+            UI_Page<UIInventory>.instance.RefreshPage();
             UI_Page<UIInventory>.instance.OnGetResponseVIP(GM.Me.vip_expire_date);
         }
     }

@@ -30,8 +30,7 @@ public static class SceneTable
             case "LoginScene":
                 return Make(popups, typeof(LoginManager), typeof(Version),
                     // The login menu sits in the login button canvas that LoginManager hides, and shows again after a failure.
-                    new SceneRoot(typeof(UI_Login_PopupMenu)) { setup = c => c.transform.SetParent(((UnityEngine.GameObject)typeof(LoginManager).GetField("ui_LoginButtonCanvasGameObject",
-                        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<LoginManager>())).transform) },
+                    new SceneRoot(typeof(UI_Login_PopupMenu)) { setup = c => c.transform.SetParent(((UnityEngine.GameObject)Private(typeof(LoginManager), "ui_LoginButtonCanvasGameObject").GetValue(UnityEngine.Object.FindObjectOfType<LoginManager>())).transform) },
                     typeof(UI_CreateCharacter),
                     typeof(AssetBundleLoader), typeof(DebugController),
                     // The managers kept across scenes by DontDestroyOnLoad start in the first scene.
@@ -43,8 +42,9 @@ public static class SceneTable
                     new SceneRoot(typeof(UI_PlayerLobby), ("UI_PlayerLobby.ui_GroupButton_Parents", 4), ("UI_PlayerLobby.ui_GroupButton0_Images", 1), ("UI_PlayerLobby.ui_GroupButton1_Images", 1),
                         ("UI_PlayerLobby.ui_GroupButton2_Images", 1), ("UI_PlayerLobby.ui_GroupButton3_Images", 1), ("UI_PlayerLobby.rightMenu_Buttons_Animator", 4), ("UI_PlayerLobby.rightMenu_Buttons", 4))
                         // The search group shows the search page's own canvas.
-                        { setup = c => { foreach (string part in new[] { "Canvas", "Raycaster" }) typeof(UI_PlayerLobby).GetField("ui_SearchPage_" + part, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                            .SetValue(c, typeof(UI_Page<UI_RoomSearch>).GetField(part.ToLower(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<UI_RoomSearch>())); } },
+                        { setup = c => { UI_RoomSearch page = UnityEngine.Object.FindObjectOfType<UI_RoomSearch>();
+                            Private(typeof(UI_PlayerLobby), "ui_SearchPage_Canvas").SetValue(c, Private(typeof(UI_Page<UI_RoomSearch>), "canvas").GetValue(page));
+                            Private(typeof(UI_PlayerLobby), "ui_SearchPage_Raycaster").SetValue(c, Private(typeof(UI_Page<UI_RoomSearch>), "raycaster").GetValue(page)); } },
                     new SceneRoot(typeof(UI_VJLobby), ("UI_VJLobby.ui_SortButtonParent", 3), ("UI_VJLobby.ui_SortButton", 3), ("UI_VJLobby.ui_SortButton_Image", 3),
                         ("UI_VJLobby.rightMenu_Buttons_Animator", 3), ("UI_VJLobby.rightMenu_Buttons", 3)), typeof(UILobbyChannel),
                     typeof(UI_LobbyBackground), typeof(UI_RoomSearch), typeof(UI_CreateRoom),
@@ -55,8 +55,7 @@ public static class SceneTable
                         ("UIInventory.rightMenu_Buttons_Parent", 4), ("UIInventory.rightMenu_Buttons", 4), ("UIInventory.rightMenu_Buttons_Text", 4)), typeof(UI_OpenBoxAnimation),
                     new SceneRoot(typeof(UIInbox)) { setup = c => SnapPages(((UIInbox)c).scrollRectSnap, ((UIInbox)c).NewsScrollRect_OnValueChange) }, typeof(UIAchievement),
                     new SceneRoot(typeof(UI_DailyReward), ("UI_DailyReward.ui_RewardItems", 8)), new SceneRoot(typeof(UIAds), ("UIAds.uiAdsItems", 3)), typeof(UI_PopupMoneyNotEnough), typeof(UILobbyPlayerProfile), typeof(UI_Option),
-                    new SceneRoot(typeof(UI_Tutorial)) { setup = c => SnapPages((ScrollRectSnap)typeof(UI_Tutorial).GetField("ui_ScrollRectSnap",
-                        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c), ((UI_Tutorial)c).TutorialScroller_OnValueChange) }, typeof(UIDailyMission), typeof(UI_Description), typeof(UI_PopupItemList), typeof(UICreateVJRoom));
+                    new SceneRoot(typeof(UI_Tutorial)) { setup = c => SnapPages((ScrollRectSnap)Private(typeof(UI_Tutorial), "ui_ScrollRectSnap").GetValue(c), ((UI_Tutorial)c).TutorialScroller_OnValueChange) }, typeof(UIDailyMission), typeof(UI_Description), typeof(UI_PopupItemList), typeof(UICreateVJRoom));
             case "GamePlayScene":
                 return Make(popups,
                     // Too few chips in the buy-in dialog leads to the shop, as the scene wires it.
@@ -141,6 +140,12 @@ public static class SceneTable
         yield return new UnityEngine.WaitForSeconds(0.5f);
         t.OnShowed();
         if (shown != null) shown();
+    }
+
+    // A field that the scene file sets and the code keeps private.
+    static System.Reflection.FieldInfo Private(Type type, string name)
+    {
+        return type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
     }
 
     // A snapping page view as the scene sets it: a snap speed, and its scroll view's moves reported to the page.

@@ -277,11 +277,13 @@ public partial class GameServer
         if (item == null)
             a.items.Add(item = new Item { id = itemId, expire = "" });
         item.amount += amount;
-        DateTime from;
-        if (!DateTime.TryParse(item.expire, out from) || from < DateTime.Now)
-            from = DateTime.Now;
         if (days > 0)
+        {
+            DateTime from;
+            if (!DateTime.TryParse(item.expire, out from) || from < DateTime.Now)
+                from = DateTime.Now;
             item.expire = Date(from.AddDays(days));
+        }
     }
 
     /// <summary>

@@ -72,6 +72,12 @@ public static class GameConsole
     // Presses a button wired to Class.Method: the method is called on the active instance of Class.
     public static void Tap(string target, string arg)
     {
+        // An immediate-mode button is pressed by its label: GUILayout.Button answers true for it in the next OnGUI pass.
+        if (target == "GUILayout.Button")
+        {
+            GUILayout.pressed = arg;
+            return;
+        }
         Component owner = Find(target, out string member);
         MethodInfo method = owner.GetType().GetMethods(Members)
             .Where(m => m.Name == member && m.GetParameters().Length == (arg == null && !TakesEvent(m) ? 0 : 1))

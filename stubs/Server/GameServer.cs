@@ -278,12 +278,16 @@ public partial class GameServer
             a.items.Add(item = new Item { id = itemId, expire = "" });
         item.amount += amount;
         if (days > 0)
-        {
-            DateTime from;
-            if (!DateTime.TryParse(item.expire, out from) || from < DateTime.Now)
-                from = DateTime.Now;
-            item.expire = Date(from.AddDays(days));
-        }
+            item.expire = RunOn(item.expire, days);
+    }
+
+    // A held expiry plus days: they run on from that expiry when it is later than now, else from now.
+    static string RunOn(string expire, int days)
+    {
+        DateTime from;
+        if (!DateTime.TryParse(expire, out from) || from < DateTime.Now)
+            from = DateTime.Now;
+        return Date(from.AddDays(days));
     }
 
     /// <summary>
@@ -300,7 +304,7 @@ public partial class GameServer
         if (item.type == "VIP")
         {
             a.vip = 1;
-            a.vipExpire = Date(DateTime.Now.AddDays(Math.Max(1, item.lifeTime)));
+            a.vipExpire = RunOn(a.vipExpire, Math.Max(1, item.lifeTime));
             return 58;
         }
         Pack pack = data.packs.Find(x => x.id == itemId);

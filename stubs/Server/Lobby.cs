@@ -389,11 +389,8 @@ public partial class GameServer
         int slot = Array.IndexOf(new[] { "CHARM", "ICON", "LABEL", "CHIP" }, item.type);
         if (item.type == "VIP")
         {
-            DateTime from;
-            if (a.vip == 0 || !DateTime.TryParse(a.vipExpire, out from))
-                from = DateTime.Now;
             a.vip = 1;
-            a.vipExpire = Date(from.AddDays(Math.Max(1, item.lifeTime)));
+            a.vipExpire = RunOn(a.vipExpire, Math.Max(1, item.lifeTime));
             if (--owned.amount == 0)
                 a.items.Remove(owned);
         }

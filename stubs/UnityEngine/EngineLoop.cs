@@ -56,6 +56,7 @@ namespace UnityEngine
             GUILayout.laidOut.Clear();
             foreach (MonoBehaviour m in Live()) if (m.started && m.isOn) { GUILayout.drawing = m.go; Send(m, "OnGUI", null); }
             GUILayout.drawing = null;
+            GUILayout.pressed = null;
             inFrame = false;
             SceneManagement.SceneManager.LoadPending();
         }

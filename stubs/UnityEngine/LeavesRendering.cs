@@ -87,6 +87,7 @@ namespace UnityEngine
     {
         internal static Dictionary<GameObject, string> laidOut = new Dictionary<GameObject, string>();
         internal static GameObject drawing;
+        internal static string pressed;   // the label of the button that the console pressed, until this frame's OnGUI pass ends
 
         static void LayOut(string text)
         {
@@ -102,7 +103,7 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static void Space(float pixels) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { LayOut(text); return false; }
+        public static bool Button(string text, params GUILayoutOption[] options) { LayOut(text); return text == pressed; }
         public static string TextField(string text, params GUILayoutOption[] options) { LayOut(text); return text; }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { LayOut(text); return value; }
     }

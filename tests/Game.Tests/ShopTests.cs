@@ -90,15 +90,25 @@ public class ShopTests
     }
 
     [Fact]
-    public void B11_BuyingVipInTheShopShowsTheNewExpiry()
+    public void B11_BuyingVipInTheShopRunsOnFromTheHeldExpiry()
     {
         using (Play play = new Play())
         {
-            NewGuest(play);
+            Somchai(play);
             play.Run("tap UI_BotttomMenu.OnClickMenu 1", "wait 1", "tap UIShop.ButtonTypeTopMenu 2", "wait 1");
-            Cell<UIShopItem>("itemName", "VIP 7 Days").OnClick();
-            string screen = play.Run("wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 2", "show");
-            Assert.Contains("You are VIP until " + DateTime.Now.AddDays(7).ToString("d-M-yyyy") + ".", screen);
+            // Each purchase (50 diamonds) adds its 7 days to the VIP still held; a bag use after them adds 7 more.
+            for (int week = 1; week <= 2; week++)
+            {
+                Cell<UIShopItem>("itemName", "VIP 7 Days").OnClick();
+                string screen = play.Run("wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 2", "show");
+                Assert.Contains("You are VIP until " + DateTime.Now.AddDays(7 * week).ToString("d-M-yyyy") + ".", screen);
+                Assert.Contains("diamond_txt: " + (300 - 50 * week), screen);
+                play.Run("tap UI_PopupResultPage.UI_CloseButton_OnClick", "wait 1");
+            }
+            play.Run("tap UIShop.ButtonCloseShopMenu", "tap UI_BotttomMenu.OnClickMenu 4", "wait 1", "tap UIInventory.OpenTopMenu 1", "wait 1");
+            TapItem("VIP 7 Days");
+            string used = play.Run("wait 1", "tap UI_PopupConfirm.UI_ConfirmButton_Click", "wait 2", "show");
+            Assert.Contains("ui_VIP_ExpireDate: " + DateTime.Now.AddDays(21).ToString("d-M-yyyy"), used);
         }
     }
 

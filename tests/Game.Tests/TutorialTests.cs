@@ -151,6 +151,14 @@ public class TutorialTests
             }
             Assert.Contains(Overlay + "125 " + twelve + System.Environment.NewLine, play.Run("wait 1", "show"));
 
+            // Its buttons, pressed by their labels: Clear First drops the oldest message, a label that no button
+            // draws changes nothing, and Clear ALL drops every message.
+            twelve = twelve.Substring(" message 3".Length);
+            Assert.Contains(Overlay + "115 " + twelve + System.Environment.NewLine, play.Run("tap GUILayout.Button Clear First", "wait 1", "show"));
+            Assert.Contains(Overlay + "115 " + twelve + System.Environment.NewLine, play.Run("tap GUILayout.Button Clear Last", "wait 1", "show"));
+            Assert.Contains(Overlay + "105 " + twelve.Substring(" message 4".Length), play.Run("tap GUILayout.Button Clear First", "wait 1", "show"));
+            Assert.Contains("DebugController: Clear First Clear ALL" + System.Environment.NewLine, play.Run("tap GUILayout.Button Clear ALL", "wait 1", "show"));
+
             DebugController.Instance.onTest = false;
             Assert.DoesNotContain("DebugController:", play.Run("wait 1", "show"));
         }

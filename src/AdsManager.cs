@@ -125,6 +125,8 @@ public class AdsManager : MonoBehaviour
 
     public IEnumerator Initialize()
     {
+        StartCoroutine(UnityAds_Initialize());
+
         yield return StartCoroutine(LoadPriorities());
 
         yield return StartCoroutine(AdMob_Initialize());
@@ -209,9 +211,18 @@ public class AdsManager : MonoBehaviour
         WWW www = new WWW(setting_priorityFilePath);
         yield return www;
 
-        // The downloaded text is parsed as-is; a failed request or a body without ads_priorities
-        // leaves priorities or its list null and the Sort call throws.
-        priorities = JsonUtility.FromJson<AdsSystem_PriorityData>(www.text);
+        // A failed request or a body without ads_priorities sorts nothing; with no list loaded,
+        // SelectAdsByPriority then finds no network.
+        if (!string.IsNullOrEmpty(www.error)) { yield break; }
+        try
+        {
+            priorities = JsonUtility.FromJson<AdsSystem_PriorityData>(www.text);
+        }
+        catch (ArgumentException)
+        {
+            priorities = null;
+        }
+        if (priorities == null || priorities.ads_priorities == null) { yield break; }
         // Sorts ascending, so the entry with the smallest priority number is tried first; entries
         // with equal priority keep no guaranteed order because List.Sort is not stable.
         priorities.ads_priorities.Sort(delegate (AdsSystem_AdsData a, AdsSystem_AdsData b)
@@ -228,6 +239,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     private IEnumerator SelectAdsByPriority()
     {
+        if (priorities == null || priorities.ads_priorities == null) { yield break; }
         for (int i = 0; i < priorities.ads_priorities.Count; i++)
         {
             AdsType selectedAds = GetAdsType(priorities.ads_priorities[i].ads_name);
@@ -477,8 +489,12 @@ public class AdsManager : MonoBehaviour
     {
         if (UnityAds.isSupported)
         {
-            // The Android game id is used on every platform.
+            // The iOS game id is used on iOS and the Android game id on other platforms.
+#if UNITY_IOS
+            string gameId = unityAds_iosGameId;
+#else
             string gameId = unityAds_androidGameId;
+#endif
 
             UnityAds.Initialize(gameId, unityAds_testMode);
         }
@@ -534,8 +550,12 @@ public class AdsManager : MonoBehaviour
         // instance.
         if (_adMobInitialize == false)
         {
-            // The Android app id is used on every platform.
+            // The iOS app id is used on iOS and the Android app id on other platforms.
+#if UNITY_IOS
+            string appId = adMob_iosAppId;
+#else
             string appId = adMob_androidAppId;
+#endif
 
             if (adMob_testMode)
             {

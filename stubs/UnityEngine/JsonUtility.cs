@@ -7,6 +7,11 @@ namespace UnityEngine
     {
         static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
 
-        public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }
+        // Text that is not JSON throws ArgumentException, as the engine's parser does.
+        public static T FromJson<T>(string json)
+        {
+            try { return JsonSerializer.Deserialize<T>(json, s_Options); }
+            catch (JsonException e) { throw new System.ArgumentException(e.Message, e); }
+        }
     }
 }

@@ -98,8 +98,6 @@ public class AlertManager : FENRARIXBase {
 				MessageData.Init(MessageData.LanguageType.EN);
 				break;
 		}
-		// This call runs after the switch, so the language chosen there is always replaced by TH.
-		MessageData.Init(MessageData.LanguageType.TH);
         destinationPos = topNotification.transform.localPosition;
         // The placed position is the shown position; the hidden start is topNotificationHeight
         // higher. For example, a placed y of 0 with height 80 gives a start y of 80.

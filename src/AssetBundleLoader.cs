@@ -277,9 +277,9 @@ public class AssetBundleLoader : FENRARIXBase
                 request = new RequestLoadAssetBundle(assetBundleName);
                 requestLoadAssetBundleList.Add(request);
             }
-            // This call passes no failure callback, so a failure in the bundle download on first
-            // launch does not reach m_callbackFail.
-            FENRARIXAssetBundleManager.LoadWebAssetBundlesAsync(requestLoadAssetBundleList.ToArray(), OnDownloadFileSuccess, true, null);
+            // A failure in the bundle download on first launch is reported through
+            // m_callbackFail.
+            FENRARIXAssetBundleManager.LoadWebAssetBundlesAsync(requestLoadAssetBundleList.ToArray(), OnDownloadFileSuccess, true, m_callbackFail);
         }, m_callbackFail);
     }
 

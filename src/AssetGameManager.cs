@@ -270,7 +270,7 @@ public class AssetGameManager : FENRARIXBase
 			url = avatar_split [2];
 			// Only the third '@' part decides the source. An absolute URI is downloaded, and
 			// anything else is loaded as a Resources path.
-			Uri myUri = new Uri (url);
+			Uri myUri = new Uri (url, UriKind.RelativeOrAbsolute);
 			if (myUri.IsAbsoluteUri) {
 				type = DataPathType.WEB_URL;
 			} else {
@@ -415,8 +415,8 @@ public class AssetGameManager : FENRARIXBase
 		WWW www = new WWW ("file://" + path);
 		yield return www;
 
-		// The callback is reached only when isDone is true. The else branch only logs the error.
-		if (www.isDone) {
+		// The callback is reached only when the bundle loaded. The else branch logs the error and reports the failure.
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("chip")) {
 				// The bundle is cached under its short name. The getters below look bundles up by
 				// these same keys, so the two must stay in step.
@@ -432,8 +432,9 @@ public class AssetGameManager : FENRARIXBase
 				}
 			}
 			callback ();
-		} else if (www.error != null) {
+		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();
 	}
@@ -449,13 +450,14 @@ public class AssetGameManager : FENRARIXBase
 		WWW www = new WWW ("file://" + path);
 		yield return www;
 
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("speciallabel")) {
 				assetBundles.Add ("speciallabel", www.assetBundle);
 			}
 			callback ();
-		} else if (www.error != null) {
+		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();	
 	}
@@ -471,13 +473,14 @@ public class AssetGameManager : FENRARIXBase
 		WWW www = new WWW ("file://" + path);
 		yield return www;
 
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("action")) {
 				assetBundles.Add ("action", www.assetBundle);
 			}
 			callback ();
 		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();
 	}
@@ -493,7 +496,7 @@ public class AssetGameManager : FENRARIXBase
 		WWW www = new WWW ("file://" + path);
 		yield return www;
 
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("seat")) {
 				assetBundles.Add ("seat", www.assetBundle);
 				if (!spriteAtlas.ContainsKey ("seat")) {
@@ -507,6 +510,7 @@ public class AssetGameManager : FENRARIXBase
 			callback ();
 		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();
 	}
@@ -522,13 +526,14 @@ public class AssetGameManager : FENRARIXBase
 		WWW www = new WWW ("file://" + path);
 		yield return www;
 
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("threme" + stage_threme)) {
 				assetBundles.Add ("threme" + stage_threme, www.assetBundle);
 			}
 			callback ();
 		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();
 	}
@@ -545,7 +550,7 @@ public class AssetGameManager : FENRARIXBase
 		WWW www = new WWW ("file://" + path);
 		yield return www;
 
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("item")) {
 				assetBundles.Add ("item", www.assetBundle);
 				if (!spriteAtlas.ContainsKey ("item")) {
@@ -559,6 +564,7 @@ public class AssetGameManager : FENRARIXBase
 			callback ();
 		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();		
 	}
@@ -575,7 +581,7 @@ public class AssetGameManager : FENRARIXBase
 
 		yield return www;
 
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("achievement")) {
 				assetBundles.Add ("achievement", www.assetBundle);
 				if (!spriteAtlas.ContainsKey ("achievement")) {
@@ -589,6 +595,7 @@ public class AssetGameManager : FENRARIXBase
 			callback ();
 		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();
 	}
@@ -603,7 +610,7 @@ public class AssetGameManager : FENRARIXBase
 		}
 		WWW www = new WWW ("file://" + path);
 		yield return www;
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			if (!assetBundles.ContainsKey ("soundsfx")) {
 				assetBundles.Add ("soundsfx", www.assetBundle);
 				// LoadAllAssets is called again on each pass and each test. The exact type check
@@ -620,6 +627,7 @@ public class AssetGameManager : FENRARIXBase
 			callback ();
 		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();
 	}
@@ -635,7 +643,7 @@ public class AssetGameManager : FENRARIXBase
 		WWW www = new WWW ("file://" + path);
 		yield return www;
 
-		if (www.isDone) {
+		if (www.error == null && www.assetBundle != null) {
 			// Music clips are registered before the bundle goes into the cache. Sound effects are
 			// cached first and registered after.
 			for (int i = 0; i < www.assetBundle.LoadAllAssets (typeof(AudioClip)).Length; i++) {
@@ -652,6 +660,7 @@ public class AssetGameManager : FENRARIXBase
 			callback ();
 		} else {
 			Debug.LogError ("error : " + www.error);
+			OnLoadFail ();
 		}
 		www.Dispose ();
 	}
@@ -661,9 +670,10 @@ public class AssetGameManager : FENRARIXBase
 		string threme = "threme" + stage_threme;
 		if (assetBundles.ContainsKey (threme)) {
 			// Unload(false) keeps the objects already loaded from the bundle. Unload(true)
-			// destroys them too. Either way the key stays in assetBundles, so the theme loader
-			// will treat the bundle as loaded and will not fetch it again.
+			// destroys them too. Either way the key is removed from assetBundles, so the theme
+			// loader will fetch the bundle again when next asked.
 			assetBundles [threme].Unload (unloadAllObject);
+			assetBundles.Remove (threme);
 		}
 	}
 

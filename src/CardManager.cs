@@ -309,14 +309,13 @@ public class CardManager : CardManagerBase
         }
 
         // Card units are reassigned from index 0 in playerCards order, and each card is spaced 0.3
-        // apart. A chair pointer of 0 stops the loop, which leaves isDrawing and isChanging
-        // unchanged.
+        // apart. A player whose chair pointer is 0 is skipped.
         foreach (PlayerData playerData in playerCards)
         {
             value = chairManager.GetChairPointer(playerData.chairNumber);
             if (value == 0)
             {
-                return;
+                continue;
             }
 
             int valueIndex = value-1;
@@ -515,6 +514,10 @@ public class CardManager : CardManagerBase
         if (playerData.cards != null)
         {
             chair_pointer = chairManager.GetChairPointer(playerData.chairNumber);
+            if (chair_pointer == 0)
+            {
+                return;
+            }
             int valueIndex = chair_pointer - 1;
             handsCard[valueIndex].chairNumber = playerData.chairNumber;
             foreach (Card card in playerData.cards)
@@ -551,8 +554,7 @@ public class CardManager : CardManagerBase
     }
 
     /// <summary>
-    /// Same as SetMyCard, for a list of players. A zero chair pointer is checked only after
-    /// handsCard[-1] has been indexed.
+    /// Same as SetMyCard, for a list of players. A player whose chair pointer is 0 is skipped.
     /// </summary>
     public void SetPlayersCard( List<PlayerData> playerDataList ) {
         int cardIndex = 1;
@@ -563,6 +565,10 @@ public class CardManager : CardManagerBase
             {
                 cardIndex = 1;
                 chair_pointer = chairManager.GetChairPointer(playerData.chairNumber);
+                if (chair_pointer == 0)
+                {
+                    continue;
+                }
                 int valueIndex = chair_pointer - 1;
                 handsCard[valueIndex].chairNumber = playerData.chairNumber;
                 foreach (Card card in playerData.cards)

@@ -584,8 +584,7 @@ public class VJCardManager : CardManagerBase
     }
 
     /// <summary>
-    /// This works like SetPlayersCard for one player, but has no guard on the hand index, so the
-    /// chair must have a valid pointer.
+    /// This works like SetPlayersCard for one player; a chair with no hand index is skipped.
     /// </summary>
     public void SetMyCard(PlayerData playerData)
     {
@@ -602,6 +601,10 @@ public class VJCardManager : CardManagerBase
             {
                 chairPointer = chairManager.GetChairPointer(playerData.chairNumber);
                 handsIndex = chairPointer - 1;
+            }
+            if (handsIndex < 0 || handsCard.Length <= handsIndex)
+            {
+                return;
             }
             handsCard[handsIndex].chairNumber = playerData.chairNumber;
             foreach (Card card in playerData.cards)

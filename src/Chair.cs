@@ -317,7 +317,7 @@ public class Chair : ResultPopupUnit {
             }
         }
 
-        // A null charm is skipped here, so any charm set earlier stays in charm_equip.
+        // A null charm is skipped here; Stand has already cleared the previous occupant's charm.
         if (playerData.charm_equip != null) {
             SetCharm(playerData.charm_equip);
         }        
@@ -719,6 +719,7 @@ public class Chair : ResultPopupUnit {
         // state.
         playerData = null;
         scoreCard = null;
+        charm_equip = null;
         profile_img.texture = null;
         my_profile_img.texture = null;
         isSitting = false;

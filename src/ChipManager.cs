@@ -394,6 +394,7 @@ public class ChipManager : ChipManagerBase
                     posTarget = chipsMaskPos[selectChipIndex - 1].position;
                     cost = ch.playerData.cost;
                     posY = 0;
+                    incr = 0;
                     for (int i = rateBetChipList.Count - 1; i >= 0; i--)
                     {
                         if (cost >= rateBetChipList[i])

@@ -284,7 +284,8 @@ public class ChipManagerBase : FENRARIXBase {
         List<int> eachRowChip = new List<int>();
         // Each pass adds chips of the largest value that still fits and differs from the last
         // value used. If the pass ends below the tier's minimum chip count, one chip of the first
-        // value is returned to the remainder, which forces a smaller value next time.
+        // value is returned to the remainder, which forces a smaller value next time; when no
+        // chip is left or the first is already the tier's smallest value, the chips are kept.
         while (canCreate == false) {
             for (int i = 0; i < chipStackGroups.Count; i++) {
                 max_rate_chip_value = chipStackGroups[i].max_row * eachGroupOfRow;
@@ -328,6 +329,10 @@ public class ChipManagerBase : FENRARIXBase {
                         break;
                     }
                     if (eachGroup < minRow) {
+                        if (eachRowChip.Count == 0 || eachRowChip[0] <= chipStackGroups[i].min_rate_chip) {
+                            canCreate = true;
+                            break;
+                        }
                         eachGroup -= 1;
                         eachValueChip = eachRowChip[0];
                         remainMoneyInGroup += eachRowChip[0];

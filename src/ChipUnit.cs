@@ -371,8 +371,8 @@ public class ChipUnit : MonoBehaviour
         iTween.MoveTo(this.gameObject, m_htTween);
 
         chip_img.CrossFadeAlpha(0, 0.95f, false);
-        // Clear restores full white alpha on the Graphic color, but CrossFadeAlpha works on the
-        // canvas renderer, so the two are tracked apart.
+        // CrossFadeAlpha works on the canvas renderer, not the Graphic color, so Clear resets both
+        // and the reused chip shows at full alpha.
         Invoke("Clear", 0.75f);
     }
 
@@ -402,6 +402,7 @@ public class ChipUnit : MonoBehaviour
         haveOwner = false;
 
         chip_img.color = Color.white;
+        chip_img.CrossFadeAlpha(1f, 0f, true);
         chip_img.gameObject.SetActive(false);
     }
 

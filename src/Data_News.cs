@@ -47,7 +47,8 @@ public class Data_News
                 WWW www = new WWW(newsBO.imagePath);
                 yield return www;
 
-                SaveFile(newsBO.id.ToString(), newsBO.imagePath, www.bytes);
+                if (string.IsNullOrEmpty(www.error))
+                    SaveFile(newsBO.id.ToString(), newsBO.imagePath, www.bytes);
                 haveFileCreate = true;
                 texture = www.texture;
             }
@@ -67,7 +68,8 @@ public class Data_News
             WWW www = new WWW(newsBO.imagePath);
             yield return www;
 
-            SaveFile(newsBO.id.ToString(), newsBO.imagePath, www.bytes);
+            if (string.IsNullOrEmpty(www.error))
+                SaveFile(newsBO.id.ToString(), newsBO.imagePath, www.bytes);
             haveFileCreate = true;
             texture = www.texture;
         }

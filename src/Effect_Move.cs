@@ -259,6 +259,7 @@ public class Effect_Move : MonoBehaviour
         // window collapse into one. With delay 0.5 the tween begins 0.6 s after the call.
         iTween.Stop(gameObject, "MoveTo");
         CancelInvoke("ProcessMoveIn");
+        CancelInvoke("ProcessMoveOut");
         Invoke("ProcessMoveIn", 0.1f);
     }
 
@@ -269,6 +270,7 @@ public class Effect_Move : MonoBehaviour
     {
         iTween.Stop(gameObject, "MoveTo");
         CancelInvoke("ProcessMoveOut");
+        CancelInvoke("ProcessMoveIn");
         Invoke("ProcessMoveOut", 0.1f);
     }
 

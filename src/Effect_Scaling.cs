@@ -220,6 +220,7 @@ public class Effect_Scaling : MonoBehaviour
         isScaling = true;
         iTween.Stop(gameObject, "Scale");
         CancelInvoke("ProcessScaleIn");
+        CancelInvoke("ProcessScaleOut");
 
         // Calls within 0.1 s collapse into one; with delay 0.5 the tween starts 0.6 s after
         // ScaleIn().
@@ -234,6 +235,7 @@ public class Effect_Scaling : MonoBehaviour
         isScaling = true;
         iTween.Stop(gameObject, "Scale");
         CancelInvoke("ProcessScaleOut");
+        CancelInvoke("ProcessScaleIn");
         Invoke("ProcessScaleOut", 0.1f);
     }
 

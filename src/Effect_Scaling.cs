@@ -136,8 +136,8 @@ public class Effect_Scaling : MonoBehaviour
 
         m_htTween.Add("y", targetScale.y);
         m_htTween.Add("x", targetScale.x);
-        // z goes to startScale.z, so scaling in changes only x and y.
-        m_htTween.Add("z", startScale.z);
+        // z goes to targetScale.z, so scaling in changes all three axes.
+        m_htTween.Add("z", targetScale.z);
 
         m_htTween.Add("isLocal", true);
         m_htTween.Add("delay", delay);

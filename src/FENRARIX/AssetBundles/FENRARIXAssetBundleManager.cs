@@ -117,6 +117,7 @@ namespace FENRARIX.AssetBundles {
         private string m_assetBundleName;
         private string m_baseAbsolutePath;
         private string m_ManifestName;
+        private AssetBundleCreateRequest m_request;
 
         private bool done;
         public AssetBundleLoadDirectoryOperation(string baseAbsolutePath, string assetBundleName, string manifestName) {
@@ -131,7 +132,10 @@ namespace FENRARIX.AssetBundles {
         }
 
         public override bool Update() {
-            AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(m_baseAbsolutePath + m_assetBundleName);
+            if (m_request == null) {
+                m_request = AssetBundle.LoadFromFileAsync(m_baseAbsolutePath + m_assetBundleName);
+            }
+            AssetBundleCreateRequest request = m_request;
 
             if (request == null) {
                 done = false;
@@ -144,6 +148,7 @@ namespace FENRARIX.AssetBundles {
                 return done;
             }
 
+            request.assetBundle.Unload(false);
             done = true;
             return done;
         }
@@ -297,7 +302,7 @@ namespace FENRARIX.AssetBundles {
         }
 
         void Awake() {
-            if (instance != null) {
+            if (instance != null && instance != this) {
                 Destroy (this.gameObject);
             } else {
                 GetInstance ();
@@ -456,7 +461,17 @@ namespace FENRARIX.AssetBundles {
         public static void LoadWebAssetBundlesAsync(RequestLoadAssetBundle[] requestLoadAssetBundle, Action<List<AssetBundle>> callback_success, bool onSaveFile = false, Action callback_fail = null) {
             m_downloadingAssetBundle = new DownloadingAssetBundle(requestLoadAssetBundle[0].assetName, requestLoadAssetBundle.Length);
             m_callbackDownloadWebSuccess = callback_success;
-            m_callbackDownloadWebFail = callback_fail;
+            // A failed download ends its batch: the rest is not fetched and no success is reported.
+            m_callbackDownloadWebFail = () => {
+                m_downloadAssetBundleList.Clear();
+                foreach (AssetBundle b in m_downloadedAssetBundleList) {
+                    b.Unload(true);
+                }
+                m_downloadedAssetBundleList = new List<AssetBundle>();
+                if (callback_fail != null) {
+                    callback_fail();
+                }
+            };
             m_downloadSaveQueue = onSaveFile;
 
             foreach (RequestLoadAssetBundle r in requestLoadAssetBundle) {
@@ -569,6 +584,7 @@ namespace FENRARIX.AssetBundles {
                     }
 
                     continue_count = 0;
+                    m_isLoading = false;
                     throw new System.Exception("WWW error : " + www.error);
                 }
 
@@ -616,6 +632,7 @@ namespace FENRARIX.AssetBundles {
                     }
 
                     continue_count = 0;
+                    m_isLoading = false;
                     throw new System.Exception("WWW error : " + www.error);
                 }
 
@@ -637,6 +654,7 @@ namespace FENRARIX.AssetBundles {
             m_downloadedAssetBundleList.Add(assetBundle);
             if (m_downloadAssetBundleList.Count <= 0) {
                 m_callbackDownloadWebSuccess(m_downloadedAssetBundleList);
+                m_downloadedAssetBundleList = new List<AssetBundle>();
                 m_downloadAssetBundleList.Clear();
             }
         }
@@ -651,7 +669,7 @@ namespace FENRARIX.AssetBundles {
             if (parts.Length > 1) {
                 for (int i = 0; i < parts.Length; ++i) {
                     if (i < parts.Length - 1) {
-                        folderPath = parts[i];
+                        folderPath += (i > 0 ? "/" : "") + parts[i];
                     } else {
                         fileName = parts[i];
                     }

@@ -13,7 +13,7 @@ public static class FENRARIXHelper
         string convert_time = string.Empty;
 
         DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timeStamp);
-        DateTime dateTime_pcAccess = DateTime.Now;
+        DateTime dateTime_pcAccess = DateTime.UtcNow;
 
         time = (dateTime_pcAccess - dateTime).TotalSeconds;
         if (time >= 86400)
@@ -339,7 +339,7 @@ public static class FENRARIXHelper
         if (!shorten)
         {
             //hundreds
-            convert_text = money.ToString("#,0");
+            convert_text = result.ToString("#,0");
         }
 
         if (negative)

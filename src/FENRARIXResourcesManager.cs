@@ -53,12 +53,14 @@ public class FENRARIXResourcesManager
     }
 
     /// <summary>
-    /// The type is not part of the cache key. If a path was first loaded as a Texture, a later
-    /// GetSprite on it gets that Texture and returns null.
+    /// The type is not part of the cache key. If a path was first cached as another type, a
+    /// typed load of it goes to Resources without replacing the cached entry.
     /// </summary>
     private object Load(string fullpath, System.Type type)
     {
         Object obj = LoadObjectFromCache(fullpath);
+        if (obj != null && !type.IsInstanceOfType(obj))
+            return Resources.Load(fullpath, type);
         if (obj == null)
         {
             obj = Resources.Load(fullpath, type);
@@ -75,7 +77,8 @@ public class FENRARIXResourcesManager
 
             // The entry is removed first so the next Load of this path fetches a fresh object.
             m_resourcesCache.Remove(fullpath);
-            Resources.UnloadAsset(obj);
+            if (!(obj is GameObject))
+                Resources.UnloadAsset(obj);
         }
     }
 

@@ -485,6 +485,7 @@ public class FENRARIXSoundManager : MonoBehaviour
     {
         playMusicPool.SetOption(_musicVolume, _isMuteSoundSFX, true);
         playMusicPool.Stop();
+        indexMusicCurrentPlay = -1;
     }
 
     public void MuteMusic(bool mute = true)

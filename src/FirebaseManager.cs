@@ -86,6 +86,7 @@ public class FirebaseManager : FENRARIXBase
         if (this != _instance)
         {
             Destroy(gameObject);
+            return;
         }
 
         if (!_isInitialized)

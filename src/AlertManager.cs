@@ -80,7 +80,7 @@ public class AlertManager : FENRARIXBase {
         base.Awake();
         // If another instance already exists, this duplicate is destroyed, but the rest of Awake
         // still runs on it.
-        if (instance != null) {
+        if (instance != null && instance != this) {
             Destroy(gameObject);
         } else {
             instance = this;

@@ -86,7 +86,7 @@ public class GameAnalyticSlackBot : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        if (instance != null)
+        if (instance != null && instance != this)
         {
             Destroy(this.gameObject);
         }

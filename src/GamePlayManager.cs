@@ -1229,7 +1229,10 @@ public class GamePlayManager : GameplayManagerBase
                 chairManager.HidePopupDealer();
                 chairManager.PopupDealer();
 
-                PopupBecomeDealer();
+                if (chairManager.MyChairNumber == dealer_position)
+                {
+                    PopupBecomeDealer();
+                }
                 int initialPoint = chairManager.GetDealerPointer();
                 cardManager.ShowDesk(initialPoint);
             }
@@ -1386,6 +1389,8 @@ public class GamePlayManager : GameplayManagerBase
             }
             else
             {
+                GM.Me.currentChip = current_chip;
+
                 if (uiBuyin.HaveAuto)
                 {
                     if (uiBuyin.CurrentBuyin <= GM.Me.currentChip)
@@ -2498,7 +2503,10 @@ public class GamePlayManager : GameplayManagerBase
                 }
                 else if (lifeTax < 0)
                 {
-                    lifeTax = userDataBO.receive_chip_tax;
+                    if (userDataBO.receive_chip_tax != 0)
+                    {
+                        lifeTax = userDataBO.receive_chip_tax;
+                    }
                     tablePlay += Mathf.Abs(userDataBO.receive_chip);
                     chairManager.ShowPopupReceiveChip(playerData.chairNumber, lifeTax, isDouble);
                 }

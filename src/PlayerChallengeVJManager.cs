@@ -2183,9 +2183,12 @@ public class PlayerChallengeVJManager : GameplayManagerBase
                 }
                 else if (_gameplayChip < 0)
                 {
-                    // A non-dealer's loss is shown with the taxed figure, not the raw
-                    // receive_chip.
-                    _gameplayChip = userData.receive_chip_tax;
+                    // A non-dealer's loss is shown with the taxed figure when one is sent, else
+                    // with the raw receive_chip.
+                    if (userData.receive_chip_tax != 0)
+                    {
+                        _gameplayChip = userData.receive_chip_tax;
+                    }
                     chairManager.ShowPopupReceiveChip(_playerData.chairNumber, _gameplayChip, _isReceiveDoubleChip);
                 }
             }

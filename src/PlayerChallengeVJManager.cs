@@ -1572,12 +1572,12 @@ public class PlayerChallengeVJManager : GameplayManagerBase
     }
 
     /// <summary>
-    /// Only the room events and three network callbacks are removed. The lobby login handler is
-    /// removed separately in GoToLobby.
+    /// The room events, three network callbacks and the lobby login handler are removed.
     /// </summary>
     private void ClearAllEvent()
     {
         CM.RemoveAllVJRoomEvent();
+        CM.RemoveLobbyLoginSuccess(OnLobbyLoginSuccess);
         CNM.RemoveFacebookLogoutHandle(OnFacebookLogoutHandle);
         CNM.RemoveInternetConnectionLost(OnInternetConnectionLost);
         CNM.RemoveLeaveTimeout(OnLeaveTimeout);

@@ -50,10 +50,15 @@ public static class TextManager
 		string assetBundlePath = "file://" + Application.persistentDataPath + "/" + FENRARIXAssetBundleManager.Platform + "/localization/";
 		WWW www = new WWW(assetBundlePath + "key");
 		yield return www;
-		LocalizationText _keyAsset = www.assetBundle.LoadAsset<LocalizationText>("key.asset");
+		AssetBundle _keyBundle = www.assetBundle;
+		LocalizationText _keyAsset = _keyBundle.LoadAsset<LocalizationText>("key.asset");
+		_keyBundle.Unload(false);
+		www.Dispose();
 		www = new WWW(assetBundlePath + currentLanguage);
 		yield return www;
-		LocalizationText _textAsset = www.assetBundle.LoadAsset<LocalizationText>(currentLanguage + ".asset");
+		AssetBundle _textBundle = www.assetBundle;
+		LocalizationText _textAsset = _textBundle.LoadAsset<LocalizationText>(currentLanguage + ".asset");
+		_textBundle.Unload(false);
 		www.Dispose();
 		if (_keyAsset != null)
 		{

@@ -75,10 +75,10 @@ public class TopDonateManager : MonoBehaviour
                     {
                         topDonateRankChild1.SetData(topDonateList[i],rank);
                         topDonateRankChild1.transform.SetParent(content);
-                        // Every refreshed slot moves to the front of the content group. If only
-                        // slot 3 changes, it jumps ahead of slots 1 and 2, so the on-screen order
-                        // depends on which slots were refreshed and in what order.
-                        topDonateRankChild1.transform.SetAsFirstSibling();
+                        // Every refreshed slot is placed at the sibling index matching its list
+                        // index, so the content group keeps rank order even when only some slots
+                        // are refreshed.
+                        topDonateRankChild1.transform.SetSiblingIndex(i);
                     }
                     else
                     {
@@ -86,7 +86,7 @@ public class TopDonateManager : MonoBehaviour
                         {
                             topDonateRankChild1.SetData(topDonateList[i],rank);
                             topDonateRankChild1.transform.SetParent(content);
-                            topDonateRankChild1.transform.SetAsFirstSibling();
+                            topDonateRankChild1.transform.SetSiblingIndex(i);
                         }
                         
                     }                    
@@ -97,7 +97,7 @@ public class TopDonateManager : MonoBehaviour
                     {
                         topDonateRankChild2.SetData(topDonateList[i],rank);
                         topDonateRankChild2.transform.SetParent(content);
-                        topDonateRankChild2.transform.SetAsFirstSibling();
+                        topDonateRankChild2.transform.SetSiblingIndex(i);
                     }
                     else
                     {
@@ -105,7 +105,7 @@ public class TopDonateManager : MonoBehaviour
                         {
                             topDonateRankChild2.SetData(topDonateList[i],rank);
                             topDonateRankChild2.transform.SetParent(content);
-                            topDonateRankChild2.transform.SetAsFirstSibling();
+                            topDonateRankChild2.transform.SetSiblingIndex(i);
                         }
                     }                   
                     break;
@@ -115,7 +115,7 @@ public class TopDonateManager : MonoBehaviour
                     {
                         topDonateRankChild3.SetData(topDonateList[i],rank);
                         topDonateRankChild3.transform.SetParent(content);
-                        topDonateRankChild3.transform.SetAsFirstSibling();
+                        topDonateRankChild3.transform.SetSiblingIndex(i);
                     }
                     else
                     {
@@ -123,7 +123,7 @@ public class TopDonateManager : MonoBehaviour
                         {
                             topDonateRankChild3.SetData(topDonateList[i],rank);
                             topDonateRankChild3.transform.SetParent(content);
-                            topDonateRankChild3.transform.SetAsFirstSibling();
+                            topDonateRankChild3.transform.SetSiblingIndex(i);
                         }
                     }                   
                     break;
@@ -133,7 +133,7 @@ public class TopDonateManager : MonoBehaviour
                     {
                         topDonateRankChild4.SetData(topDonateList[i],rank);
                         topDonateRankChild4.transform.SetParent(content);
-                        topDonateRankChild4.transform.SetAsFirstSibling();
+                        topDonateRankChild4.transform.SetSiblingIndex(i);
                     }
                     else
                     {
@@ -141,7 +141,7 @@ public class TopDonateManager : MonoBehaviour
                         {
                             topDonateRankChild4.SetData(topDonateList[i],rank);
                             topDonateRankChild4.transform.SetParent(content);
-                            topDonateRankChild4.transform.SetAsFirstSibling();
+                            topDonateRankChild4.transform.SetSiblingIndex(i);
                         }
                     }                    
                     break;
@@ -151,7 +151,7 @@ public class TopDonateManager : MonoBehaviour
                     {
                         topDonateRankChild5.SetData(topDonateList[i],rank);
                         topDonateRankChild5.transform.SetParent(content);
-                        topDonateRankChild5.transform.SetAsFirstSibling();
+                        topDonateRankChild5.transform.SetSiblingIndex(i);
                     }
                     else
                     {
@@ -159,7 +159,7 @@ public class TopDonateManager : MonoBehaviour
                         {
                             topDonateRankChild5.SetData(topDonateList[i],rank);
                             topDonateRankChild5.transform.SetParent(content);
-                            topDonateRankChild5.transform.SetAsFirstSibling();
+                            topDonateRankChild5.transform.SetSiblingIndex(i);
                         }
                     }                    
                     break;

@@ -49,9 +49,13 @@ public class TutorialPage
                     }
                     else if (item.canvas != null && item.enableCanvas)
                     {
-                        // An assigned canvas is replaced by the object's own Canvas, which may be
-                        // null if none is attached.
-                        item.canvas = item.tutorialObject.GetComponent<Canvas>();
+                        // An assigned canvas is replaced by the object's own Canvas when one is
+                        // attached; otherwise the assigned canvas is kept.
+                        var ownCanvas = item.tutorialObject.GetComponent<Canvas>();
+                        if (ownCanvas != null)
+                        {
+                            item.canvas = ownCanvas;
+                        }
                         item.canvas.pixelPerfect = false;
                         item.canvas.overrideSorting = true;
                         item.canvas.sortingLayerName = "UI";

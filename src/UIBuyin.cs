@@ -167,6 +167,7 @@ public class UIBuyin : MonoBehaviour
             current_buyin = min * 10;
 
             buyin_slide.value = 0.5f;
+            m_max_rate_percentage = 1f;
 
             for (int j = 0; j < m_rateBuyinList.Count; j++)
             {
@@ -243,6 +244,11 @@ public class UIBuyin : MonoBehaviour
                     {
                         current_buyin = _temp_buyin_rate_max;
                         current_buyin = FENRARIXHelper.SimplyRoundUp(current_buyin, 2);
+                    }
+
+                    if (current_buyin > max)
+                    {
+                        current_buyin = max;
                     }
 
                     buyin_slide.value = m_rateBuyinList[i];

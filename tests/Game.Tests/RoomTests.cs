@@ -75,7 +75,9 @@ public class RoomTests
             Enter(play);
             string screen = play.Run("tap Chair.OnClickSit", "wait 1", "show");
             Assert.Contains("UIBuyin/buyin_wallet_txt: 50 K\nUIBuyin/buyin_current_txt: 10 K\nUIBuyin/buyin_min_txt: 1,000\nUIBuyin/buyin_max_txt: 10 K", screen);
-            Find<UIBuyin>().buyin_slide.value = 0.2f;   // the player drags the slider
+            Find<UIBuyin>().buyin_slide.value = 1f;     // the player drags the slider to the top, which is the table's maximum
+            Assert.Contains("UIBuyin/buyin_current_txt: 10 K", play.Run("tap UIBuyin.OnSlideBuyin", "show"));
+            Find<UIBuyin>().buyin_slide.value = 0.2f;   // and back
             Find<UIBuyin>().auto_chk_box.isOn = true;   // and ticks auto re-buy
             screen = play.Run("tap UIBuyin.OnSlideBuyin", "tap UIBuyin.OnToggle", "show");
             Assert.Contains("UIBuyin/buyin_current_txt: 4,000", screen);

@@ -240,7 +240,7 @@ public class UIInventory : UI_Page_BasicAnimation<UIInventory>
 		List<ItemBO> tempList = gameManager.Inventory;
 		inventoryItems.Clear();
 
-		// One placeholder entry with ID 1 per cosmetic type is always added ahead of the player's
+		// One placeholder entry with ID 0 per cosmetic type is always added ahead of the player's
 		// inventory, so those lists are never empty.
 		inventoryItems.Add(new InventoryItemData(ItemType.Charm, 1));
 		inventoryItems.Add(new InventoryItemData(ItemType.Chip, 1));

@@ -84,7 +84,7 @@ public class UIInventoryScroller : LoopHorizontalScrollRect
 			if(itemList.Count > 0)
 			{
 				// Pooled cells past the item count are left as they are.
-				if(index < totalCount)
+				if(index < totalCount && index < itemList.Count)
 				{
 					itemDictionary.TryGetValue(go, out tempItem); 
 

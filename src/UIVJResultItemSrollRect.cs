@@ -74,7 +74,7 @@ public class UIVJResultItemSrollRect : LoopVerticalScrollRect
 
 		// The normalizedPosition.y checks run after the block above, so they decide the final
 		// arrow state on every scroll.
-		if(normalizedPosition.y >= 0f)
+		if(normalizedPosition.y > 0f)
 		{
 			arrow_upward_icon.SetActive(true);
 		}else{

@@ -355,6 +355,7 @@ public class UI_CreateRoom : UI_Page_BasicAnimation<UI_CreateRoom>
             ui_PasswordField_Effect.MoveOut();
             ui_PasswordTextLabel_Effect.MoveOut();
             ui_PasswordField_Field.text = string.Empty;
+            UI_PasswordField_EndEdit(string.Empty);
             // Drops focus so the hidden field can't keep taking input.
             EventSystem.current.SetSelectedGameObject(null);
         }

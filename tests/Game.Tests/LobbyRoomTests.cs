@@ -164,6 +164,20 @@ public class LobbyRoomTests
     }
 
     [Fact]
+    public void APasswordSwitchedOffBeforeCreatingLeavesTheNewTableOpen()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            play.Run("tap LobbyManager.OnClickedCreateRoom", "wait 1", "tap UI_CreateRoom.UI_OpenDropDownButton_Click", "tap UI_CreateRoom_DropDownItem.OnClick",
+                "tap UI_CreateRoom.UI_PasswordToggle true", "tap UI_CreateRoom.UI_PasswordField_EndEdit 4321", "tap UI_CreateRoom.UI_PasswordToggle false",
+                "tap UI_CreateRoom.UI_ConfirmButton_Click");
+            play.WaitFor("ROOM ID : 902");
+            Assert.Equal("-", GameManager.Instance.roomConnectionData.Password);
+        }
+    }
+
+    [Fact]
     public void HostRoomsSortByLiveTimeAndFollowShowsOnlyFollowedHosts()
     {
         using (Play play = new Play())

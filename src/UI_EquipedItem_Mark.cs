@@ -39,7 +39,11 @@ public class UI_EquipedItem_Mark : MonoBehaviour
     public void SetEquiped(bool _isEquiped)
     {
         ClearSettingEquipment();
-        waitingForSettingEquipment = StartCoroutine(DelaySettingEquipment(_isEquiped));
+        IEnumerator routine = DelaySettingEquipment(_isEquiped);
+        if (routine.MoveNext())
+        {
+            waitingForSettingEquipment = StartCoroutine(routine);
+        }
     }
 
     private IEnumerator DelaySettingEquipment(bool _isEquiped)

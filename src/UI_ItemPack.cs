@@ -383,6 +383,7 @@ public class UI_ItemPack : UI_Page_BasicAnimation<UI_ItemPack>
             UI_ItemPack_Item temp_ui_Pack = Instantiate(pack_prefab, packList_Parent, false).GetComponent<UI_ItemPack_Item>();
 
             ui_Packs.Add(temp_ui_Pack);
+            temp_Data = null;
 
             //Store the Pack data
             for (int j = 0; j < shopItems.Count; j++)
@@ -397,14 +398,20 @@ public class UI_ItemPack : UI_Page_BasicAnimation<UI_ItemPack>
                     break;
                 }
             }
-                // If no shop item matches, temp_Data still holds the previous pack's data, or null
-                // for the first pack. Nothing is added to the shop data either, so later orders
-                // stop lining up with it. The description is parsed as a date and throws if it is
-                // not one.
+            if (temp_Data == null)
+            {
+                dynamic_PackShopData.Add(null);
+                ui_Packs.Remove(temp_ui_Pack);
+                Destroy(temp_ui_Pack.gameObject);
+                continue;
+            }
+                // A pack with no matching shop item is not shown; its null entry keeps later orders
+                // lined up with the shop data. The description is parsed as a date and throws if it
+                // is not one.
                 temp_ui_Pack.SetData(i, temp_Data.itemName, DateTime.Parse(temp_Data.description).ToShortDateString());
 
             // Get the First Pack as a Default Select Pack
-            if (i == 0)
+            if (ui_Packs.Count == 1)
             {
                 // The first pack becomes the default selection, so the item list and price always
                 // show a pack after opening. When currentPacks already points at that same object
@@ -445,7 +452,8 @@ public class UI_ItemPack : UI_Page_BasicAnimation<UI_ItemPack>
                     default:
 
                         // Any other item is looked up in the shop list by id. With no match, the
-                        // previous slot's data is shown again.
+                        // slot is hidden.
+                        temp_Data = null;
                         for (int j = 0; j < shopItems.Count; j++)
                         {
                             if (shopItems[j].item_id == temp_ItemList[i].item_id)
@@ -457,6 +465,12 @@ public class UI_ItemPack : UI_Page_BasicAnimation<UI_ItemPack>
                         }
 
                         break;
+                }
+
+                if (temp_Data == null)
+                {
+                    ui_ItemList_ItemScript[i].SetActive(false);
+                    continue;
                 }
 
                 ui_ItemList_ItemScript[i].SetActive(true);

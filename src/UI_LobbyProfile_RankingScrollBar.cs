@@ -65,7 +65,7 @@ public class UI_LobbyProfile_RankingScrollBar : LoopVerticalScrollRect
 
 		// The extra last row, or the player's own slot, shows live player data instead of the list
 		// entry.
-		if (index == UILobbyPlayerProfile.instance.setting_RankingShowCount || index == playerRank)
+		if (index == UILobbyPlayerProfile.instance.setting_RankingShowCount || index == playerRank || index >= playerRankList.Count)
 		{
 			PlayerData playerData = GameManager.Instance.Me;
 

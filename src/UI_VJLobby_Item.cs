@@ -52,14 +52,15 @@ public class UI_VJLobby_Item : MonoBehaviour
         ui_VJButton.interactable = true;
 
         roomID = _roomData.roomId;
+        int requestedRoomID = roomID;
         ui_VJName.text = _roomData.title;
 
         // Find VJ Picture
         AssetGameManager.Instance.GetPicture(_roomData.vj_uid.ToString(), 570, 320, _roomData.room_pic, (tx2d) =>
         {
-            // The picture arrives later through a callback. This check skips rows destroyed by
-            // then, and a null texture falls back to setting_EmptyVJImage.
-            if (ui_VJImage != null)
+            // The picture arrives later through a callback. This check skips rows destroyed or
+            // refilled for another room by then, and a null texture falls back to setting_EmptyVJImage.
+            if (ui_VJImage != null && roomID == requestedRoomID)
             {
                 ui_VJImage.texture = tx2d != null ? tx2d : UI_VJLobby.instance.setting_EmptyVJImage;
             }

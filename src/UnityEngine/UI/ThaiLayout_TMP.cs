@@ -153,9 +153,9 @@ namespace UnityEngine.UI
             for (int i = 0; i < cache_TextValidate_CharArray.Length; i++)
             {
                 // Output index i and source index arrayIndex drift apart by one per inserted
-                // space; the queued indexes were taken from the source, so the positions written
-                // are exact only before the first insertion.
-                if (i == changeIndex)
+                // space; the queued indexes were taken from the source, so they are compared
+                // with arrayIndex.
+                if (arrayIndex == changeIndex)
                 {
                     cache_TextValidate_CharArray[i] = ' ';
 
@@ -168,7 +168,7 @@ namespace UnityEngine.UI
                         changeIndex = -1;
                     }
                 }
-                else if (i == isSwap)
+                else if (arrayIndex == isSwap)
                 {
                     cache_TextValidate_CharArray[i]     = cache_TextValidate_String[arrayIndex + 1];
                     cache_TextValidate_CharArray[i + 1] = cache_TextValidate_String[arrayIndex];
@@ -212,7 +212,7 @@ namespace UnityEngine.UI
             cache_MoveVertex_Text        = ref_Text.text;
             cache_MoveVertex_CharInfo    = ref_Text.textInfo.characterInfo;
 
-            for (int i = 0; i < cache_MoveVertex_Text.Length; i++)
+            for (int i = 0; i < textInfo.characterCount; i++)
             {
                 // Invisible characters such as spaces, and text beyond characterInfo, are skipped
                 // and never become the previous glyph.
@@ -227,11 +227,11 @@ namespace UnityEngine.UI
                 }
 
                 indexCurrent = i;
-                cache_MoveVertex_CurrentType = CheckCharacterType(ref_Text.text[indexCurrent]);
+                cache_MoveVertex_CurrentType = CheckCharacterType(cache_MoveVertex_CharInfo[indexCurrent].character);
 
                 if (indexPrevious >= 0)
                 {
-                    cache_MoveVertex_PreviousType = CheckCharacterType(ref_Text.text[indexPrevious]);
+                    cache_MoveVertex_PreviousType = CheckCharacterType(cache_MoveVertex_CharInfo[indexPrevious].character);
                 }
 
                 cache_MoveVertex_Offset.x = GetXOffset(indexCurrent, indexPrevious);
@@ -287,7 +287,7 @@ namespace UnityEngine.UI
         {
             if (_previous >= 0 && cache_MoveVertex_CurrentType == CharacterType.UpperMark)
             {
-                if (IsLongUpperTailChar(ref_Text.text[cache_MoveVertex_LastNormalCharIndex]))
+                if (IsLongUpperTailChar(cache_MoveVertex_CharInfo[cache_MoveVertex_LastNormalCharIndex].character))
                 {
                     // Shifts the mark by a quarter of the base letter's width here, against a
                     // fifth in the Text version.

@@ -36,12 +36,14 @@ namespace TMPro
 
     public class TMP_TextInfo
     {
+        public int characterCount;
         public TMP_CharacterInfo[] characterInfo = new TMP_CharacterInfo[0];
         public TMP_MeshInfo[] meshInfo = new TMP_MeshInfo[0];
     }
 
     public struct TMP_CharacterInfo
     {
+        public char character;
         public bool isVisible;
         public int materialReferenceIndex;
         public int vertexIndex;

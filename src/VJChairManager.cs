@@ -146,24 +146,30 @@ public class VJChairManager : ChairManagerBase
             if (playerData.chairNumber == 1)
             {
                 VJSitChair(playerData);
-                // Repeats what VJSitChair did. It still runs when the host is not this client, so
-                // AmSitting becomes true for any seat event.
-                myChairNumber = playerData.chairNumber;
-                amSitting = true;
+                // Repeats what VJSitChair did when the host is this client. VJSitChair itself sets
+                // AmSitting for any host, and the challenge room's lobby check relies on that.
+                if (playerData.isMe)
+                {
+                    myChairNumber = playerData.chairNumber;
+                    amSitting = true;
+                }
             }
             else
             {
                 foreach (VJRoomChair roomChair in chairUnits)
                 {
                     // An occupied chair is skipped, so a second sit on the same number keeps the
-                    // first player. myChairNumber is set for every sitter, not just the local one.
+                    // first player. myChairNumber is set only for the local sitter.
                     if (roomChair.Number == playerData.chairNumber && !roomChair.IsSitting)
                     {
                         roomChair.SetPlayerData(playerData);
                         roomChair.Sit();
                         roomChair.PopupChair();
-                        myChairNumber = playerData.chairNumber;
-                        amSitting = true;
+                        if (playerData.isMe)
+                        {
+                            myChairNumber = playerData.chairNumber;
+                            amSitting = true;
+                        }
                     }
                 }
                 GetChairsSitting();
@@ -398,14 +404,13 @@ public class VJChairManager : ChairManagerBase
     }
 
     /// <summary>
-    /// The break stops after the first sitting chair, so only one chair shows its score.
+    /// Every sitting chair shows its score.
     /// </summary>
     public void ShowScoreAll(float delay)
     {
         foreach (VJRoomChair roomChair in m_chairs)
         {
             roomChair.ShowScore(delay);
-            break;
         }
     }
 
@@ -496,12 +501,12 @@ public class VJChairManager : ChairManagerBase
 
     /// <summary>
     /// Places a chip gain or loss popup on the dealer seat or on a player chair. Player chair N
-    /// maps to chairUnits[N - 2], so chair numbers below 2 that are not the dealer throw.
+    /// maps to chairUnits[N - 2]. Chair 1 always uses the host seat.
     /// </summary>
     public void ShowPopupReceiveChip(int chairNumber, int chip, bool haveDouble = false)
     {
         PopupReceiveChipUnit popupReceiveChip = GetPopupReceiveChip();
-        if (chairNumber == dealerChairNumber)
+        if (chairNumber == dealerChairNumber || chairNumber == 1)
         {
             popupReceiveChip.gameObject.transform.position = vjSeat.popupReceiveChipContent.transform.position;
             popupReceiveChip.gameObject.transform.SetParent(vjSeat.popupReceiveChipContent.transform);

@@ -101,7 +101,7 @@ public class ChipManager : ChipManagerBase
         int rateInt = (int)(rate * 100f);
         int count = rateInt * maxChipSlide / 100;
 
-        for (int i = 0; i < maxChipSlide ; i++)
+        for (int i = 0; i < maxChipSlide && i < chipSlideObjs.Count; i++)
         {
             if(i < count)
             {

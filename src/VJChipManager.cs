@@ -387,13 +387,13 @@ public class VJChipManager : ChipManagerBase
 
     /// <summary>
     /// rate runs from 0 to 1 and shows that fraction of the 31 slider chips. For example, 0.5 gives
-    /// 50 * 31 / 100 = 15. Throws if fewer than 31 objects were found.
+    /// 50 * 31 / 100 = 15. Only the objects that were found are updated.
     /// </summary>
     public void SlideManualBet(float rate)
     {
         int showPercent = (int)(rate * 100);
         int showChip = showPercent * maxChipSlide / 100;
-        for (int i = 0; i < maxChipSlide; i++)
+        for (int i = 0; i < maxChipSlide && i < chipSlideObjs.Count; i++)
         {
             if (i < showChip)
             {

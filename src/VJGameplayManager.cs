@@ -1598,7 +1598,6 @@ public class VJGameplayManager : GameplayManagerBase {
                 Disconnect();
             } else {
                 CNM.VetiflyInternet(30f, InternetConnectionWorking);
-                Disconnect();
             }
         }
     }

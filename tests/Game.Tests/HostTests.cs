@@ -218,6 +218,26 @@ public class HostTests
     }
 
     [Fact]
+    public void ABriefNetworkLossKeepsTheHostInTheRoom()
+    {
+        using (Play play = StartHost("vj-lina", "VJLina"))
+        {
+            EnterLinasRoom(play);
+            try
+            {
+                FENRARIXConnectionManager.InternetReachable = false;
+                play.Run("wait 1");
+            }
+            finally
+            {
+                FENRARIXConnectionManager.InternetReachable = true;
+            }
+            play.Run("wait 2");
+            Assert.True(FENRARIXCoreManager.Instance.IsRoomConnected);
+        }
+    }
+
+    [Fact]
     public void H10_MidRoundTheHostLeavesOnlyAfterTheRound()
     {
         using (Play play = StartHost("vj-lina", "VJLina"))

@@ -573,7 +573,7 @@ public class Chair : ResultPopupUnit {
     /// has built it.
     /// </summary>
     public override void ShowScore(float delay) {
-        if (playerData.special_label_equip != null) {
+        if (playerData != null && playerData.special_label_equip != null) {
             if (playerData.isMe) {
                 if (this.my_special_animevnt == null) {
                     my_special_animevnt = chairManager.GetSpecialLabelUnit(playerData.special_label_equip.asset_name);
@@ -591,7 +591,7 @@ public class Chair : ResultPopupUnit {
                     special_animevnt.gameObject.SetActive(false);
                 }
             }
-        } else {
+        } else if (playerData != null) {
             if (playerData.isMe) {
                 if (this.my_special_animevnt == null) {
                     my_special_animevnt = chairManager.GetSpecialLabelUnit("label_1");

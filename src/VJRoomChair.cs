@@ -686,7 +686,7 @@ public class VJRoomChair : ResultPopupUnit {
 		// Builds the special label lazily with the same rules as SetPlayerData, so a score can
 		// show even if no label was made when the player sat down. An existing label is kept even
 		// if the equipped label has since changed.
-		if(playerData.special_label_equip != null)
+		if(playerData != null && playerData.special_label_equip != null)
         {
 			if(playerData.isMe)
             {
@@ -711,7 +711,7 @@ public class VJRoomChair : ResultPopupUnit {
 				}
 			}
         }
-        else
+        else if (playerData != null)
         {
 			if (playerData.isMe)
 			{

@@ -167,14 +167,14 @@ public class VJChair : ResultPopupUnit
     }
 
     /// <summary>
-    /// The base marks the result shown even when there is no score card, but here scoreCard is used
-    /// without a check, so a card must be set before this is called.
+    /// The base marks the result shown even when there is no score card; without one the double
+    /// frame is hidden.
     /// </summary>
     public override void ShowScore(float delay)
     {
         base.ShowScore(delay);
 
-        if (scoreCard.doubleReward > 1)
+        if (scoreCard != null && scoreCard.doubleReward > 1)
         {
             ShowDouble();
             // Only the left frame is animated here, even for the local player; the local-player

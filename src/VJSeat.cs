@@ -280,8 +280,8 @@ public class VJSeat : ResultPopupUnit
                     break;
             }
             
-            // scoreCard is checked for null above, but the multiplier check below reads it without
-            // a check, so a null scoreCard throws there.
+            // scoreCard is checked for null above, and the multiplier check below checks it
+            // again, so a null scoreCard hides the badge.
             isShowResult = true;
         }
 
@@ -296,7 +296,7 @@ public class VJSeat : ResultPopupUnit
             vj_countdown_fill_img_left.fillAmount = 0;
         }
 
-        if (scoreCard.doubleReward > 1)
+        if (scoreCard != null && scoreCard.doubleReward > 1)
         {
             ShowDouble();
             // Hands with fewer than 3 cards put the badge at the first mask position; larger hands

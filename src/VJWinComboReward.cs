@@ -91,6 +91,15 @@ public class VJWinComboReward : MonoBehaviour {
         FENRARIXHelper.SetActive(box_bronze, false);
         FENRARIXHelper.SetActive(box_silver, false);
         FENRARIXHelper.SetActive(box_gold, false);
+
+        FENRARIXHelper.SetActive(box_wood_idle, true);
+        FENRARIXHelper.SetActive(box_wood_open, false);
+        FENRARIXHelper.SetActive(box_bronze_idle, true);
+        FENRARIXHelper.SetActive(box_bronze_open, false);
+        FENRARIXHelper.SetActive(box_silver_idle, true);
+        FENRARIXHelper.SetActive(box_silver_open, false);
+        FENRARIXHelper.SetActive(box_gold_idle, true);
+        FENRARIXHelper.SetActive(box_gold_open, false);
     }
 
     void SelectStackTween(int stack)

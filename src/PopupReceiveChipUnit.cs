@@ -104,8 +104,8 @@ public class PopupReceiveChipUnit : MonoBehaviour
             // delay.
             Invoke("ActiveReceiveChip", delay);
             Hashtable ht = new Hashtable();
-            // The target height is taken from the current local position, so a repeat after Hide
-            // rises another 65 units from where it stopped.
+            // The target height is taken from the current local position; callers place the popup
+            // at the seat before each show.
             ht.Add("y", (gameObject.transform.localPosition.y + showIncreaseDistance));
             ht.Add("time", showSpeedTime);
             ht.Add("delay", delay);

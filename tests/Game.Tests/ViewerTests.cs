@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Viewer and player-challenge jobs (issue 14): a new guest watches host room 901 from the lobby (B9).
+// Viewer and player-challenge jobs: a new guest watches host room 901 from the lobby (B9).
 public class ViewerTests
 {
     // The host of room 901 as another program, raw through the server stand-in (vj-lina takes seat 0; it passes on its

@@ -60,14 +60,9 @@ public class VJMyCardManager : CardManagerBase
 	/// </summary>
 	public void DrawFirstRound(PlayerData playerData, bool showAction = true)
 	{
-		List<PlayerData> player_list = new List<PlayerData>();
-		PlayerData playerData2 = null;
-		List<VJRoomChair> list = new List<VJRoomChair>();
-		int num = 0;
-		int num2 = 0;
+		int card_index = 0;
 		int card_order = 0;
-		int num3 = 0;
-		float num4 = 0.1f;
+		float delay_step = 0.1f;
 		float delay = 0f;
 		this.isDrawing = true;
 		this.handCard.ResetCard();
@@ -77,20 +72,20 @@ public class VJMyCardManager : CardManagerBase
 			{
 				this.handCard.chairNumber = playerData.chairNumber;
 				this.handCard.qty = 2;
-				num = i;
-				this.cards[num].transform.position = this.cardManager.desk_obj.transform.position;
+				card_index = i;
+				this.cards[card_index].transform.position = this.cardManager.desk_obj.transform.position;
 				// Cards start rotated 180 degrees at the desk and turn upright while they move to
 				// the hand.
-				this.cards[num].transform.eulerAngles = new Vector3(0f, 0f, 180f);
+				this.cards[card_index].transform.eulerAngles = new Vector3(0f, 0f, 180f);
 				card_order = i + 1;
-				this.cards[num].SetData(playerData.chairNumber, card_order, this.handCard, delay, true, true);
-				this.cards[num].Display();
-				this.cards[num].MoveCard();
-				this.cards[num].transform.SetParent(this.myContent.transform);
-				this.cards[num].transform.SetSiblingIndex(this.myContent.transform.childCount - this.indexCardParent);
-				this.handCard.SetCard(this.cards[num]);
-				delay += num4;
-				num++;
+				this.cards[card_index].SetData(playerData.chairNumber, card_order, this.handCard, delay, true, true);
+				this.cards[card_index].Display();
+				this.cards[card_index].MoveCard();
+				this.cards[card_index].transform.SetParent(this.myContent.transform);
+				this.cards[card_index].transform.SetSiblingIndex(this.myContent.transform.childCount - this.indexCardParent);
+				this.handCard.SetCard(this.cards[card_index]);
+				delay += delay_step;
+				card_index++;
 			}
 		}
 		this.UpdateCardData(playerData);
@@ -101,30 +96,25 @@ public class VJMyCardManager : CardManagerBase
 	/// </summary>
 	public void DrawSecondRound(PlayerData playerData, bool showAction = true)
 	{
-		List<PlayerData> player_list = new List<PlayerData>();
-		PlayerData playerData2 = null;
-		List<VJRoomChair> list = new List<VJRoomChair>();
-		int num = 2;
-		int num2 = 0;
+		int card_index = 2;
 		int card_order = 3;
-		int num3 = 0;
-		float num4 = 0.1f;
+		float delay_step = 0.1f;
 		float delay = 0f;
 		this.isDrawing = true;
 		if (showAction)
 		{
 			this.handCard.chairNumber = playerData.chairNumber;
 			this.handCard.qty = 3;
-			this.cards[num].transform.position = this.cardManager.desk_obj.transform.position;
-			this.cards[num].transform.eulerAngles = new Vector3(0f, 0f, 180f);
-			this.cards[num].SetData(playerData.chairNumber, card_order, this.handCard, delay, true, true);
-			this.cards[num].Display();
-			this.cards[num].MoveCard();
-			this.cards[num].transform.SetParent(this.myContent.transform);
+			this.cards[card_index].transform.position = this.cardManager.desk_obj.transform.position;
+			this.cards[card_index].transform.eulerAngles = new Vector3(0f, 0f, 180f);
+			this.cards[card_index].SetData(playerData.chairNumber, card_order, this.handCard, delay, true, true);
+			this.cards[card_index].Display();
+			this.cards[card_index].MoveCard();
+			this.cards[card_index].transform.SetParent(this.myContent.transform);
 			// One sibling lower than the first two cards, so the third card sits behind them.
-			this.cards[num].transform.SetSiblingIndex(this.myContent.transform.childCount - this.indexCardParent - 1);
-			this.handCard.SetCard(this.cards[num]);
-			delay += num4;
+			this.cards[card_index].transform.SetSiblingIndex(this.myContent.transform.childCount - this.indexCardParent - 1);
+			this.handCard.SetCard(this.cards[card_index]);
+			delay += delay_step;
 			this.handCard.onReplacement = true;
 		}
 		this.UpdateCardData(playerData);
@@ -136,9 +126,7 @@ public class VJMyCardManager : CardManagerBase
 	/// </summary>
 	public void SetMyCard(PlayerData playerData)
 	{
-		int num = 1;
-		int num2 = 0;
-		int num3 = 0;
+		int card_order = 1;
 		if (playerData.cards != null)
 		{
 			this.handCard.chairNumber = playerData.chairNumber;
@@ -148,15 +136,15 @@ public class VJMyCardManager : CardManagerBase
 				for (int i = 0; i < array.Length; i++)
 				{
 					VJRoomCardUnit roomCardUnit = array[i];
-					if (roomCardUnit.HaveOwener && roomCardUnit.ChairNumber == playerData.chairNumber && num == roomCardUnit.Order)
+					if (roomCardUnit.HaveOwener && roomCardUnit.ChairNumber == playerData.chairNumber && card_order == roomCardUnit.Order)
 					{
 						if (!roomCardUnit.HaveData)
 						{
 							roomCardUnit.SetCard(current, this.GetSprite(current.Name), false, false);
-							num++;
+							card_order++;
 							break;
 						}
-						num++;
+						card_order++;
 						break;
 					}
 				}

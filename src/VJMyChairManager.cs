@@ -122,8 +122,7 @@ public class VJMyChairManager : ChairManagerBase
 		if (this.start_countdown)
 		{
 			this.current_time -= Time.deltaTime * 1f;
-			float num = this.current_time * 100f / this.max_time * 0.01f;
-			this.countdown_img.fillAmount = num;
+			this.countdown_img.fillAmount = this.current_time * 100f / this.max_time * 0.01f;
 			if (this.current_time <= 0f)
 			{
 				this.start_countdown = false;

@@ -12,16 +12,16 @@ namespace UnityEngine.UI
 		/// </summary>
 		protected override float GetSize(RectTransform item)
 		{
-			float num = contentSpacing;
+			float size = contentSpacing;
 			if (m_GridLayout != null)
 			{
-				num += m_GridLayout.cellSize.x;
+				size += m_GridLayout.cellSize.x;
 			}
 			else
 			{
-				num += LayoutUtility.GetPreferredWidth(item);
+				size += LayoutUtility.GetPreferredWidth(item);
 			}
-			return num;
+			return size;
 		}
 
 		protected override float GetDimension(Vector2 vector)
@@ -50,40 +50,40 @@ namespace UnityEngine.UI
 			// threshold.
 			if (viewBounds.max.x > contentBounds.max.x)
 			{
-				float num = NewItemAtEnd();
-				if (num > 0f)
+				float size = NewItemAtEnd();
+				if (size > 0f)
 				{
-					if (threshold < num)
+					if (threshold < size)
 					{
-						threshold = num * 1.1f;
+						threshold = size * 1.1f;
 					}
 					result = true;
 				}
 			}
 			else if (viewBounds.max.x < contentBounds.max.x - threshold)
 			{
-				float num2 = DeleteItemAtEnd();
-				if (num2 > 0f)
+				float size = DeleteItemAtEnd();
+				if (size > 0f)
 				{
 					result = true;
 				}
 			}
 			if (viewBounds.min.x < contentBounds.min.x)
 			{
-				float num3 = NewItemAtStart();
-				if (num3 > 0f)
+				float size = NewItemAtStart();
+				if (size > 0f)
 				{
-					if (threshold < num3)
+					if (threshold < size)
 					{
-						threshold = num3 * 1.1f;
+						threshold = size * 1.1f;
 					}
 					result = true;
 				}
 			}
 			else if (viewBounds.min.x > contentBounds.min.x + threshold)
 			{
-				float num4 = DeleteItemAtStart();
-				if (num4 > 0f)
+				float size = DeleteItemAtStart();
+				if (size > 0f)
 				{
 					result = true;
 				}

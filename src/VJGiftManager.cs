@@ -85,16 +85,15 @@ public class VJGiftManager : FENRARIXBase
 	/// </summary>
 	public void OnPopupFadeOut()
 	{
-		bool flag = false;
-		int num = 0;
+		int shownCount = 0;
 		for (int i = 0; i < this.m_vjGiftsPopup.Count; i++)
 		{
 			if (this.m_vjGiftsPopup[i].IsShow && this.m_vjGiftsPopup[i].Queue <= 2)
 			{
-				num++;
+				shownCount++;
 			}
 		}
-		if (num == 1)
+		if (shownCount == 1)
 		{
 			for (int j = 0; j < this.m_vjGiftsPopup.Count; j++)
 			{
@@ -185,11 +184,10 @@ public class VJGiftManager : FENRARIXBase
 	/// </summary>
 	private void PopupGift(UserDataBO userDataBO, ItemBO itemBO)
 	{
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
-		int num = 0;
-		int num2 = 0;
+		bool anyShown = false;
+		bool newPopupShown = false;
+		int queue = 0;
+		int shownCount = 0;
 		GiftPopupData giftPopupData = null;
 		giftPopupData = new GiftPopupData();
 		giftPopupData.uid = userDataBO.uid;
@@ -217,33 +215,33 @@ public class VJGiftManager : FENRARIXBase
 		giftPopupData.timeExpire = t;
 		// Key example: uid 7 giving item 12 gives "7_12", so each sender and gift pair has one
 		// combo entry.
-		string text = giftPopupData.uid + "_" + giftPopupData.itemBO.item_id;
-		if (this.mem_giftPopupContain.ContainsKey(text))
+		string comboKey = giftPopupData.uid + "_" + giftPopupData.itemBO.item_id;
+		if (this.mem_giftPopupContain.ContainsKey(comboKey))
 		{
 			// Seconds left on the stored entry's window; TimeOfDay resets at midnight, so a window
 			// that spans it reads as expired.
-			double num3 = this.mem_giftPopupContain[text].timeExpire.TotalSeconds - timeOfDay.TotalSeconds;
-			this.mem_giftPopupContain[text].timeExpire = giftPopupData.timeExpire;
-			if (num3 <= 0.0)
+			double secondsLeft = this.mem_giftPopupContain[comboKey].timeExpire.TotalSeconds - timeOfDay.TotalSeconds;
+			this.mem_giftPopupContain[comboKey].timeExpire = giftPopupData.timeExpire;
+			if (secondsLeft <= 0.0)
 			{
-				this.mem_giftPopupContain[text].combo = 0;
+				this.mem_giftPopupContain[comboKey].combo = 0;
 			}
-			this.mem_giftPopupContain[text].combo++;
+			this.mem_giftPopupContain[comboKey].combo++;
 			// Amounts add up across the combo until ResetAmount clears them after the popup
 			// leaves.
-			this.mem_giftPopupContain[text].itemBO.amount = this.mem_giftPopupContain[text].itemBO.amount + giftPopupData.itemBO.amount;
+			this.mem_giftPopupContain[comboKey].itemBO.amount = this.mem_giftPopupContain[comboKey].itemBO.amount + giftPopupData.itemBO.amount;
 		}
 		else
 		{
 			giftPopupData.combo++;
-			this.mem_giftPopupContain.Add(text, giftPopupData);
+			this.mem_giftPopupContain.Add(comboKey, giftPopupData);
 		}
 		for (int i = 0; i < this.m_vjGiftsPopup.Count; i++)
 		{
 			if (this.m_vjGiftsPopup[i].IsShow)
 			{
-				flag = true;
-				num2++;
+				anyShown = true;
+				shownCount++;
 			}
 		}
 		// Popups are updated only while the gameplay UI is showing; the combo table is still
@@ -254,9 +252,9 @@ public class VJGiftManager : FENRARIXBase
 			{
 				// itemBO is compared by reference, so this matches only a popup that was given
 				// this same stored entry.
-				if (this.m_vjGiftsPopup[j].IsShow && this.m_vjGiftsPopup[j].giftPopupData.uid == this.mem_giftPopupContain[text].uid && this.m_vjGiftsPopup[j].giftPopupData.itemBO == this.mem_giftPopupContain[text].itemBO)
+				if (this.m_vjGiftsPopup[j].IsShow && this.m_vjGiftsPopup[j].giftPopupData.uid == this.mem_giftPopupContain[comboKey].uid && this.m_vjGiftsPopup[j].giftPopupData.itemBO == this.mem_giftPopupContain[comboKey].itemBO)
 				{
-					this.m_vjGiftsPopup[j].SetData(this.mem_giftPopupContain[text]);
+					this.m_vjGiftsPopup[j].SetData(this.mem_giftPopupContain[comboKey]);
 					this.m_vjGiftsPopup[j].Retime();
 					this.m_vjGiftsPopup[j].PopupCombo();
 					if (this.m_vjGiftsPopup[j].Queue <= 0)
@@ -268,13 +266,12 @@ public class VJGiftManager : FENRARIXBase
 					else if (this.m_vjGiftsPopup[j].Queue > this.maxQueue)
 					{
 						this.m_vjGiftsPopup[j].Clear();
-						this.m_vjGiftsPopup[j].SetMovePosition(this.startPos, this.targetsPos[num]);
+						this.m_vjGiftsPopup[j].SetMovePosition(this.startPos, this.targetsPos[queue]);
 						this.m_vjGiftsPopup[j].DefualtPosition();
 						this.m_vjGiftsPopup[j].Show();
 						this.m_vjGiftsPopup[j].MoveIn();
 						this.m_vjGiftsPopup[j].Queue++;
 					}
-					flag3 = true;
 					// A matching popup absorbs the gift, so no new popup is shown for it.
 					return;
 				}
@@ -283,28 +280,28 @@ public class VJGiftManager : FENRARIXBase
 			// popup at Queue 0 takes the new gift.
 			for (int k = 0; k < this.m_vjGiftsPopup.Count; k++)
 			{
-				num = this.m_vjGiftsPopup[k].Queue;
-				if (flag)
+				queue = this.m_vjGiftsPopup[k].Queue;
+				if (anyShown)
 				{
 					if (this.m_vjGiftsPopup[k].IsShow)
 					{
 						// With one popup visible, only popups in slots 0 or 1 move up, which
 						// leaves room for the new one below.
-						if (num2 == 1)
+						if (shownCount == 1)
 						{
 							if (this.m_vjGiftsPopup[k].Queue <= 1)
 							{
-								this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[num]);
+								this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[queue]);
 								this.m_vjGiftsPopup[k].Move();
 								this.m_vjGiftsPopup[k].Queue++;
 							}
 							continue;
 						}
-						if (num2 >= 2)
+						if (shownCount >= 2)
 						{
 							if (this.m_vjGiftsPopup[k].Queue < this.maxQueue)
 							{
-								this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[num]);
+								this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[queue]);
 								this.m_vjGiftsPopup[k].Move();
 								this.m_vjGiftsPopup[k].Queue++;
 							}
@@ -322,16 +319,16 @@ public class VJGiftManager : FENRARIXBase
 					}
 					else
 					{
-						if (!flag2 && this.m_vjGiftsPopup[k].Queue == 0)
+						if (!newPopupShown && this.m_vjGiftsPopup[k].Queue == 0)
 						{
 							this.m_vjGiftsPopup[k].Clear();
-							this.m_vjGiftsPopup[k].SetData(this.mem_giftPopupContain[text]);
-							this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[num]);
+							this.m_vjGiftsPopup[k].SetData(this.mem_giftPopupContain[comboKey]);
+							this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[queue]);
 							this.m_vjGiftsPopup[k].DefualtPosition();
 							this.m_vjGiftsPopup[k].Show();
 							this.m_vjGiftsPopup[k].MoveIn();
 							this.m_vjGiftsPopup[k].Queue++;
-							flag2 = true;
+							newPopupShown = true;
 							continue;
 						}
 						continue;
@@ -340,8 +337,8 @@ public class VJGiftManager : FENRARIXBase
 				else
 				{
 					this.m_vjGiftsPopup[k].Clear();
-					this.m_vjGiftsPopup[k].SetData(this.mem_giftPopupContain[text]);
-					this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[num + 1]);
+					this.m_vjGiftsPopup[k].SetData(this.mem_giftPopupContain[comboKey]);
+					this.m_vjGiftsPopup[k].SetMovePosition(this.startPos, this.targetsPos[queue + 1]);
 					this.m_vjGiftsPopup[k].DefualtPosition();
 					this.m_vjGiftsPopup[k].Show();
 					this.m_vjGiftsPopup[k].MoveIn();
@@ -404,25 +401,25 @@ public class VJGiftManager : FENRARIXBase
 		list.Add(itemBO);
 		GM.Shop = list;
 		UserDataBO userDataBO = new UserDataBO();
-		ItemBO itemBO2 = new ItemBO();
-		int num = UnityEngine.Random.Range(1, 3);
-		if (num == 1)
+		ItemBO giftItem = new ItemBO();
+		int testUser = UnityEngine.Random.Range(1, 3);
+		if (testUser == 1)
 		{
 			userDataBO.uid = 1;
 			userDataBO.name = "TestUserA";
 			userDataBO.avatar = "GU@https://cdn4.iconfinder.com/data/icons/simply-8-bits-7/96/megaman.png";
-			itemBO2.item_id = 10 + UnityEngine.Random.Range(1, 5);
-			itemBO2.amount = 1;
+			giftItem.item_id = 10 + UnityEngine.Random.Range(1, 5);
+			giftItem.amount = 1;
 		}
 		else
 		{
 			userDataBO.uid = 2;
 			userDataBO.name = "TestUserB";
 			userDataBO.avatar = "GU@https://cdn4.iconfinder.com/data/icons/simply-8-bits-7/96/megaman.png";
-			itemBO2.item_id = 10 + UnityEngine.Random.Range(1, 5);
-			itemBO2.amount = 1;
+			giftItem.item_id = 10 + UnityEngine.Random.Range(1, 5);
+			giftItem.amount = 1;
 		}
-		this.OnGiftThrow(userDataBO, itemBO2);
+		this.OnGiftThrow(userDataBO, giftItem);
 	}
 
 	/// <summary>

@@ -1382,6 +1382,8 @@ public class GamePlayManager : GameplayManagerBase
         // the flag is cleared so the next server stand can reseat.
         if (stand_state == 1)
         {
+            GM.Me.currentChip = current_chip;
+
             if (isStanding)
             {
                 uiMenuOption.ActivateStand(false);
@@ -1389,8 +1391,6 @@ public class GamePlayManager : GameplayManagerBase
             }
             else
             {
-                GM.Me.currentChip = current_chip;
-
                 if (uiBuyin.HaveAuto)
                 {
                     if (uiBuyin.CurrentBuyin <= GM.Me.currentChip)
@@ -1409,7 +1409,6 @@ public class GamePlayManager : GameplayManagerBase
                     }
                 }
             }
-            GM.Me.currentChip = current_chip;
 
             chairManager.MeStand();
 

@@ -146,13 +146,6 @@ public class VJChairManager : ChairManagerBase
             if (playerData.chairNumber == 1)
             {
                 VJSitChair(playerData);
-                // Repeats what VJSitChair did when the host is this client. VJSitChair itself sets
-                // AmSitting for any host, and the challenge room's lobby check relies on that.
-                if (playerData.isMe)
-                {
-                    myChairNumber = playerData.chairNumber;
-                    amSitting = true;
-                }
             }
             else
             {

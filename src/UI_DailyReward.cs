@@ -344,8 +344,8 @@ public class UI_DailyReward : UI_Page<UI_DailyReward>
     }
 
     /// <summary>
-    /// Ignores late or duplicate replies. An id absent from the list leaves the result at -1, which
-    /// the reward popup later uses as an index.
+    /// Ignores late or duplicate replies. An id absent from the list is ignored too, so the wheel
+    /// keeps waiting until the time-out's lost-connection popup.
     /// </summary>
     public void ServerConnect_CallBack(int _rewardID)
     {
@@ -354,12 +354,11 @@ public class UI_DailyReward : UI_Page<UI_DailyReward>
             return;
         }
 
-        serverConnect_isWaitingForResponse = false;
-
         for (int i = 0; i < data_Rewards.Length; i++)
         {
             if (_rewardID == data_Rewards[i].id)
             {
+                serverConnect_isWaitingForResponse = false;
                 serverConnect_Result = i;
                 serverConnect_FloatResult = i;
                 break;

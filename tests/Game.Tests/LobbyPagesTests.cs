@@ -129,6 +129,22 @@ public class LobbyPagesTests
         }
     }
 
+    // A reply whose reward the wheel does not hold stops no wheel: the wait ends in the lost-connection popup.
+    [Fact]
+    public void ARewardThatTheWheelLacksEndsInTheLostConnectionPopup()
+    {
+        using (Play play = new Play())
+        {
+            Lobby(play);
+            foreach (DailyRewardData reward in Play.Field<DailyRewardData[]>(UI_Page<UI_DailyReward>.instance, "data_Rewards"))
+                reward.id += 100;
+            play.Run("tap UI_DailyReward.UI_ClickMeButton_OnClick");
+            string screen = play.WaitFor("The server connection was lost.", 30f);
+            Assert.Contains("The server connection was lost.", screen);
+            Assert.DoesNotContain("ui_Item_ItemName", screen);
+        }
+    }
+
     [Fact]
     public void WatchARewardedAd()
     {

@@ -141,7 +141,9 @@ public class FENRARIXSoundManager : MonoBehaviour
 
     void Start(){
         // -80 dB is the mixer's silent floor and 0 dB leaves the group as authored. This runs in
-        // Start, after Init has loaded the saved flags.
+        // Start, after Init has loaded the saved flags. A manager made by GetInstance has no mixer.
+        if (_masterAudioMixer == null)
+            return;
         _masterAudioMixer.SetFloat(MUSIC_MUTED_VOLUME_KEY, _isMuteSoundMusic ? -80f : 0);
         _masterAudioMixer.SetFloat(SFX_MUTED_VOLUME_KEY, _isMuteSoundSFX ? -80f : 0);
     }
@@ -406,8 +408,8 @@ public class FENRARIXSoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Mutes in two ways: the mixer parameter drops the whole SFX group to -80 dB, and every pooled
-    /// source is given the mute flag. The choice is saved.
+    /// Mutes in two ways: the mixer parameter, where there is a mixer, drops the whole SFX group to
+    /// -80 dB, and every pooled source is given the mute flag. The choice is saved.
     /// </summary>
     public void MuteSFX(bool mute = true)
     {
@@ -416,12 +418,14 @@ public class FENRARIXSoundManager : MonoBehaviour
         if (_isMuteSoundSFX)
         {
             PlayerPrefs.SetInt(SFX_STATUS_KEY, 1);
-            _masterAudioMixer.SetFloat(SFX_MUTED_VOLUME_KEY, -80);
+            if (_masterAudioMixer != null)
+                _masterAudioMixer.SetFloat(SFX_MUTED_VOLUME_KEY, -80);
         }
         else
         {
             PlayerPrefs.SetInt(SFX_STATUS_KEY, 0);
-            _masterAudioMixer.SetFloat(SFX_MUTED_VOLUME_KEY, 0);
+            if (_masterAudioMixer != null)
+                _masterAudioMixer.SetFloat(SFX_MUTED_VOLUME_KEY, 0);
         }
         ManageSoundEffect();
     }
@@ -495,12 +499,14 @@ public class FENRARIXSoundManager : MonoBehaviour
         if (_isMuteSoundMusic)
         {
             PlayerPrefs.SetInt(BGM_STATUS_KEY, 1);
-            _masterAudioMixer.SetFloat(MUSIC_MUTED_VOLUME_KEY, -80);
+            if (_masterAudioMixer != null)
+                _masterAudioMixer.SetFloat(MUSIC_MUTED_VOLUME_KEY, -80);
         }
         else
         {
             PlayerPrefs.SetInt(BGM_STATUS_KEY, 0);
-            _masterAudioMixer.SetFloat(MUSIC_MUTED_VOLUME_KEY, -0);
+            if (_masterAudioMixer != null)
+                _masterAudioMixer.SetFloat(MUSIC_MUTED_VOLUME_KEY, -0);
         }
         ManageMusic();
 
@@ -508,11 +514,11 @@ public class FENRARIXSoundManager : MonoBehaviour
 
     /// <summary>
     /// The value is in dB and is clamped to -80..20; for example, 35 becomes 20 and -100 becomes
-    /// -80. Calls made before Init are ignored.
+    /// -80. Calls made before Init, or on a manager with no mixer, are ignored.
     /// </summary>
     public void SetMasterVolume(float volume = 0)
     {
-        if (_isInitialize)
+        if (_isInitialize && _masterAudioMixer != null)
         {
             volume = volume > 20 ? 20 : volume;
             volume = volume < -80f ? -80f : volume;
@@ -523,7 +529,7 @@ public class FENRARIXSoundManager : MonoBehaviour
 
     public void SetMusicVolume(float volume = 0)
     {
-        if (_isInitialize)
+        if (_isInitialize && _masterAudioMixer != null)
         {
             volume = volume > 20 ? 20 : volume;
             volume = volume < -80f ? -80f : volume;
@@ -533,7 +539,7 @@ public class FENRARIXSoundManager : MonoBehaviour
 
     public void SetSFXVolume(float volume = 0)
     {
-        if (_isInitialize)
+        if (_isInitialize && _masterAudioMixer != null)
         {
             volume = volume > 20 ? 20 : volume;
             volume = volume < -80f ? -80f : volume;

@@ -307,12 +307,12 @@ public class VJChairManager : ChairManagerBase
     }
 
     /// <summary>
-    /// The dealer's timer is on the host seat. Others are found only among sitting chairs, so a
-    /// chair that is not cached gets no timer.
+    /// Chair 1's timer is on the host seat. Others, a dealer moved to a player chair too, are found
+    /// only among sitting chairs, so a chair that is not cached gets no timer.
     /// </summary>
     public void CountdownTurn(int chairNumber, int time)
     {
-        if (chairNumber == dealerChairNumber)
+        if (chairNumber == 1)
         {
             vjSeat.OpenCountdownTurn(time);
         }
@@ -331,7 +331,7 @@ public class VJChairManager : ChairManagerBase
 
     public void HideTurn(int chairNumber)
     {
-        if (chairNumber == dealerChairNumber)
+        if (chairNumber == 1)
         {
             vjSeat.HideTurn();
         }
@@ -423,8 +423,8 @@ public class VJChairManager : ChairManagerBase
             }
         }
 
-        // Show Dealer
-        if (dealerChairNumber == scoreCard.chairNumber)
+        // Show Host
+        if (scoreCard.chairNumber == 1)
         {
             vjSeat.SetScoreCard(scoreCard);
             vjSeat.ShowScore(delay);
@@ -443,8 +443,8 @@ public class VJChairManager : ChairManagerBase
                     roomChair.ShowScore(delay); 
                 }
             }
-            // Show Dealer
-            if (dealerChairNumber == scoreCard.chairNumber)
+            // Show Host
+            if (scoreCard.chairNumber == 1)
             {
                 vjSeat.SetScoreCard(scoreCard);
                 vjSeat.ShowScore(delay);
@@ -493,13 +493,13 @@ public class VJChairManager : ChairManagerBase
     }
 
     /// <summary>
-    /// Places a chip gain or loss popup on the dealer seat or on a player chair. Player chair N
-    /// maps to chairUnits[N - 2]. Chair 1 always uses the host seat.
+    /// Places a chip gain or loss popup on the host seat (chair 1) or on a player chair. Player
+    /// chair N, a dealer's too, maps to chairUnits[N - 2].
     /// </summary>
     public void ShowPopupReceiveChip(int chairNumber, int chip, bool haveDouble = false)
     {
         PopupReceiveChipUnit popupReceiveChip = GetPopupReceiveChip();
-        if (chairNumber == dealerChairNumber || chairNumber == 1)
+        if (chairNumber == 1)
         {
             popupReceiveChip.gameObject.transform.position = vjSeat.popupReceiveChipContent.transform.position;
             popupReceiveChip.gameObject.transform.SetParent(vjSeat.popupReceiveChipContent.transform);
